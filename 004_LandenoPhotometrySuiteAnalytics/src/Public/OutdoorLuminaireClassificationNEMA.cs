@@ -1,0 +1,22 @@
+namespace Landeno.PhotometrySuite.Analytics.Public
+{
+	using System;
+
+	/// <summary>
+	/// Beam Type classifications defined in IES TM-15-11
+	/// </summary>
+	public enum OutdoorLuminaireClassificationNEMA
+	{
+		/// <summary>
+		/// Values 1 to 7 equal the BT number, so casting gives the beam type.
+		/// </summary>
+		Undefined = 0, 
+		BeamType1 = 1, //BT-1
+		BeamType2 = 2, // BT-2
+		BeamType3 = 3, // BT-3
+		BeamType4 = 4, // BT-4
+		BeamType5 = 5, // BT-5
+		BeamType6 = 6, // BT-6
+		BeamType7 = 7, // BT-7
+	}
+}

@@ -1,0 +1,18 @@
+namespace Landeno.PhotometrySuite.Analytics.Public.Sensors
+{
+	/// <summary>
+	/// The sensor detection area shape.
+	/// </summary>
+	public enum DetectionAreaShape
+	{
+		/// <summary>
+		/// The circular shape of the detection area.
+		/// </summary>
+		Circular,
+
+		/// <summary>
+		/// The rectangular shape of the detection area.
+		/// </summary>
+		Rectangular
+	}
+}

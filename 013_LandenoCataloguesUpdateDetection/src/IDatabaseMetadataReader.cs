@@ -1,0 +1,7 @@
+namespace Landeno.Catalogues.UpdateDetection
+{
+    public interface IDatabaseMetadataReader
+    {
+        long GetTimestamp();
+    }
+}

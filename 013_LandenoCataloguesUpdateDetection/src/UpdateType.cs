@@ -1,0 +1,8 @@
+namespace Landeno.Catalogues.UpdateDetection;
+
+public enum UpdateType
+{
+    Database,
+    Catalogue,
+    None
+}

@@ -1,0 +1,8 @@
+using Structure.LumSearchDataAccess.DataStructure;
+
+namespace Structure.LumSearchDataAccess
+{
+    public partial class TaggedAttributeDataAccessDxb : IAttributeDataAccess
+    {
+    }
+}

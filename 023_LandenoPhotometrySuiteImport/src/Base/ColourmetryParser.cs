@@ -1,0 +1,15 @@
+namespace Landeno.PhotometrySuite.Import.Base;
+
+internal class ColourmetryParser : PhotometryParser, IColourmetryParser 
+{
+    public ColourmetryParser() : base(LorReturnMode.Relative) {
+    }
+
+    public override IPhotometryData Parse(
+        MemoryStream content, Validate validation,
+        bool useFastInterpolation = false, double ldcTypeThreshold = 0.05) 
+    {
+        var parser = new SpdParser(CharactersetDetector.GetEncoding(content), validation);
+        return parser.Parse(content, Data);
+    }
+}

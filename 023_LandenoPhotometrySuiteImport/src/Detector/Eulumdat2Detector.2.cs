@@ -1,0 +1,17 @@
+using System.IO;
+using Landeno.PhotometrySuite.Import.Public;
+
+namespace Landeno.PhotometrySuite.Import.Detector
+{
+	internal class Eulumdat2Detector : IPhotometryDetector
+	{
+		public PhotometryFileType GetFileType() => PhotometryFileType.Eulumdat2;
+
+		public bool IsFileType(StreamReader reader) => IsFileType(reader.ReadToEnd());
+
+		/// <summary>
+		/// The marker may appear anywhere in the text.
+		/// </summary>
+		public bool IsFileType(string text) => text.Contains("EULUMDAT/2");
+	}
+}

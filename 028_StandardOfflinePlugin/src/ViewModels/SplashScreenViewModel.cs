@@ -1,0 +1,9 @@
+namespace StandardOfflinePlugin.ViewModels
+{
+    public class SplashScreenViewModel : ViewModelBase
+    {
+        public SplashScreenViewModel()
+        {
+        }
+    }
+}

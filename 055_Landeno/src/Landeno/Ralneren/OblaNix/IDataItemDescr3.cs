@@ -1,0 +1,60 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace Landeno.Ralneren.OblaNix {
+    [ComVisible(true)]
+    [Guid("54DD4558-8E25-4075-ABDD-D7466220B1B7")]
+    [ObsoleteAttribute("This interface is deprecated; Please remove OblaNixLegacy from your project and use OblaNix instead!")]
+    public interface IDataItemDescr3 : IDataItemDescr2 {
+        /// <summary>
+        /// Repeats the full IDataItemDescr2 layout; the order must match so existing COM clients
+        /// keep working.
+        /// </summary>
+        object Parent { get; }
+
+        object LEODescrs { get; }
+
+        object TextureDescrs { get; }
+
+        string Name { set; get; }
+
+        object Position { set; get; }
+
+        object Rotation { set; get; }
+
+        object Size { set; get; }
+
+        object XAxisRotateParams { set; get; }
+
+        object YAxisRotateParams { set; get; }
+
+        object ZAxisRotateParams { set; get; }
+
+        object Attributes { get; }
+
+        int GeometryType { get; }
+
+        bool Rotatable { get; }
+
+        object UsedTextures { get; }
+
+        new void LoadFile(string fileName);
+        new void SaveFile(string fileName);
+        new object GetAttribute(string attributeName);
+        new void SetAttribute(string attributeName, object value);
+        new object SaveVolumeToSafearray();
+        new object AddLEODescr();
+        new void RemoveLEODescrByIndex(int index);
+        new void RemoveLEODescrByObject(object leoDescr);
+        new object AddTextureDescr();
+        new void RemoveTextureDescrByIndex(int index);
+        new void RemoveTextureDescrByObject(object textureDescrs);
+        new void LoadSafeArray(ref object data);
+        new object SaveSafeArray();
+        /// <summary>
+        /// Added in version 3.
+        /// </summary>
+        object LeoIDs { get; }
+        
+    }
+}

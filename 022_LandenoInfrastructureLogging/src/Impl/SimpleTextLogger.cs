@@ -24,7 +24,7 @@ namespace Landeno.Infrastructure.Logging.Impl
             // absolute, gets a different mutex.
             MD5 md5 = MD5.Create();
             var f = md5.ComputeHash(Encoding.UTF8.GetBytes(filename));
-            this._mutexName = Convert.ToHexString(f);
+            this._mutexName = BitConverter.ToString(f).Replace("-", string.Empty);
             this._filename = filename;
             this.Name = name;
         }

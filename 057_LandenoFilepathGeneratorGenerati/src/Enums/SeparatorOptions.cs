@@ -1,0 +1,7 @@
+namespace Landeno.FilepathGenerator.GenerationPattern.Enums;
+
+public enum SeparatorOptions
+{
+	None,
+	Dash
+}

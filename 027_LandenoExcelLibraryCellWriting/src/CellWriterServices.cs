@@ -1,5 +1,6 @@
 using System.Linq;
 using DocumentFormat.OpenXml;
+using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Spreadsheet;
 
 using Landeno.ExcelLibrary.CellWriting.Abstractions;
@@ -95,11 +96,33 @@ namespace Landeno.ExcelLibrary.CellWriting
             // The previous value and type are replaced regardless of what the cell held before.
             cell.CellValue = new CellValue(value);
             //-----This condition  is a hack.-----
-            //Date cell can't have a type set
+            //Date cell can't have a type set; the short date style tells it from a number
             if (valueType != CellValues.Date)
                 cell.DataType = new EnumValue<CellValues>(valueType);
+            else
+                cell.StyleIndex = FetchDateStyleIndex(excelLibraryModel);
             //-----
             excelLibraryModel.CurrentWorksheet.Save();
+        }
+
+        /// <summary>
+        /// Index of the cell format with the short date number format (14), added to the workbook's
+        /// styles (created when missing) if no cell format has it yet.
+        /// </summary>
+        private static uint FetchDateStyleIndex(ExcelLibraryModel excelLibraryModel)
+        {
+            var workbookPart = excelLibraryModel.SpreadsheetDocument.WorkbookPart;
+            var stylesPart = workbookPart.WorkbookStylesPart ?? workbookPart.AddNewPart<WorkbookStylesPart>();
+            if (stylesPart.Stylesheet == null)
+                stylesPart.Stylesheet = new Stylesheet(new Fonts(new Font()),
+                    new Fills(new Fill(new PatternFill { PatternType = PatternValues.None }), new Fill(new PatternFill { PatternType = PatternValues.Gray125 })),
+                    new Borders(new Border()), new CellStyleFormats(new CellFormat()), new CellFormats(new CellFormat()));
+            var cellFormats = stylesPart.Stylesheet.CellFormats.Elements<CellFormat>().ToList();
+            var dateStyleIndex = cellFormats.FindIndex(item => item.NumberFormatId?.Value == 14);
+            if (dateStyleIndex != -1) return (uint)dateStyleIndex;
+            stylesPart.Stylesheet.CellFormats.AppendChild(new CellFormat { NumberFormatId = 14, ApplyNumberFormat = true });
+            stylesPart.Stylesheet.Save();
+            return (uint)cellFormats.Count;
         }
 
         /// <summary>

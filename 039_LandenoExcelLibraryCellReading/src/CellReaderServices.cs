@@ -2,6 +2,7 @@ using Landeno.ExcelLibrary.CellReading.Abstractions;
 using Landeno.ExcelLibrary.Conversions.Abstractions;
 using Landeno.ExcelLibrary.Modeling;
 using DocumentFormat.OpenXml.Spreadsheet;
+using DocumentFormat.OpenXml.Packaging;
 using System;
 using System.Globalization;
 using System.Linq;

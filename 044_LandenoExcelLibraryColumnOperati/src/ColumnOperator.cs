@@ -40,13 +40,13 @@ namespace Landeno.ExcelLibrary.ColumnOperating
                 if (nearestPrevColumn != null)
                     break;
             }
-            columns.InsertAfter(item: new Column
+            columns.InsertAfter(newChild: new Column
             {
                 Min = columnIndex,
                 Max = columnIndex,
                 CustomWidth = true,
                 Width = 9,
-            }, refElement: nearestPrevColumn);
+            }, referenceChild: nearestPrevColumn);
                 
         }
         public bool TryDeleteColumn(uint columnIndex, ExcelLibraryModel excelLibraryModel)

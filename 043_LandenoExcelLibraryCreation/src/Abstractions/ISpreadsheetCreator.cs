@@ -1,0 +1,9 @@
+using Landeno.ExcelLibrary.Modeling;
+
+namespace Landeno.ExcelLibrary.Creation.Abstractions
+{
+    public interface ISpreadsheetCreator
+    {
+        void CreateEmptySpreadsheetDocument(ExcelLibraryModel excelLibraryModel);
+    }
+}

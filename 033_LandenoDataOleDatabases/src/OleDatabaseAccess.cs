@@ -117,7 +117,7 @@ public sealed class OleDatabaseAccess : IDisposable
     /// <param name="hasTransaction">True if there is an active transaction started by this object.</param>
     /// <returns>Dataset stored in the query result table.</returns>
     public DataTable ExecuteDBQuery(string sqlQuery, OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameters,
-        bool hasTransaction) =>
+        bool hasTransaction = false) =>
         !sqlQuery.Trim().StartsWith("select", StringComparison.OrdinalIgnoreCase)
             ? throw new InvalidOperationException("SQL 'select' query expected.")
             : _oleDbConnection!.ExecuteDbQuery(sqlQuery, parameters, hasTransaction);
@@ -128,7 +128,7 @@ public sealed class OleDatabaseAccess : IDisposable
     /// <param name="hasTransaction">True if there is an active transaction started by this object.</param>
     /// <returns>Number of effected database table records.</returns>
     public int ExecuteDBNonQuery(string sqlQuery, OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameters,
-        bool hasTransaction) =>
+        bool hasTransaction = false) =>
         sqlQuery.Trim().StartsWith("select", StringComparison.OrdinalIgnoreCase)
             ? throw new InvalidOperationException("SQL 'insert', 'update' or 'delete' query expected.")
             : _oleDbConnection!.ExecuteDbNonQuery(sqlQuery, parameters, hasTransaction);

@@ -17,7 +17,7 @@ public sealed class OleDatabaseConnection : IDisposable
 {
     //====================== Private static constant ======================
 
-    private static readonly Lock Lock = new();
+    private static readonly object Lock = new();
 
     /// <summary>
     /// The Jet 4.0 provider exists only for 32-bit processes, so 64-bit processes use ACE.
@@ -130,8 +130,7 @@ public sealed class OleDatabaseConnection : IDisposable
         {
             // The static lock serializes Open and Close across all instances in the process. Only
             // OleDbException is translated, and other failures propagate unchanged.
-            using var _ = Lock.EnterScope();
-            _innerConnection.Open();
+            lock (Lock) _innerConnection.Open();
         }
         catch (OleDbException e)
         {
@@ -147,8 +146,7 @@ public sealed class OleDatabaseConnection : IDisposable
         // Closing an already closed connection does nothing.
         if (_innerConnection.State == ConnectionState.Closed) return ConnectionState.Closed;
 
-        using var _ = Lock.EnterScope();
-        _innerConnection.Close();
+        lock (Lock) _innerConnection.Close();
         return ConnectionState.Closed;
     }
 

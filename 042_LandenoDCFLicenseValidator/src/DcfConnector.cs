@@ -66,7 +66,7 @@ namespace Landeno.DCF.LicenseValidator
       {
         try
         {
-          _framework = _framework == null ? new Framework(name, dcfKey, DcfFlagTypes.All, null, true) : _framework;
+          _framework = _framework == null ? new Framework(name, dcfKey, DcfFlagTypes.All, this, true) : _framework;
 
           if (!string.IsNullOrEmpty(manufactuererOpkName))
           {
@@ -75,7 +75,7 @@ namespace Landeno.DCF.LicenseValidator
             {
               var msg = new Message(MessageTypes.ManufFeaturesRequest);
               msg.AddPart("ManufName", manufactuererOpkName, 0);
-              comm.Send(msg, ref message);
+              comm.Send(msg, out message);
             }))
             {
               return message!;
@@ -106,12 +106,12 @@ namespace Landeno.DCF.LicenseValidator
       {
         try
         {
-          _framework = _framework == null ? new Framework(name, dcfKey, DcfFlagTypes.All, null, true) : _framework;
+          _framework = _framework == null ? new Framework(name, dcfKey, DcfFlagTypes.All, this, true) : _framework;
           Message? message = null;
           if (_framework.Communicate(comm =>
           {
             var msg = new Message(MessageTypes.ValidManufsRequest);
-            comm.Send(msg, ref message);
+            comm.Send(msg, out message);
           }))
           {
             return message!;

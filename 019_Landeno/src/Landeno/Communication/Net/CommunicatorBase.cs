@@ -31,7 +31,7 @@ public abstract class CommunicatorBase : ICommunicator, IDisposable
     [return: MarshalAs(UnmanagedType.I1)]
     private static extern bool communicatorSendToMany(
         nint communicator,
-        [MarshalAs(UnmanagedType.SafeArray, SafeArraySubType = VarEnum.VT_BSTR)] string[] destination,
+        [MarshalAs(UnmanagedType.CustomMarshaler, MarshalTypeRef = typeof(SafeArrayMarshaler), MarshalCookie = "VT_BSTR")] string[] destination,
         nint message);
 
     [DllImport("Dial.Communication.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode)]
@@ -51,7 +51,7 @@ public abstract class CommunicatorBase : ICommunicator, IDisposable
     private static extern bool communicatorSendBroadcastWithFlags(
         nint communicator,
         nint message,
-        [MarshalAs(UnmanagedType.SafeArray, SafeArraySubType = VarEnum.VT_BSTR)]
+        [MarshalAs(UnmanagedType.CustomMarshaler, MarshalTypeRef = typeof(SafeArrayMarshaler), MarshalCookie = "VT_BSTR")]
         string[] flags);
 
     [DllImport("Dial.Communication.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode)]
@@ -59,7 +59,7 @@ public abstract class CommunicatorBase : ICommunicator, IDisposable
     private static extern bool communicatorGetClientInformation(nint communicator, string clientId, int langId, out nint reply);
 
     [DllImport("Dial.Communication.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode)]
-    [return: MarshalAs(UnmanagedType.SafeArray, SafeArraySubType = VarEnum.VT_BSTR)]
+    [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalTypeRef = typeof(SafeArrayMarshaler), MarshalCookie = "VT_BSTR")]
     private static extern string[] communicatorGetClientsFromProcessId(nint communicator, int processId);
 
     [DllImport("Dial.Communication.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode)]

@@ -15,7 +15,7 @@ public sealed class Framework : IDisposable
     private static extern nint frameworkCreate(
         string clientName,
         string secureKey,
-        [MarshalAs(UnmanagedType.SafeArray, SafeArraySubType = VarEnum.VT_BSTR)]
+        [MarshalAs(UnmanagedType.CustomMarshaler, MarshalTypeRef = typeof(SafeArrayMarshaler), MarshalCookie = "VT_BSTR")]
         string[] flags,
         NativeCommunicationHandler handler,
         [MarshalAs(UnmanagedType.I1)]
@@ -36,7 +36,7 @@ public sealed class Framework : IDisposable
     private static extern bool frameworkCommunicate(nint framework, CommunicateCallback func);
 
     [DllImport("Dial.Communication.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode)]
-    [return: MarshalAs(UnmanagedType.SafeArray, SafeArraySubType = VarEnum.VT_BSTR)]
+    [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalTypeRef = typeof(SafeArrayMarshaler), MarshalCookie = "VT_BSTR")]
     private static extern string[] frameworkGetClientIDsForFlag(nint framework, string flag);
 
     [DllImport("Dial.Communication.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode, PreserveSig = true)]

@@ -19,7 +19,7 @@ internal sealed class LegacyCommunicator : CommunicatorBase
         CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode)]
     private static extern IntPtr communicatorCreate(string clientName,
         string secureKey,
-        [MarshalAs(UnmanagedType.SafeArray, SafeArraySubType = VarEnum.VT_BSTR)] string[] supportedFlags,
+        [MarshalAs(UnmanagedType.CustomMarshaler, MarshalTypeRef = typeof(SafeArrayMarshaler), MarshalCookie = "VT_BSTR")] string[] supportedFlags,
         NativeCommunicationHandler handler
     );
 

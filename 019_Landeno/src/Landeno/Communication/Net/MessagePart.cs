@@ -109,7 +109,7 @@ namespace Landeno.Communication.Net
 
         [DllImport("Dial.Communication.dll", CharSet = CharSet.Unicode, SetLastError = true,
             CallingConvention = CallingConvention.Cdecl)]
-        [return: MarshalAs(UnmanagedType.SafeArray, SafeArraySubType = VarEnum.VT_UI1)]
+        [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalTypeRef = typeof(SafeArrayMarshaler), MarshalCookie = "VT_UI1")]
         private static extern byte[] messagePartGetAsByteArray(System.IntPtr message);
 
         [DllImport("Dial.Communication.dll", CharSet = CharSet.Unicode, SetLastError = true,
@@ -134,7 +134,7 @@ namespace Landeno.Communication.Net
 
         [DllImport("Dial.Communication.dll", CharSet = CharSet.Unicode, SetLastError = true,
             CallingConvention = CallingConvention.Cdecl)]
-        [return: MarshalAs(UnmanagedType.SafeArray, SafeArraySubType = VarEnum.VT_R8)]
+        [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalTypeRef = typeof(SafeArrayMarshaler), MarshalCookie = "VT_R8")]
         private static extern double[] messagePartGetAsDoubleArray(System.IntPtr message);
 
         [DllImport("Dial.Communication.dll", CharSet = CharSet.Unicode, SetLastError = true,

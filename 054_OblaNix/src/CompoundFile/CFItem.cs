@@ -34,5 +34,15 @@ namespace OblaNix.CompoundFile
         /// </summary>
         /// <param name="inner">The inner item to be wrapped</param>
         public CFItem(OpenMcdf.CFItem inner) => _inner = inner;
+
+        /// <summary>
+        /// Gets this item as a stream, or <c>null</c> if it is a storage
+        /// </summary>
+        public ICFStream AsStream => this as ICFStream;
+
+        /// <summary>
+        /// Gets this item as a storage, or <c>null</c> if it is a stream
+        /// </summary>
+        public ICFStorage AsStorage => this as ICFStorage;
     }
 }

@@ -3,6 +3,7 @@ namespace OblaNix.CompoundFile
     using System;
     using System.Collections.Generic;
     using System.IO;
+    using System.Linq;
     using OblaNix.Abstract.CompoundFile;
     using OblaNix.Constants;
     using OpenMcdf.Extensions;
@@ -166,5 +167,28 @@ namespace OblaNix.CompoundFile
             stream = new CFStream(inner);
             return res;
         }
+
+        /// <summary>
+        /// Creates a new, empty storage, replacing an item of the same name.
+        /// </summary>
+        public ICFStorage CreateStorage(string name)
+        {
+            DeleteSafely(name);
+            return new CFStorage(_inner.AddStorage(name));
+        }
+
+        /// <summary>
+        /// Creates a new, empty stream, replacing an item of the same name.
+        /// </summary>
+        public ICFStream CreateStream(string name)
+        {
+            DeleteSafely(name);
+            return new CFStream(_inner.AddStream(name));
+        }
+
+        /// <summary>
+        /// Checks whether this storage holds no items.
+        /// </summary>
+        public bool IsEmpty() => !GetItems().Any();
     }
 }

@@ -42,5 +42,20 @@ namespace OblaNix.CompoundFile
         /// </summary>
         /// <returns>The wrapping stream</returns>
         public Stream AsIOStream() => _inner.AsIOStream();
+
+        /// <summary>
+        /// The stream opened by <see cref="BaseStream"/>
+        /// </summary>
+        private Stream _baseStream;
+
+        /// <summary>
+        /// Gets the (compound file) stream, opened once and closed by <see cref="Dispose"/>.
+        /// </summary>
+        public Stream BaseStream => _baseStream ??= _inner.AsIOStream();
+
+        /// <summary>
+        /// Closes the stream opened by <see cref="BaseStream"/>.
+        /// </summary>
+        public void Dispose() => _baseStream?.Dispose();
     }
 }

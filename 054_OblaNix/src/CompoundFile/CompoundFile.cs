@@ -117,6 +117,55 @@ namespace OblaNix.CompoundFile
         public void Save(Stream stream) => _inner.Save(stream);
 
         /// <summary>
+        /// The file that <see cref="Save()"/> writes to
+        /// </summary>
+        private string _targetFileName;
+
+        /// <summary>
+        /// The stream that <see cref="Save()"/> writes to
+        /// </summary>
+        private Stream _targetStream;
+
+        /// <summary>
+        /// Opens a compound file from disk
+        /// </summary>
+        public static CompoundFile OpenFile(string fileName) => new CompoundFile(fileName);
+
+        /// <summary>
+        /// Opens a compound file from a stream
+        /// </summary>
+        public static CompoundFile OpenStream(Stream stream) => new CompoundFile(stream);
+
+        /// <summary>
+        /// Creates an empty compound file that <see cref="Save()"/> writes to the stream
+        /// </summary>
+        public static CompoundFile Create(Stream stream, Version version) =>
+            new CompoundFile(ToCfsVersion(version), CFSConfiguration.Default) { _targetStream = stream };
+
+        /// <summary>
+        /// Creates an empty compound file that <see cref="Save()"/> writes to the file
+        /// </summary>
+        public static CompoundFile Create(string fileName, Version version) =>
+            new CompoundFile(ToCfsVersion(version), CFSConfiguration.Default) { _targetFileName = fileName };
+
+        /// <summary>
+        /// Saves the compound file to the stream or file it was created for
+        /// </summary>
+        public void Save()
+        {
+            if (_targetStream != null)
+            {
+                Save(_targetStream);
+            }
+            else
+            {
+                Save(_targetFileName);
+            }
+        }
+
+        private static CFSVersion ToCfsVersion(Version version) => version == Version.V4 ? CFSVersion.Ver_4 : CFSVersion.Ver_3;
+
+        /// <summary>
         /// Loads the root.
         /// </summary>
         private void LoadRoot()

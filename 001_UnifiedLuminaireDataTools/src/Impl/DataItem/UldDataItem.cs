@@ -11,6 +11,7 @@ using OblaNix.Impl.MathTypes;
 using UnifiedLuminaireDataTools.Abstract;
 using UnifiedLuminaireDataTools.Abstract.Common;
 using UnifiedLuminaireDataTools.Abstract.DataItem;
+using UnifiedLuminaireDataTools.Abstract.LightEmittingObj;
 using UnifiedLuminaireDataTools.Abstract.Exceptions;
 using UnifiedLuminaireDataTools.Abstract.MathTypes;
 using UnifiedLuminaireDataTools.Abstract.UserProperty;

@@ -1,10 +1,10 @@
-using CSS.ImageSharp;
-using CSS.ImageSharp.Formats;
-using CSS.ImageSharp.Formats.Bmp;
-using CSS.ImageSharp.Formats.Gif;
-using CSS.ImageSharp.Formats.Jpeg;
-using CSS.ImageSharp.Formats.Png;
-using CSS.ImageSharp.Formats.Tga;
+using SixLabors.ImageSharp;
+using SixLabors.ImageSharp.Formats;
+using SixLabors.ImageSharp.Formats.Bmp;
+using SixLabors.ImageSharp.Formats.Gif;
+using SixLabors.ImageSharp.Formats.Jpeg;
+using SixLabors.ImageSharp.Formats.Png;
+using SixLabors.ImageSharp.Formats.Tga;
 using OblaNix.Abstract.CompoundFile;
 using UnifiedLuminaireDataTools.Abstract.Common;
 using UnifiedLuminaireDataTools.Abstract.Exceptions;

@@ -68,8 +68,8 @@ public sealed class SldProduct : ContainerBase, ISldProduct
         // CONTENTS_46.
         if (!storage.IsEmpty())
         {
-            storage.DeleteItemSafely("CONTENTS");
-            storage.DeleteItemSafely("CONTENTS_46");
+            storage.DeleteSafely("CONTENTS");
+            storage.DeleteSafely("CONTENTS_46");
         }
 
         SaveContents(storage);

@@ -16,5 +16,15 @@ namespace OblaNix.Abstract.CompoundFile
         /// Gets or sets the Class Id of this <see cref="ICFItem"/>
         /// </summary>
         Guid Clsid { get; set; }
+
+        /// <summary>
+        /// Gets this item as a stream, or <c>null</c> if it is a storage
+        /// </summary>
+        ICFStream AsStream { get; }
+
+        /// <summary>
+        /// Gets this item as a storage, or <c>null</c> if it is a stream
+        /// </summary>
+        ICFStorage AsStorage { get; }
     }
 }

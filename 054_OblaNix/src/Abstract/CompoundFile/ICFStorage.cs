@@ -68,5 +68,20 @@ namespace OblaNix.Abstract.CompoundFile
         /// <param name="name">The name.</param>
         /// <param name="stream">The stream.</param>
         bool TryGetStream(string name, out ICFStream stream);
+
+        /// <summary>
+        /// Creates a new, empty storage, replacing an item of the same name.
+        /// </summary>
+        ICFStorage CreateStorage(string name);
+
+        /// <summary>
+        /// Creates a new, empty stream, replacing an item of the same name.
+        /// </summary>
+        ICFStream CreateStream(string name);
+
+        /// <summary>
+        /// Checks whether this storage holds no items.
+        /// </summary>
+        bool IsEmpty();
     }
 }

@@ -5,8 +5,14 @@ namespace OblaNix.Abstract.CompoundFile
     /// <summary>
     /// Interface for a stream
     /// </summary>
-    public interface ICFStream : ICFItem
+    public interface ICFStream : ICFItem, global::System.IDisposable
     {
+        /// <summary>
+        /// Gets the (compound file) stream as a <see cref="Stream">stream</see>, opened once and
+        /// closed when this item is disposed.
+        /// </summary>
+        Stream BaseStream { get; }
+
         /// <summary>
         /// Gets the data as a new, clean <see cref="Stream">stream</see>.
         /// Does not change the (compound file) stream

@@ -13,6 +13,7 @@ namespace Landeno.EecLabelGenerator.Contract
         B,
         C,
         D,
-        E
+        E,
+        Unset = Unknown
     }
 }

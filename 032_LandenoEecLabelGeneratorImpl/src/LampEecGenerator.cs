@@ -67,31 +67,31 @@ namespace Landeno.EecLabelGenerator.Impl
             // no case and leaves both placeholders unfilled.
             switch (_label.EnergyEfficiencyClass)
             {
-                case EnergyEfficiencyClass.A:
+                case EnergyEfficiencyClass.App:
                     SetText("EecTextLetter", "A");
                     SetText("EecTextPlus", "++");
                     break;
-                case EnergyEfficiencyClass.B:
+                case EnergyEfficiencyClass.Ap:
                     SetText("EecTextLetter", "A");
                     SetText("EecTextPlus", "+");
                     break;
-                case EnergyEfficiencyClass.C:
+                case EnergyEfficiencyClass.A:
                     SetText("EecTextLetter", "A");
                     SetText("EecTextPlus", string.Empty);
                     break;
-                case EnergyEfficiencyClass.D:
+                case EnergyEfficiencyClass.B:
                     SetText("EecTextLetter", "B");
                     SetText("EecTextPlus", string.Empty);
                     break;
-                case EnergyEfficiencyClass.E:
+                case EnergyEfficiencyClass.C:
                     SetText("EecTextLetter", "C");
                     SetText("EecTextPlus", string.Empty);
                     break;
-                case EnergyEfficiencyClass.F:
+                case EnergyEfficiencyClass.D:
                     SetText("EecTextLetter", "D");
                     SetText("EecTextPlus", string.Empty);
                     break;
-                case EnergyEfficiencyClass.G:
+                case EnergyEfficiencyClass.E:
                     SetText("EecTextLetter", "E");
                     SetText("EecTextPlus", string.Empty);
                     break;

@@ -67,9 +67,9 @@ namespace Landeno.EecLabelGenerator.Impl
                 {
                     SetInfoText(label.Translations.ContainsLedAndSocket);
 
-                    // Lower enum values are better classes, so a range that reaches C or better
+                    // Lower enum values are better classes, so a range that reaches A or better
                     // shifts both brackets so they do not overlap.
-                    if (label.RelativeEfficiency.Min <= EnergyEfficiencyClass.C)
+                    if (label.RelativeEfficiency.Min <= EnergyEfficiencyClass.A)
                     {
                         SetBracketAndBulb(true);
                         SetBracketAndLedString(true);
@@ -300,6 +300,7 @@ namespace Landeno.EecLabelGenerator.Impl
                 soldClassPadding -= ((int)_label.EnergyEfficiencyClass - 1) * 2 ;
 
             SetText("SoldClassTransform", "matrix(0.75,0,0,0.75," + soldClassPadding + "," + soldClassHeight + ")");
+            SetText("SoldClass", new[] { "", "A++", "A+", "A", "B", "C", "D", "E" }[(int)_label.EnergyEfficiencyClass]);
         }
 
         private void SetManufacturerLogo()

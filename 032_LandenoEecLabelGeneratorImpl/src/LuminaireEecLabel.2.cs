@@ -19,6 +19,8 @@ namespace Landeno.EecLabelGenerator.Impl
         public LuminaireEecLabel()
         {
             _renderOption = new SvgRenderOption();
+            RelativeEfficiency = new EnergyEfficiencyClassRange();
+            AbsoluteEfficiency = new EnergyEfficiencyClassRange();
         }
         
         /// <summary>
@@ -101,8 +103,8 @@ namespace Landeno.EecLabelGenerator.Impl
         }
 
         /// <summary>
-        /// Reloads the template, then clears the fields; the ranges are mutated in place, so
-        /// RelativeEfficiency and AbsoluteEfficiency must already be non-null here.
+        /// Reloads the template, then clears the fields; the ranges, which the constructor creates,
+        /// are mutated in place.
         /// </summary>
         public void Reset()
         {

@@ -15,12 +15,12 @@ namespace Landeno.EecLabelGenerator.Impl
 
 
     /// <summary>
-    /// CommonApplicationData is machine-wide, so every user and process shares one cache; Create
-    /// does nothing if the folder already exists.
+    /// The ProgramData setting (environment), else CommonApplicationData, is machine-wide, so every
+    /// user and process shares one cache; Create does nothing if the folder already exists.
     /// </summary>
     public void PrepareDirectoryStructure()
     {
-      var local = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData);
+      var local = System.Environment.GetEnvironmentVariable("ProgramData") ?? System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData);
       string path = Path.Combine(local, "Example Vendor", "dtd");
       this._eecFolder = new DirectoryInfo(path);
       this._eecFolder.Create();

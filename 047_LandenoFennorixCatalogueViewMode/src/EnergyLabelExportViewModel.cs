@@ -145,7 +145,7 @@ namespace Landeno.Fennorix.Catalogue.ViewModels
             // value is ignored.
             if (!String.IsNullOrWhiteSpace(article.EnergyLabelLedClass))
             {
-                luminaireEecLabel.AbsoluteEfficiency.Min = EnergyEfficiencyClass.APlusPlus;
+                luminaireEecLabel.AbsoluteEfficiency.Min = EnergyEfficiencyClass.App;
                 luminaireEecLabel.AbsoluteEfficiency.Max = EnergyEfficiencyClass.A;
             }
 
@@ -174,9 +174,9 @@ namespace Landeno.Fennorix.Catalogue.ViewModels
             switch (energyClass)
             {
                 case "A++":
-                    return EnergyEfficiencyClass.APlusPlus;
+                    return EnergyEfficiencyClass.App;
                 case "A+":
-                    return EnergyEfficiencyClass.APlus;
+                    return EnergyEfficiencyClass.Ap;
                 case "A":
                     return EnergyEfficiencyClass.A;
                 case "B":
@@ -188,7 +188,7 @@ namespace Landeno.Fennorix.Catalogue.ViewModels
                 case "E":
                     return EnergyEfficiencyClass.E;
                 default:
-                    return EnergyEfficiencyClass.Undefined;
+                    return EnergyEfficiencyClass.Unknown;
             }
         }
     }

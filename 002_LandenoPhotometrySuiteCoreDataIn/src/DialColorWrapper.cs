@@ -74,6 +74,11 @@ namespace Landeno.PhotometrySuite.Core.DataInterface
             _color = new SKColor(value);
         }
 
+        public DialColorWrapper(SKColor color)
+        {
+            _color = color;
+        }
+
         /// <summary>
         /// Gets or sets the alpha.
         /// </summary>
@@ -121,6 +126,16 @@ namespace Landeno.PhotometrySuite.Core.DataInterface
             Convert.ToUInt32(TrimHexCode(_color.ToString()), 16);
 
         /// <summary>
+        /// Gets the uint value (0xAARRGGBB), as the bitmap back end hands it to SKColor.
+        /// </summary>
+        public uint Color => ColorValue;
+
+        /// <summary>
+        /// Returns a new color with the same channels and the given alpha.
+        /// </summary>
+        public DialColorWrapper WithAlpha(byte alpha) => new(_color.WithAlpha(alpha));
+
+        /// <summary>
         /// Converts to hexcode.
         /// </summary>
         /// <returns>System.String.</returns>
@@ -132,6 +147,8 @@ namespace Landeno.PhotometrySuite.Core.DataInterface
         /// </summary>
         public static implicit operator string(DialColorWrapper d) => d._color.ToString();
         public static implicit operator DialColorWrapper(string hexCode) => new(hexCode);
+        public static implicit operator SKColor(DialColorWrapper d) => d._color;
+        public static implicit operator DialColorWrapper(SKColor d) => new(d);
 
         /// <summary>
         /// Only the first prefix found is handled, and every occurrence of it is removed. Six

@@ -189,7 +189,7 @@ namespace Landeno.PhotometrySuite.Core.MathFunctions
                 double rWc;
                 double gWc;
                 double bWc;
-                GetCorrespondingRgb(rw, gw, bw, value.Y, rw, gw, bw, out rWc, out gWc, out bWc);
+                GetCorrespondingRgb(rw, gw, bw, rw, gw, bw, value.Y, out rWc, out gWc, out bWc);
 
                 double rWa;
                 double gWa;
@@ -222,9 +222,9 @@ namespace Landeno.PhotometrySuite.Core.MathFunctions
             double b = 0;
             var sin = Math.Sin(handle);
             var cos = Math.Cos(handle);
-            if (t <= double.Epsilon)
+            if (t > double.Epsilon)
             {
-                var r = (2.0 * p2) + (p2 * 1.05 * 460.0 / 1403.0);
+                var r = p2 * (2.0 + 1.05) * 460.0 / 1403.0;
                 // Dividing by the larger of sin and cos keeps the divisor away from zero; at 90°,
                 // cos is 0 and only the sin branch is usable.
                 if (Math.Abs(sin) >= Math.Abs(cos))
@@ -256,9 +256,10 @@ namespace Landeno.PhotometrySuite.Core.MathFunctions
             var gac = _mCat02[3] * r_ + _mCat02[4] * g_ + _mCat02[5] * b_;
             var bac = _mCat02[6] * r_ + _mCat02[7] * g_ + _mCat02[8] * b_;
 
-            var rc = rac / (_d * _whitePoint.Y / _whitePoint.X + 1.0d - _d);
-            var gc = gac / ((_d + _whitePoint.Y) / (_whitePoint.Y - _d));
-            var bc = bac / (_d * _whitePoint.Y / _whitePoint.Z + 1.0d - _d);
+            GetRgbValues(_whitePoint, out var rw, out var gw, out var bw);
+            var rc = rac / (_d * _whitePoint.Y / rw + 1.0d - _d);
+            var gc = gac / (_d * _whitePoint.Y / gw + 1.0d - _d);
+            var bc = bac / (_d * _whitePoint.Y / bw + 1.0d - _d);
 
             var x = _mCat02Inv[0] * rc + _mCat02Inv[1] * gc + _mCat02Inv[2] * bc;
             var y = _mCat02Inv[3] * rc + _mCat02Inv[4] * gc + _mCat02Inv[5] * bc;
@@ -437,8 +438,8 @@ namespace Landeno.PhotometrySuite.Core.MathFunctions
         {
             var d = (p1 / cosHue) + ((2 + p3) * (220.0 / 1403.0)) -
                     (sinHue / cosHue) * ((27.0 / 1403.0) - p3 * (6300.0 / 1403.0));
-            b = n / d;
-            a = b * (sinHue / cosHue);
+            a = n / d;
+            b = a * (sinHue / cosHue);
         }
 
         void GetRgbValues(CieXYZ cie, out double r, out double g, out double b)
@@ -603,7 +604,7 @@ namespace Landeno.PhotometrySuite.Core.MathFunctions
         /// </summary>
         public static double GetCieXForCct(double cct) =>
             cct > 7000
-                ? -2006400000 / Math.Pow(cct, 3) + 1901800 / Math.Pow(cct, 2) + 247.48 / cct + .244063
+                ? -2006400000 / Math.Pow(cct, 3) + 1901800 / Math.Pow(cct, 2) + 247.48 / cct + .23704
                 : -4607000000 / Math.Pow(cct, 3) + 2967800 / Math.Pow(cct, 2) + 99.11 / cct + .244063;
 
         /// <summary>

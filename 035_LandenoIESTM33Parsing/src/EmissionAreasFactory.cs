@@ -181,7 +181,7 @@ internal class EmissionAreasFactory
     /// </summary>
     private T CreateArea<T>(LEO leo, InsertionSide insertionSide) where T : EmissionAreaBase, new()
     {
-        var emissionZone = new T { Circular = leo.LightEmittingSurface.Shape2D == Structure.Enums.Shape2D.Circular };
+        var emissionZone = new T { Circular = leo.LightEmittingSurface.Shape2D == (int)StructureEnums.Shape2D.Circular };
 
         if (insertionSide == InsertionSide.XY)
         {

@@ -6,6 +6,8 @@ using Structure.LumSearchDataAccess.DataStructure;
 
 namespace Structure.LumSearchDataAccess.XmlImporter
 {
+    using File = System.IO.File;
+
     internal static class LangIdConverter
     {
         /// <summary>

@@ -1,0 +1,187 @@
+using System.Data;
+using Newtonsoft.Json;
+using Structure;
+using Structure.LUMsearchManufFeatures.Container;
+using Structure.LUMsearchManufFeatures.Features;
+using Structure.LumSearchDataAccess.DataStructure;
+using Structure.LumSearchDataAccess.XmlImporter;
+using Structure.ULDAccessories;
+using Structure.ULDAccessories.ULDModifications;
+using StructureEnums;
+using Xunit;
+using File = Structure.File;
+
+namespace Landeno.Tests.Structure;
+
+public class StructureTests
+{
+	[Fact]
+	public void J51_DbaReadsArticlesWithLampsLeosFilesAndTexts()
+	{
+		var dba = new DBA(SampleCatalogue.Create());
+		using (new DbaConnectionScope(dba))
+		{
+			Assert.Equal("2.1", dba.GetDatabaseStatus("dbstructure"));
+			var table = dba.GetLuminaireTableWithoutStatus(ArticleStatus.IncompleteArticle);
+			Assert.Equal(1, Convert.ToInt32(Assert.Single(table.Rows.Cast<DataRow>())["ArticleNodeID"]));
+
+			var article = dba.GetLuminaireUsingFileCache(1, 1031);
+			Assert.Equal("Einbauleuchte", article.Name.Content);
+			Assert.Equal("Downlight", article.GetName(2057));
+			Assert.Equal("DL-1", article.GetNumber(1031));
+			Assert.Equal("Landeno", article.Manufacturer);
+			Assert.Equal("dl1.png", article.Picture.FileName);
+			Assert.Equal(new[] { 10, 11, 12, 13, 14, 15 }, article.Files.Select(f => f.ID));
+			Assert.Equal([1, 2, 3], article.Picture.BinaryContent);
+
+			var leo = Assert.Single(Assert.Single(ULDEngine.GetDataItems(article)).LEOList);
+			Assert.Equal(SampleCatalogue.Ldc, leo.LightEmittingSurface.LDC.BinaryContent);
+			Assert.Equal(1000, leo.LampData.Lamp.LampData.Flux);
+			Assert.True(leo.LampData.Lamp.LampData.IsAbsolutePhotometry);
+			Assert.Equal(12, leo.LampData.Equip.TotalLoad);
+			Assert.False(ULDEngine.HasArticleInvalidPhotometries(article));
+
+			// The incomplete luminaire: its LEO has no LDC and its lamp no flux.
+			Assert.True(ULDEngine.HasArticleInvalidPhotometries(dba.GetIncompleteLuminaire(30)));
+			Assert.Equal([23, 33], dba.GetLampList(0).Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["ID"])));
+			Assert.Equal([23], dba.SearchLampNodes(1));
+			Assert.Equal(1000, dba.GetLampUsingFileCache(23, 0).LampData.Flux);
+			Assert.Equal(21, dba.GetParentNodes(23, NodeTypes.Geometry).First().Id);
+			Assert.Equal(1, dba.GetParentNodes(23, 3).Single().Id);
+		}
+
+		Assert.Equal(ConnectionState.Closed, dba.State);
+	}
+
+	[Fact]
+	public void J51_CacheKeepsArticlesOnlyWhenSwitchedOn()
+	{
+		var dba = new DBA(SampleCatalogue.Create()) { UseCatalogueCache = true, ArticleCacheLimit = 1 };
+		using var scope = new DbaConnectionScope(dba);
+		var first = dba.GetLuminaireUsingFileCache(1, 0);
+		Assert.Same(first, dba.GetLuminaireUsingFileCache(1, 0));
+		dba.GetLuminaireUsingFileCache(30, 0);
+		Assert.NotSame(first, dba.GetLuminaireUsingFileCache(1, 0));
+		dba.UseCatalogueCache = false;
+		Assert.NotSame(dba.GetLuminaireUsingFileCache(1, 0), dba.GetLuminaireUsingFileCache(1, 0));
+	}
+
+	[Fact]
+	public void J52_LumSearchFeaturesOfAnArticle()
+	{
+		var dba = new DBA(SampleCatalogue.Create());
+		Article article;
+		using (new DbaConnectionScope(dba))
+			article = dba.GetLuminaireUsingFileCache(1, 0);
+		var features = article.LUMSearchManufFeatures;
+
+		var pdf = Assert.Single(features.GetAllAdditionalPDFs());
+		Assert.Equal((LUMsearchManufFeatureAddtionalPDFTypes)1, pdf.LUMsearchManufFeatureAdditionalPDFType);
+		Assert.Equal(["1031", "2057"], pdf.Files.Keys.OrderBy(k => k));
+		Assert.Equal("dl1_en.pdf", pdf.Files["2057"].FileName);
+
+		var links = features.GetDeeplinks();
+		Assert.Equal("https://landeno.example/de/dl1", links["1031"]);
+		Assert.Equal("https://landeno.example/en/dl1", links["2057"]);
+
+		Assert.Equal([13], features.GetAllAdditionalProductPictures().Select(f => f.ID));
+		Assert.Equal([14], features.GetAllSketches().Select(f => f.ID));
+		Assert.Equal([15], features.GetAllPhotometricFiles().Select(f => f.ID));
+		var application = Assert.Single(features.GetAllApplications());
+		Assert.Equal("Office", application.Name["en"]);
+		Assert.Equal("Buero", application.Name["1031"]);
+		Assert.Equal("Open plan offices", application.Description["en"]);
+		Assert.Equal("office.jpg", application.Image.FileName);
+	}
+
+	[Fact]
+	public void J52_PdfNameWithoutNumberGivesNoPdfs()
+	{
+		var article = new Article();
+		article.Files.Add(new File { NodeSubType = 61, InternalName = "LUMsearchPDF1", LanguageID = 1031 });
+		Assert.Single(new RealDataPdfProvider().GetPdfs(article));
+		article.Files.Add(new File { NodeSubType = 61, InternalName = "LUMsearchPDFx" });
+		Assert.Empty(new RealDataPdfProvider().GetPdfs(article));
+	}
+
+	private const string AttributeXml = """
+		<Export>
+		  <ArticleAttributeGroup Id="5" ReplicationId="g5"><InternalName>Light</InternalName>
+		    <LocalizedNames><Name><Locale>de</Locale><Text>Licht</Text></Name><Name><Locale>en</Locale><Text>Light</Text></Name></LocalizedNames>
+		  </ArticleAttributeGroup>
+		  <ArticleAttributes>
+		    <NumericArticleAttribute Id="101" ReplicationId="9a4dae654495496782fe518ef399203f"><AttributeGroupId>5</AttributeGroupId>
+		      <InternalName>Wattage</InternalName><RangeBehaviour>Range</RangeBehaviour>
+		      <LocalizedNames><Name><Locale>de</Locale><Text>Leistung</Text></Name></LocalizedNames>
+		      <Details><TextualArticleAttribute Id="102" ReplicationId="d102"><InternalName>Note</InternalName></TextualArticleAttribute></Details>
+		    </NumericArticleAttribute>
+		    <TaggingArticleAttribute Id="103" ReplicationId="t103"><AttributeGroupId>6</AttributeGroupId><InternalName>Other</InternalName></TaggingArticleAttribute>
+		  </ArticleAttributes>
+		</Export>
+		""";
+
+	[Fact]
+	public void J53_AttributeXmlImportAndAttributeDataAccess()
+	{
+		var path = SampleCatalogue.Create();
+		new LumSearchXmlImporter { TargetFile = path }.ImportXml(AttributeXml);
+		// Importing again replaces the rows of the same ids.
+		new LumSearchXmlImporter { TargetFile = path }.ImportXml(AttributeXml);
+
+		var dba = new DBA(path);
+		using var scope = new DbaConnectionScope(dba);
+		var attributes = dba.ExecuteDBQuery("SELECT AttributeID, ParentID, GroupID, AttributeType FROM LS_Attribute ORDER BY AttributeID");
+		Assert.Equal([101, 102], attributes.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["AttributeID"])));
+		Assert.Equal(101, Convert.ToInt32(attributes.Rows[1]["ParentID"]));
+		var groupTexts = dba.ExecuteDBQuery("SELECT LanguageID, DisplayName FROM LS_AttributeGroupText ORDER BY LanguageID");
+		Assert.Equal([1031, 2057], groupTexts.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["LanguageID"])));
+
+		dba.ExecuteDBNonQuery("INSERT INTO LS_AttributeValues (ArticleNodeID, AttributeID, SingleValue) VALUES ([Article:], [Attribute:], [Value:])",
+			SampleCatalogue.Parameters(1, 101, "10;50"));
+		var attribute = Assert.Single(dba.LumsearchDataAccess.GetAttributesByArticleId(1));
+		Assert.Equal("Leistung", attribute.Translations.Single(t => t.Key == 1031).Value);
+		var range = new NumericRangeAttributeData(attribute).Value;
+		Assert.Equal((10d, 50d), (range.Min, range.Max));
+		Assert.Empty(dba.LumsearchDataAccess.GetAttributesByArticleId(30));
+	}
+
+	[Fact]
+	public void J53_ImportNeedsExistingFiles()
+	{
+		var importer = new LumSearchXmlImporter { SourceFile = Path.GetTempFileName(), TargetFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".dxb") };
+		Assert.Throws<FileNotFoundException>(() => importer.ImportXml());
+		Assert.Throws<FileNotFoundException>(() => importer.ImportXml(AttributeXml));
+	}
+
+	[Fact]
+	public void J53_UldAccessoriesFromTheCatalogue()
+	{
+		var dba = new DBA(SampleCatalogue.Create());
+		using var scope = new DbaConnectionScope(dba);
+		var combination = Assert.Single(dba.GetAccessoryCombinationsFromSelectedLuminaire(1));
+		var accessoryId = Assert.Single(dba.GetAccessoriesFromCombination(combination));
+		var stored = new List<File>();
+		List<int> StoreFiles(IEnumerable<File> files) { var ids = files.Where(f => f != null).Select(f => f.ID).ToList(); stored.AddRange(files.Where(f => f != null)); return ids; }
+
+		var accessory = new ULDAccessory(dba.GetAccessory(accessoryId), StoreFiles, spectra => spectra.Select(s => s.ID).ToList());
+		Assert.Equal("Linse", accessory.Name[1031]);
+		Assert.Equal("Lens", accessory.Name[2057]);
+		Assert.Equal(["First text", "Second text"], accessory.AdditionalTexts);
+		Assert.Equal([45], accessory.PictureIds);
+		Assert.Equal(46, accessory.SpectrumId);
+		Assert.Equal(0.9, accessory.FluxCorrectionFactor);
+
+		var modification = dba.GetModification(dba.GetModificationNodeId(1, combination, accessoryId));
+		Assert.Equal(24, modification.ReferenceNodeId);
+		var container = new ULDAccessoryContainer { Accessories = { accessory } };
+		container.Modifications.Add([combination, accessoryId], new ULDModification(modification, StoreFiles));
+		container.Files.AddRange(stored.Select(f => new ULDAccessoryContainerFile { Id = f.ID, FileName = f.FileName, Content = f.BinaryContent }));
+
+		var read = JsonConvert.DeserializeObject<ULDAccessoryContainer>(JsonConvert.SerializeObject(container));
+		var pair = Assert.Single(read.Modifications);
+		Assert.Equal([combination, accessoryId], pair.Key);
+		Assert.Equal([48], pair.Value.FileIds);
+		Assert.Equal(SampleCatalogue.Ldc, read.Files.Single(f => f.Id == 48).Content);
+		Assert.Equal("Lens", read.Accessories.Single().Name[2057]);
+	}
+}

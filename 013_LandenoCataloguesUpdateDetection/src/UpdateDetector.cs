@@ -6,7 +6,7 @@ using Landeno.Catalogues.Update;
 using Landeno.Catalogues.UpdateDetection.Resources;
 using Landeno.Common;
 using Landeno.Data.OleDatabases;
-using Landeno.IO;
+using Dial.IO;
 using Landeno.Net;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
@@ -27,6 +27,8 @@ namespace Landeno.Catalogues.UpdateDetection
         private bool _updateCheckFaulted = true;
 
         private UpdateType _updateType = UpdateType.None;
+
+        public static string UpdateServerUri { get; set; } = "http://www.catalogue-plugins.example/";
 
         public UpdateDetector(string opkName, string databasePath, string catalogueVersion)
         {
@@ -104,14 +106,14 @@ namespace Landeno.Catalogues.UpdateDetection
 
             try
             {
-                var catalogUpdateFileUrl = "http://www.catalogue-plugins.example/" + _manufName +
+                var catalogUpdateFileUrl = UpdateServerUri + _manufName +
                                            "/CatalogueUpdateInformation.bin";
                 catalogUpdateFileUrl += UrlRandomizer.RandomGetParam;
 
                 updateInformationDownloader = (IDownloader) Activator.CreateInstance(_downloaderType);
                 updateInformationDownloader.DownloadCompleted += OnCatalogueUpdateInformationFileCompleted;
 
-                var databaseUpdateFileUrl = "http://www.catalogue-plugins.example/" + _manufName +
+                var databaseUpdateFileUrl = UpdateServerUri + _manufName +
                                             "/CatalogueDatabaseUpdateIndex.bin";
                 databaseUpdateFileUrl += UrlRandomizer.RandomGetParam;
 
@@ -213,7 +215,7 @@ namespace Landeno.Catalogues.UpdateDetection
 
                 var newUpdateFound = updateInformation != null;
 
-                _updateType = UpdateType.Database;
+                if (newUpdateFound) _updateType = UpdateType.Database;
                 OnIsUpdateAvailable(newUpdateFound);
             }
         }

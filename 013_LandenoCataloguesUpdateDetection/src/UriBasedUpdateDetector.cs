@@ -7,7 +7,7 @@ using Landeno.Catalogues.Update;
 using Landeno.Catalogues.UpdateDetection.Resources;
 using Landeno.Common;
 using Landeno.Data.OleDatabases;
-using Landeno.IO;
+using Dial.IO;
 using Landeno.Net;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
@@ -20,7 +20,7 @@ namespace Landeno.Catalogues.UpdateDetection
         private readonly string _catalogueUpdateIndexUri;
         private readonly string _catalogueVersion;
         private readonly ILogger _logger;
-        private bool _updateCheckFaulted;
+        private bool _updateCheckFaulted = true;
 
         private CancellationTokenSource _updateCheckCts;
         private bool _updateFound;

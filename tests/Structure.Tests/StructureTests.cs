@@ -5,9 +5,11 @@ using Structure.LUMsearchManufFeatures.Container;
 using Structure.LUMsearchManufFeatures.Features;
 using Structure.LumSearchDataAccess.DataStructure;
 using Structure.LumSearchDataAccess.XmlImporter;
+using Structure.RalneRen;
 using Structure.ULDAccessories;
 using Structure.ULDAccessories.ULDModifications;
 using StructureEnums;
+using UnifiedLuminaireDataTools.Impl.Uld;
 using Xunit;
 using File = Structure.File;
 
@@ -64,6 +66,76 @@ public class StructureTests
 		Assert.NotSame(first, dba.GetLuminaireUsingFileCache(1, 0));
 		dba.UseCatalogueCache = false;
 		Assert.NotSame(dba.GetLuminaireUsingFileCache(1, 0), dba.GetLuminaireUsingFileCache(1, 0));
+	}
+
+	[Fact]
+	public void J51_UldReadyLuminaireIsSavedAsUld()
+	{
+		var dba = new DBA(SampleCatalogue.Create());
+		var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".uld");
+		using (new DbaConnectionScope(dba))
+		{
+			dba.ExecuteDBNonQuery("INSERT INTO Node (Id, NodeTypeID, NodeSubTypeID, InternalName, Status, DialDefined) VALUES (50, ?, 0, '4000K', 0, 1)", SampleCatalogue.Parameters((int)NodeTypes.Spectrum));
+			dba.ExecuteDBNonQuery("INSERT INTO NodeList (ParentID, ChildID, SortNo) VALUES (23, 50, 50)");
+			dba.ExecuteDBNonQuery("INSERT INTO Spectrum (NodeID, Content) VALUES (50, ?)", SampleCatalogue.Parameters("380\t0.25\r\n390\t1"));
+			ULDEngine.SaveAsUld(dba.GetUldReadyLuminaire(1, 0), path);
+		}
+
+		var product = new UldProduct();
+		using (var compoundFile = OblaNix.CompoundFile.CompoundFile.OpenFile(path))
+			product.Load(compoundFile.RootStorage);
+		System.IO.File.Delete(path);
+
+		Assert.Equal((1, "Landeno", "dl1"), (product.ArticleId, product.Manufacturer, product.GlobalId));
+		Assert.Equal(("Downlight", "Einbauleuchte", "DL-1"), (product.Texts[0].ArticleName, product.Texts[1031].ArticleName, product.Texts[1031].OrderNo));
+		var item = Assert.Single(product.DataItems);
+		Assert.Equal((0.2, 0.1), (item.Size.X, item.Size.Z));
+		var leo = Assert.Single(item.LightEmittingObjs);
+		Assert.Equal((21, "LEO", true), (leo.Id, leo.Name, leo.IsAbsolutePhotometry));
+		Assert.Equal(("leo.ldt", "Landeno"), (leo.PhotometricObject.Name, leo.PhotometricObject.Manufacturer));
+		var lamp = Assert.Single(leo.LampDatas);
+		Assert.Equal((23, 1000d, 10d, 12d, 3000), (lamp.ArticleId, lamp.TotalFlux, lamp.LampLoad, lamp.TotalLoad, lamp.ColorTemperature));
+		Assert.Equal([380, 390], lamp.SpectrumData.WaveLengths);
+		Assert.Equal([0.25, 1d], lamp.SpectrumData.Intensities);
+		Assert.Equal("4000K", lamp.SpectrumName);
+	}
+
+	[Fact]
+	public void J51_UldIsSentIntoTheRalneRenProjectKeepingFilesOfTheSameName()
+	{
+		var dba = new DBA(SampleCatalogue.Create());
+		Environment.SetEnvironmentVariable("RALNEREN_PROJECT", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
+		Article article;
+		using (new DbaConnectionScope(dba))
+			article = dba.GetUldReadyLuminaire(1, 1031);
+		ULDEngine.CreateULDAndSendToProject(article, false);
+		ULDEngine.CreateULDAndSendToProject(article, false);
+		ULDEngine.CreateULDAndSendToProject(article, true);
+
+		Assert.Equal(["Downlight.uld", "Downlight_1.uld"], RalneRenHost.ProjectLuminaires().Select(Path.GetFileName));
+		var product = new UldProduct();
+		using (var compoundFile = OblaNix.CompoundFile.CompoundFile.OpenFile(RalneRenHost.ProjectLuminaires()[0]))
+			product.Load(compoundFile.RootStorage);
+		Assert.Equal(1000d, product.DataItems[0].LightEmittingObjs[0].LampDatas[0].TotalFlux);
+	}
+
+	[Fact]
+	public void RepairAndCompactShrinksTheDatabaseAndKeepsItsData()
+	{
+		var path = SampleCatalogue.Create();
+		var dba = new DBA(path);
+		dba.OpenDBConnection();
+		dba.ExecuteDBNonQuery("INSERT INTO FileContent (ID, FileCategory, Content) VALUES (99, 1, ?)", SampleCatalogue.Parameters(new byte[1 << 20]));
+		dba.ExecuteDBNonQuery("DELETE FROM FileContent WHERE ID = 99");
+		var size = new FileInfo(path).Length;
+
+		dba.RepairAndCompactDatabase();
+
+		Assert.Equal(ConnectionState.Closed, dba.State);
+		Assert.True(new FileInfo(path).Length < size - (1 << 19));
+		using (new DbaConnectionScope(dba))
+			Assert.Equal("Einbauleuchte", dba.GetLuminaireUsingFileCache(1, 1031).Name.Content);
+		Assert.False(System.IO.File.Exists(path + ".compacted"));
 	}
 
 	[Fact]

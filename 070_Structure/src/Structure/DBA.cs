@@ -39,6 +39,7 @@ namespace Structure
         private readonly ObjectCache<string, Article> _articleCache = new ObjectCache<string, Article>();
         private readonly ObjectCache<string, object> _itemCache = new ObjectCache<string, object>();
         private readonly OleDatabaseAccess _access;
+        private readonly string _password;
         private IAttributeDataAccess _lumsearchDataAccess;
 
         public DBA(string pathToDatabaseFile) : this(pathToDatabaseFile, string.Empty)
@@ -48,7 +49,8 @@ namespace Structure
         public DBA(string pathToDatabaseFile, string password)
         {
             PathToDatabaseFile = pathToDatabaseFile;
-            _access = new OleDatabaseAccess(pathToDatabaseFile, password ?? string.Empty);
+            _password = password ?? string.Empty;
+            _access = new OleDatabaseAccess(pathToDatabaseFile, _password);
         }
 
         public string PathToDatabaseFile { get; }
@@ -75,6 +77,20 @@ namespace Structure
         }
 
         public void CloseDBConnection() => _access.CloseDBConnection();
+
+        /// <summary>
+        /// Repairs and compacts the database file with the Jet engine: compacted into a new file that then
+        /// replaces it. The connection is closed first; no other connection to the file may be open.
+        /// </summary>
+        public void RepairAndCompactDatabase()
+        {
+            CloseDBConnection();
+            var compacted = PathToDatabaseFile + ".compacted";
+            string Jet(string file) => "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + file + ";Jet OLEDB:Database Password=" + _password;
+            new JRO.JetEngine().CompactDatabase(Jet(PathToDatabaseFile), Jet(compacted));
+            System.IO.File.Delete(PathToDatabaseFile);
+            System.IO.File.Move(compacted, PathToDatabaseFile);
+        }
 
         /// <summary>Runs a select on the open connection; callers may query from several threads, so one command runs at a time.</summary>
         public DataTable ExecuteDBQuery(string sqlQuery,

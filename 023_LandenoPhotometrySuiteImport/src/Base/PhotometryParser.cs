@@ -17,7 +17,7 @@ namespace Landeno.PhotometrySuite.Import.Base
 	/// Picks a reader from the detected content, not the file extension. Each stream parse replaces
 	/// Data with a fresh object.
 	/// </summary>
-	internal class PhotometryParser : IPhotometryParser
+	public class PhotometryParser : IPhotometryParser
 	{
 		private readonly LorReturnMode _lorReturnMode;
 		/// <summary>

@@ -89,9 +89,9 @@ internal class CibseParser : Parser
         TryParseInt(ref LineIterator, technicalData[(int) TechnicalData.HorizontalAngleCount],
             out var cAnglesCount, "<horizontal angle count>", false);
 
-        Data.ChangeModel.Width = Module.MathToolBox.FeetToMillimeter(width);
-        Data.ChangeModel.Length = Module.MathToolBox.FeetToMillimeter(length);
-        Data.ChangeModel.Height = Module.MathToolBox.FeetToMillimeter(height);
+        Data.ChangeModel.Width = Core.Module.MathToolBox.FeetToMillimeter(width);
+        Data.ChangeModel.Length = Core.Module.MathToolBox.FeetToMillimeter(length);
+        Data.ChangeModel.Height = Core.Module.MathToolBox.FeetToMillimeter(height);
 
         Data.ChangeModel.Equipments.First().Count = lampCount;
         Data.ChangeModel.Equipments.First().ConnectedLoad = power;
@@ -104,7 +104,7 @@ internal class CibseParser : Parser
 
         Data.ChangeModel.Geometry = ReadGeometry(length, width, height);
 
-        var outerLightDistribution = Module.CreateLightDistribution(Data.MsgHandler, Std.ReferenceFlux, false, LdcTypeThreshold);
+        var outerLightDistribution = Core.Module.CreateLightDistribution(Data.MsgHandler, Std.ReferenceFlux, false, LdcTypeThreshold);
 
         ILightDistributionCalculator calculations = (ILightDistributionCalculator) outerLightDistribution;
         IChangeableLightDistribution manipulations = (IChangeableLightDistribution) outerLightDistribution;
@@ -216,7 +216,7 @@ internal class CibseParser : Parser
 
     private LdtGeometry SetUpSphereShape(double baseArea)
     {
-        var diameter = Module.MathToolBox.FeetToMillimeter(Math.Sqrt(baseArea * 4 / Math.PI));
+        var diameter = Core.Module.MathToolBox.FeetToMillimeter(Math.Sqrt(baseArea * 4 / Math.PI));
 
         var height = diameter;
         Data.ChangeModel.Width = 0;
@@ -231,7 +231,7 @@ internal class CibseParser : Parser
         var diameter = Math.Sqrt(baseArea * 4 / Math.PI);
         Data.ChangeModel.Width = 0;
         Data.ChangeModel.Length = 0;
-        Data.ChangeModel.Height = Module.MathToolBox.FeetToMillimeter(diameter);
+        Data.ChangeModel.Height = Core.Module.MathToolBox.FeetToMillimeter(diameter);
 
         return LdtGeometry.Point;
     }
@@ -242,8 +242,8 @@ internal class CibseParser : Parser
         var heightTop = diameter.IsZero() ? 0 : sideArea / diameter;
 
         Data.ChangeModel.Width = 0;
-        Data.ChangeModel.Length = Module.MathToolBox.FeetToMillimeter(diameter);
-        Data.ChangeModel.Height = Module.MathToolBox.FeetToMillimeter(heightTop);
+        Data.ChangeModel.Length = Core.Module.MathToolBox.FeetToMillimeter(diameter);
+        Data.ChangeModel.Height = Core.Module.MathToolBox.FeetToMillimeter(heightTop);
 
         return !diameter.Equals(0.0) ? LdtGeometry.CircularLuminairePointSource : LdtGeometry.Point;
     }
@@ -272,9 +272,9 @@ internal class CibseParser : Parser
             }
         }
 
-        heightBottom = Math.Abs(Module.MathToolBox.FeetToMillimeter(heightBottom));
-        heightTop = Math.Abs(Module.MathToolBox.FeetToMillimeter(heightTop));
-        heightEnd = Math.Abs(Module.MathToolBox.FeetToMillimeter(heightEnd));
+        heightBottom = Math.Abs(Core.Module.MathToolBox.FeetToMillimeter(heightBottom));
+        heightTop = Math.Abs(Core.Module.MathToolBox.FeetToMillimeter(heightTop));
+        heightEnd = Math.Abs(Core.Module.MathToolBox.FeetToMillimeter(heightEnd));
 
         Data.ChangeModel.Leos[0].Width = heightBottom;
         Data.ChangeModel.Leos[0].Length = heightTop;

@@ -11,7 +11,7 @@ public class PhotometryDataCombiner : IPhotometryDataCombiner
         var gAnglesCount = Convert.ToInt32(Math.Round(180 / resultingStepSizeGAngles)) + 1;
 
         // Create new PhotometryData object
-        var retPd = Module.CreatePhotometryData(photometryData);
+        var retPd = Core.Module.CreatePhotometryData(photometryData);
 
         // Generate angle arrays for C and G angles
         var cAngles = GenerateAngleArray(cAnglesCount, resultingStepSizeCAngles);
@@ -40,14 +40,14 @@ public class PhotometryDataCombiner : IPhotometryDataCombiner
 
         ILightDistribution? newLightDistribution;
         if (sumLuminousFluxes) {
-            newLightDistribution = Module.CreateLightDistribution(photometryData.MsgHandler,
+            newLightDistribution = Core.Module.CreateLightDistribution(photometryData.MsgHandler,
                 cAngles, gAngles, iTable, default, luminousFlux, isAbsolute);
 
             retPd.ChangeModel.Equipments.First().LuminousFlux = luminousFlux;
         } else 
         {
             newLightDistribution = 
-                Module.CreateLightDistribution(photometryData.MsgHandler,
+                Core.Module.CreateLightDistribution(photometryData.MsgHandler,
                     cAngles, gAngles, iTable, default, photometryData.Equipments.First().LuminousFlux, isAbsolute);
         }
 

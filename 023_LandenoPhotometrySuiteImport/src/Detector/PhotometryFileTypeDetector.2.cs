@@ -7,7 +7,7 @@ using System.Text;
 
 namespace Landeno.PhotometrySuite.Import.Detector
 {
-	internal class PhotometryFileTypeDetector : IPhotometryFileTypeDetector
+	public class PhotometryFileTypeDetector : IPhotometryFileTypeDetector
 	{
 		private readonly List<IPhotometryDetector> _detectors;
 		private readonly Dictionary<string, PhotometryFileType> _typesByExtensions;

@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Landeno.PhotometrySuite.Core.MathFunctions;
-using Landeno.PhotometrySuite.Core.Module;
+using static Landeno.PhotometrySuite.Core.Module;
 using Landeno.PhotometrySuite.Core.Public;
 using Landeno.PhotometrySuite.Import.Base;
 using Landeno.PhotometrySuite.Import.IESNA;
@@ -92,7 +92,7 @@ namespace Landeno.PhotometrySuite.Import.Eulumdat
 
 			// If the symmetry line fails to parse, this default goes to the switch's default
 			// branch, which reads all planeCount C angles.
-			var symmetryType = LdtSymmetry.C0_C180_Symmetry;
+			var symmetryType = LdtSymmetry.NoSymmetry;
 			if (TryParseInt(ref LineIterator, DataReader.ReadLine(), out number))
 				symmetryType = (LdtSymmetry)Enum.Parse(typeof(LdtSymmetry), number.ToString());
 
@@ -243,7 +243,7 @@ namespace Landeno.PhotometrySuite.Import.Eulumdat
 				case LdtSymmetry.Bilateral_Symmetry:
 					cPlanes = GetRequiredCPlanes(1, (planeCount / 2) + 1, planeCount);
 					break;
-				case LdtSymmetry.NoSymmetry:
+				case LdtSymmetry.C90_C270:
 					cPlanes = GetRequiredCPlanesForC90C270(planeCount);
 					break;
 				default:
@@ -257,7 +257,7 @@ namespace Landeno.PhotometrySuite.Import.Eulumdat
 			// I_Values
 			var lInts = ReadValues(cPlanes.Length * gCount, true);
 
-			var ld = Landeno.PhotometrySuite.Core.Module.Core.CreateLightDistribution(Data.MsgHandler, fluxScaleReference, _setAbsoluteFlag, LdcTypeThreshold);
+			var ld = Landeno.PhotometrySuite.Core.Module.CreateLightDistribution(Data.MsgHandler, fluxScaleReference, _setAbsoluteFlag, LdcTypeThreshold);
 			var ldCalc = (ILightDistributionCalculator)ld;
 			var ldChangeable = (IChangeableLightDistribution)ld;
 			var ldIO = (ILightDistributionImportExport)ld;

@@ -1,5 +1,5 @@
 using Landeno.PhotometrySuite.Core.BaseFormat;
-using Landeno.PhotometrySuite.Core.Module;
+using static Landeno.PhotometrySuite.Core.Module;
 using Landeno.PhotometrySuite.Core.Public;
 using Landeno.PhotometrySuite.ErrorHandling.Public;
 using System;
@@ -50,7 +50,7 @@ internal class IesParser(
         InputPower = 12
     }
 
-    protected override Core.Public.IPhotometryData ReadData()
+    protected override IPhotometryData ReadData()
     {
         // Get the version and keywords
         var version = IesVersion.Format2002;

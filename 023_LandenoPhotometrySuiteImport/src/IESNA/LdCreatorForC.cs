@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Landeno.PhotometrySuite.Core.BaseFormat;
 using Landeno.PhotometrySuite.Core.MathFunctions;
-using Landeno.PhotometrySuite.Core.Module;
+using static Landeno.PhotometrySuite.Core.Module;
 using Landeno.PhotometrySuite.Core.Public;
 using Landeno.PhotometrySuite.ErrorHandling.Public;
 

@@ -17,12 +17,14 @@ internal static class TypeBToTypeC
     /// </summary>
     public static void Go(ILightDistributionImportExport ld)
     {
+        // The type B planes (-90 to 90) are read before the recalculation, which turns negative
+        // angles into 270 to 360.
+        double[] cAngles = ld.Halfplanes.Select(h => h.Angle).ToArray();
+        double[] swappedLd = ld.Halfplanes.SelectMany(h => h.Values).ToArray();
         // Required: recalculate light distribution to enable GetIntensity function. 
         ((IChangeableLightDistribution)ld).RecalculateLightDistribution(false);
         ILightDistribution i = ld;
-        double[] cAngles = i.CAngles;
         double[] gAngles = i.GAngles;
-        double[] swappedLd = i.IValues;
         // A zero increment falls back to 15 for C and 5 for G, so the grid sizes below never
         // divide by zero.
         double cStep = i.CIncrement.IsZero() ? 15.0 : i.CIncrement;
@@ -104,7 +106,7 @@ internal static class TypeBToTypeC
             lower_0++;
         }
 
-        if (lower_0 > 1)
+        if (lower_0 > 0)
         {
             lower_0--;
         }

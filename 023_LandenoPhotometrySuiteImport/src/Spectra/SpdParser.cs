@@ -48,15 +48,14 @@ internal class SpdParser : Parser
     private bool GetSpectralDataFromRow(string row, IList<double> wavelengths, IList<double> emissionValues)
     {
         var splits = row.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-        // Numbers parse with the current culture, so the decimal separator that is accepted
-        // follows the machine's settings.
-        if (splits.Length < 1 || !double.TryParse(splits[0], NumberStyles.Float, CultureInfo.CurrentCulture, out var wavelength))
+        // Numbers parse with the invariant culture, so the decimal separator is a point.
+        if (splits.Length < 1 || !double.TryParse(splits[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var wavelength))
         {
             Data.MsgHandler.SendMessage(this, new MessageEventArgs(MessageType.Error, "Couldn't parse wavelength!"));
             return false;
         }
 
-        if (splits.Length < 2 || !double.TryParse(splits[1], NumberStyles.Float, CultureInfo.CurrentCulture, out var emissionValue))
+        if (splits.Length < 2 || !double.TryParse(splits[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var emissionValue))
         {
             Data.MsgHandler.SendMessage(this, new MessageEventArgs(MessageType.Error, "Couldn't parse emissionValue!"));
             return false;

@@ -6,8 +6,8 @@ using Landeno.PhotometrySuite.Core.Interfaces;
 using Landeno.PhotometrySuite.Export;
 using Landeno.PhotometrySuite.Export.Enums;
 using Landeno.PhotometrySuite.Import.Detector;
-using Landeno.PhotometrySuite.Import.Enums;
-using Landeno.PhotometrySuite.Import.Parser;
+using Landeno.PhotometrySuite.Import.Public;
+using Landeno.PhotometrySuite.Import.Base;
 using Structure.PhotometryCorrection.Interface;
 
 namespace Structure.PhotometryCorrection.Implementation

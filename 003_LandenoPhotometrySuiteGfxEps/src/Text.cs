@@ -35,7 +35,7 @@ namespace Landeno.PhotometrySuite.Gfx.Eps
             string y = CoordinateHelper.TransformY(Y+4, gfx.Height).ToString(nfi);
             //see https://esolangs.org/wiki/PostScript
             ((StringBuilder)gfx.Device).AppendLine(string.Format(CultureInfo.InvariantCulture,$"gs {ColorTransformation.TransformColor(FontColor)} srgb " +
-                                                                          $"/HelveticaIL1{TransformFontWeight(FontWeight)} {FontSize} sf {x} {y} npmt " +
+                                                                          $"/HelveticaIL1{TransformFontWeight(FontWeight)} {FontSize.ToString(nfi)} sf {x} {y} npmt " +
                                                                           $"({TransformContent()}) {TransformAlignment(TextAlignment)} " +
                                                                           $"s " +
                                                                           $"gr "));
@@ -50,7 +50,7 @@ namespace Landeno.PhotometrySuite.Gfx.Eps
             {
                 this.Content = Content.Replace("ρ", "  ");
                 ((StringBuilder)gfx.Device).AppendLine(string.Format(CultureInfo.InvariantCulture, $"gs {ColorTransformation.TransformColor(FontColor)} srgb " +
-                    $"/Symbol {FontSize} sf {GetCorrectedX(X, gfx.Width, nfi)} {CoordinateHelper.TransformY(Y + 4, gfx.Height).ToString(nfi)} npmt " +
+                    $"/Symbol {FontSize.ToString(nfi)} sf {GetCorrectedX(X, gfx.Width, nfi)} {CoordinateHelper.TransformY(Y + 4, gfx.Height).ToString(nfi)} npmt " +
                     $"({"r"}) {TransformAlignment(TextAlignment)} " +
                     $"s " +
                     $"gr "));
@@ -61,7 +61,7 @@ namespace Landeno.PhotometrySuite.Gfx.Eps
             {
                 this.Content = Content.Replace("η", "  ");
                 ((StringBuilder)gfx.Device).AppendLine(string.Format(CultureInfo.InvariantCulture, $"gs {ColorTransformation.TransformColor(FontColor)} srgb " +
-                    $"/Symbol {FontSize} sf {GetCorrectedX(X-Content.Length*4, gfx.Width, nfi)} {CoordinateHelper.TransformY(Y + 4, gfx.Height).ToString(nfi)} npmt " +
+                    $"/Symbol {FontSize.ToString(nfi)} sf {GetCorrectedX(X-Content.Length*4, gfx.Width, nfi)} {CoordinateHelper.TransformY(Y + 4, gfx.Height).ToString(nfi)} npmt " +
                     $"({"h"}) {TransformAlignment(TextAlignment)} " +
                     $"s " +
                     $"gr "));

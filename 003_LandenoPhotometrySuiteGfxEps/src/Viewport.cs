@@ -56,7 +56,7 @@ public class Viewport : IViewport, INonDrawable
         builder.AppendLine("%!PS-Adobe-3.0 EPSF-3.0");
         builder.AppendLine("%%Document-Fonts: Tahoma");
         // The four view box values are written in field order as X, Y, width and height.
-        builder.AppendLine($"%%BoundingBox: {ViewBoxX} {ViewBoxY} {ViewBoxWidth} {ViewBoxHeight}");
+        builder.AppendLine(FormattableString.Invariant($"%%BoundingBox: {ViewBoxX} {ViewBoxY} {ViewBoxWidth} {ViewBoxHeight}"));
         builder.AppendLine("%%Creator: Northwind Graphics");
         builder.AppendLine($"%%CreationDate: {DateTime.Now:yyyy-MMM-dd}");
         builder.AppendLine("%%Pages: 1");
@@ -402,7 +402,7 @@ public class Viewport : IViewport, INonDrawable
         // gr strokes the border without losing the path, because stroke clears the current path.
         // That leaves the path for clip. The outer gs stays open until the final gr in Transform.
         // {0} is interpolated as a plain 0.
-        builder.AppendLine($"gs {0} {ViewBoxHeight} -{ViewBoxWidth} {0} {0} -{ViewBoxHeight} {ViewBoxWidth} {0} {ViewBoxX} {CoordinateHelper.TransformY(ViewBoxY, ViewBoxHeight)} rectangle gs sk gr clip");
+        builder.AppendLine(FormattableString.Invariant($"gs {0} {ViewBoxHeight} -{ViewBoxWidth} {0} {0} -{ViewBoxHeight} {ViewBoxWidth} {0} {ViewBoxX} {CoordinateHelper.TransformY(ViewBoxY, ViewBoxHeight)} rectangle gs sk gr clip"));
         builder.AppendLine();
     }
 

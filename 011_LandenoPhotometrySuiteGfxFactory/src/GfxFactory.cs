@@ -127,6 +127,8 @@ namespace Landeno.PhotometrySuite.Gfx.Factory
                 throw new InvalidOperationException("GfxFormat: " + GfxFormat + " is not supported");
             }
 
+            if (imageFormat == SKEncodedImageFormat.Bmp) return BmpEncoder.Encode(chart.WrappedBitmap);
+
             using var memoryStream = new MemoryStream();
             // Quality 100 matters for Jpeg; Png and Bmp are lossless and ignore it.
             using (var img = SKImage.FromBitmap(chart.WrappedBitmap))

@@ -52,9 +52,9 @@ namespace Landeno.PhotometrySuite.Gfx.Gdi
 
 				// A fill colour other than Transparent fills the circle, and then no outline is
 				// drawn.
-				if (StrokeAndFillStyle.FillColor != Color.Transparent)
+				if (StrokeAndFillStyle.FillColor.ToGdi() != Color.Transparent)
 				{
-					brush = new SolidBrush(StrokeAndFillStyle.FillColor);
+					brush = new SolidBrush(StrokeAndFillStyle.FillColor.ToGdi());
 					target.FillEllipse(brush, (float)xPos, (float)yPos, (float)diameter, (float)diameter);
 				}
 				else

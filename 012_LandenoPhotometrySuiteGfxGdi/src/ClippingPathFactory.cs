@@ -45,7 +45,7 @@ namespace Landeno.PhotometrySuite.Gfx.Gdi
 			for (int i = 0; i < gdiPolygon.Length; i++)
 			{
 				var point = polygon.Points.ElementAt(i);
-				gdiPolygon[i] = new Point(point.X, point.Y);
+				gdiPolygon[i] = new Point((int)point.X, (int)point.Y);
 			}
 
 			path.AddPolygon(gdiPolygon);
@@ -58,9 +58,7 @@ namespace Landeno.PhotometrySuite.Gfx.Gdi
 			int width = System.Convert.ToInt32(rectangle.Width);
 			int height = System.Convert.ToInt32(rectangle.Height);
 
-			// FromLTRB reads the third and fourth values as right and bottom edges, not as width
-			// and height.
-			path.AddRectangle(System.Drawing.Rectangle.FromLTRB(xPos, yPos, width, height));
+			path.AddRectangle(new System.Drawing.Rectangle(xPos, yPos, width, height));
 		}
 	}
 }

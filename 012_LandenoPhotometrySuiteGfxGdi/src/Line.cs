@@ -39,7 +39,7 @@ namespace Landeno.PhotometrySuite.Gfx.Gdi
 					target.SetClip(clippingPath);
 				}
 
-				pen = new Pen(StrokeStyle.StrokeColor, (float)StrokeStyle.Width);
+				pen = new Pen(StrokeStyle.StrokeColor.ToGdi(), (float)StrokeStyle.Width);
 
 				if (StrokeStyle.DashArray != null)
 				{

@@ -10,7 +10,7 @@ namespace Landeno.PhotometrySuite.Gfx.Gdi
 	/// </summary>
 	public class LinearGradient : ILinearGradient, INonDrawable
 	{
-		public LinearGradient(string id, IList<Tuple<Color, int>> steps)
+		public LinearGradient(string id, IList<Tuple<DialColorWrapper, int>> steps)
 		{
 			Id = id;
 			Steps = steps;
@@ -20,7 +20,7 @@ namespace Landeno.PhotometrySuite.Gfx.Gdi
 
 		public GradientOrientation Orientation { get; set; }
 
-		public IList<Tuple<Color, int>> Steps { get; set; }
+		public IList<Tuple<DialColorWrapper, int>> Steps { get; set; }
 
 		public object Transform()
 		{

@@ -9,7 +9,7 @@ namespace Landeno.PhotometrySuite.Gfx.Gdi
 		public static Pen GetFromStrokeAndFillStyle(IStrokeAndFillStyle strokeAndFillStyle)
 		{
 			// Builds a pen; the caller owns it and must dispose it.
-			Pen pen = new Pen(strokeAndFillStyle.StrokeColor, (float)strokeAndFillStyle.Width);
+			Pen pen = new Pen(strokeAndFillStyle.StrokeColor.ToGdi(), (float)strokeAndFillStyle.Width);
 
 			if (strokeAndFillStyle.DashArray != null)
 			{

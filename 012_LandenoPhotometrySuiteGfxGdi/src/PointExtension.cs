@@ -14,7 +14,7 @@ namespace Landeno.PhotometrySuite.Gfx.Gdi
 			for (int i = 0; i < gdiPolygon.Length; i++)
 			{
 				var point = points[i];
-				gdiPolygon[i] = new global::System.Drawing.Point(point.X, point.Y);
+				gdiPolygon[i] = new global::System.Drawing.Point((int)point.X, (int)point.Y);
 			}
 			return gdiPolygon;
 		}

@@ -38,7 +38,7 @@ namespace Landeno.PhotometrySuite.Gfx.Gdi
 					float[] position = new float[steps.Count];
 					for (int i = 0; i < steps.Count; i++)
 					{
-						colors[i] = steps[i].Item1;
+						colors[i] = steps[i].Item1.ToGdi();
 						// A step at 50 percent becomes position 0.5.
 						position[i] = (steps[i].Item2/100.0f);
 						// GDI+ needs the last blend position to be 1, so the final step is forced
@@ -54,14 +54,14 @@ namespace Landeno.PhotometrySuite.Gfx.Gdi
 
 					target.FillPolygon(brushGradient, Points.Transform());
 				}
-				else if (StrokeAndFillStyle.FillColor != Color.Transparent)
+				else if (StrokeAndFillStyle.FillColor.ToGdi() != Color.Transparent)
 				{
-					brush = new SolidBrush(StrokeAndFillStyle.FillColor);
+					brush = new SolidBrush(StrokeAndFillStyle.FillColor.ToGdi());
 					target.FillPolygon(brush, Points.Transform());
 				}
 
 				// The outline is drawn even at width 0, which GDI+ renders as a one-pixel line.
-				pen = new Pen(StrokeAndFillStyle.StrokeColor, (float)StrokeAndFillStyle.Width);
+				pen = new Pen(StrokeAndFillStyle.StrokeColor.ToGdi(), (float)StrokeAndFillStyle.Width);
 
 				if (StrokeAndFillStyle.DashArray != null)
 				{

@@ -20,7 +20,7 @@ namespace Landeno.PhotometrySuite.Gfx.Gdi
 			Pen pen = null;
 			try
 			{
-				pen = new System.Drawing.Pen(StrokeStyle.StrokeColor, (float)StrokeStyle.Width);
+				pen = new System.Drawing.Pen(StrokeStyle.StrokeColor.ToGdi(), (float)StrokeStyle.Width);
 
 				System.Drawing.Graphics target = (System.Drawing.Graphics)gfx.Device;
 

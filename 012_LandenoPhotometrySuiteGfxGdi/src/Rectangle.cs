@@ -50,9 +50,9 @@ namespace Landeno.PhotometrySuite.Gfx.Gdi
 				pen = PenOrBrushFactory.GetFromStrokeAndFillStyle(StrokeAndFillStyle);
 
 				// Fill happens before the outline so the stroke stays on top.
-				if (StrokeAndFillStyle.FillColor != Color.Transparent)
+				if (StrokeAndFillStyle.FillColor.ToGdi() != Color.Transparent)
 				{
-					brush = new SolidBrush(StrokeAndFillStyle.FillColor);
+					brush = new SolidBrush(StrokeAndFillStyle.FillColor.ToGdi());
 
 					target.FillRectangle(brush, (float)X, (float)Y, (float)Width, (float)Height);
 				}

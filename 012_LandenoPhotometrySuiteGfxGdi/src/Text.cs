@@ -46,7 +46,7 @@ namespace Landeno.PhotometrySuite.Gfx.Gdi
 			try
 			{
 
-				brush = new SolidBrush(FontColor);
+				brush = new SolidBrush(FontColor.ToGdi());
 
 				Graphics target = (Graphics)gfx.Device;
 
@@ -74,9 +74,9 @@ namespace Landeno.PhotometrySuite.Gfx.Gdi
 				}
 				else
 				{
-					if (Background != Color.Transparent)
+					if (Background.ToGdi() != Color.Transparent)
 					{
-						rectColor = new SolidBrush(Background);
+						rectColor = new SolidBrush(Background.ToGdi());
 
 						target.FillRectangle(rectColor, GetXPosForTextBackground(size), calcY, size.Width, size.Height);
 					}

@@ -20,6 +20,6 @@ public class Circle : Base.Circle
         var xAdjust = X - Radius;
         var diam = Radius * 2;
         var builder = (StringBuilder)gfx.Device;
-        builder.AppendLine(string.Format("<Ellipse Canvas.Left='{0}' Canvas.Top='{1}' Width='{2}' Height='{3}' {4}/>", xAdjust, yAdjust, diam, diam, @StrokeAndFillStyle.Transform()));
+        builder.AppendLine(string.Format(CultureInfo.InvariantCulture, "<Ellipse Canvas.Left='{0}' Canvas.Top='{1}' Width='{2}' Height='{3}' {4}/>", xAdjust, yAdjust, diam, diam, @StrokeAndFillStyle.Transform()));
     }
 }

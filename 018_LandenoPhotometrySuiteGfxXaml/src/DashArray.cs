@@ -24,6 +24,6 @@ public class DashArray : IDashArray, INonDrawable
     public object Transform()
     {
         // A single solid,gap pair, which XAML repeats along the whole stroke.
-        return $"StrokeDashArray='{Solid},{Gap}'";
+        return FormattableString.Invariant($"StrokeDashArray='{Solid},{Gap}'");
     }
 }

@@ -17,7 +17,7 @@ public class Line : Base.Line
         var builder = (StringBuilder)gfx.Device;
         // A Line is placed by absolute endpoints rather than by Canvas.Left and Canvas.Top, and
         // the style string adds the stroke attributes.
-        builder.AppendLine(string.Format("<Line X1='{0}' Y1='{1}' X2='{2}' Y2='{3}' {4} />", X1, Y1, X2, Y2,
+        builder.AppendLine(string.Format(CultureInfo.InvariantCulture, "<Line X1='{0}' Y1='{1}' X2='{2}' Y2='{3}' {4} />", X1, Y1, X2, Y2,
             StrokeStyle.Transform()));
     }
 }

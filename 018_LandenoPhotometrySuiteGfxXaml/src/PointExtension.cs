@@ -11,7 +11,7 @@ internal static class PointExtension
     {
         var builder = new StringBuilder();
         for (var i = 0; i < points.Length; i++)
-            builder.Append($"{points[i].X},{points[i].Y} ");
+            builder.Append(FormattableString.Invariant($"{points[i].X},{points[i].Y} "));
         return builder.ToString();
     }
 }

@@ -16,7 +16,7 @@ public class Rectangle : Base.Rectangle
     {
         var builder = (StringBuilder)gfx.Device;
         // X and Y are the top-left corner as given, unlike Circle, whose point is the center.
-        builder.AppendLine(string.Format("<Rectangle Canvas.Left='{0}' Canvas.Top='{1}' Width='{2}' Height='{3}' {4}/>",
+        builder.AppendLine(string.Format(CultureInfo.InvariantCulture, "<Rectangle Canvas.Left='{0}' Canvas.Top='{1}' Width='{2}' Height='{3}' {4}/>",
             X, Y, Width, Height, StrokeAndFillStyle.Transform()));
     }
 }

@@ -139,8 +139,10 @@ namespace Landeno.Graphics
 
             var bitmap = new Bitmap(resizedSize.Width, resizedSize.Height);
 
-            // Copies the source DPI so the result keeps the same resolution metadata.
-            bitmap.SetResolution(originImage.HorizontalResolution, originImage.VerticalResolution);
+            // Copies the source DPI so the result keeps the same resolution metadata. A bitmap made
+            // in memory under Mono has none (0), which SetResolution rejects.
+            if (originImage.HorizontalResolution > 0 && originImage.VerticalResolution > 0)
+                bitmap.SetResolution(originImage.HorizontalResolution, originImage.VerticalResolution);
 
             // Color.Empty would clear to transparent black anyway; mapping it to Transparent makes
             // the default explicit.
@@ -473,7 +475,8 @@ namespace Landeno.Graphics
         public static Bitmap CombineImages(Image backImage, Image foreImage, int posX, int posY)
         {
             var targetBitmap = new Bitmap(backImage);
-            targetBitmap.SetResolution(backImage.HorizontalResolution, backImage.VerticalResolution);
+            if (backImage.HorizontalResolution > 0 && backImage.VerticalResolution > 0)
+                targetBitmap.SetResolution(backImage.HorizontalResolution, backImage.VerticalResolution);
 
             var g2d = System.Drawing.Graphics.FromImage(targetBitmap);
             g2d.SmoothingMode = SmoothingMode.HighQuality;

@@ -1,0 +1,8 @@
+// Stands in for Caliburn.Micro 3's IWindowManager: ShowWindow as 029's bootstrapper calls it.
+namespace Caliburn.Micro
+{
+    public interface IWindowManager
+    {
+        void ShowWindow(object rootModel);
+    }
+}

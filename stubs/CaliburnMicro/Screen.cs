@@ -1,0 +1,36 @@
+// Stands in for Caliburn.Micro 3's Screen as 029 and 047 use it: DisplayName and TryClose, which
+// closes the window the WindowManager showed for it.
+using System;
+
+namespace Caliburn.Micro
+{
+    public class Screen : PropertyChangedBase
+    {
+        private string _displayName;
+
+        /// <summary>Set by the WindowManager when it shows a view for this screen.</summary>
+        internal Action<bool?> CloseView;
+
+        public Screen()
+        {
+            _displayName = GetType().FullName;
+        }
+
+        public virtual string DisplayName
+        {
+            get { return _displayName; }
+            set
+            {
+                _displayName = value;
+                NotifyOfPropertyChange();
+            }
+        }
+
+        public virtual void TryClose(bool? dialogResult = null)
+        {
+            if (CloseView == null)
+                throw new NotSupportedException("TryClose requires a view shown by the window manager.");
+            CloseView(dialogResult);
+        }
+    }
+}

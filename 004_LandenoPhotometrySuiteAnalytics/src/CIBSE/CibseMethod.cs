@@ -63,7 +63,7 @@ public class CibseMethod : ICibseMethod
 
         classification = builder.ToString();
 
-        return false;
+        return true;
     }
 
     private bool TryGetBZClassInternal(IPhotometryData data, out Tuple<double[], int[]> result)

@@ -66,7 +66,7 @@ public class EnergyEfficencyMethod : IEnergyEfficiencyMethod
     /// <summary>
     ///     Gets the type of the lamp.
     /// </summary>
-    public LampType LampType { get; }
+    public LampType LampType { get; private set; }
 
     /// <summary>
     ///     Gets the reference power.
@@ -86,7 +86,7 @@ public class EnergyEfficencyMethod : IEnergyEfficiencyMethod
     /// <summary>
     ///     Gets the effective power.
     /// </summary>
-    public double EffectivePower { get; }
+    public double EffectivePower { get; private set; }
 
     /// <summary>
     ///     Gets the energy consumption.
@@ -134,6 +134,8 @@ public class EnergyEfficencyMethod : IEnergyEfficiencyMethod
             throw new ArgumentOutOfRangeException(nameof(effectivePower));
         }
 
+        LampType = lampType;
+        EffectivePower = effectivePower;
         // Evaluates one 60° cone per measured (C, G) point. The direction with the largest flux
         // drives the rest of the method.
         var fluxForCones = GetPhiForCones(60);

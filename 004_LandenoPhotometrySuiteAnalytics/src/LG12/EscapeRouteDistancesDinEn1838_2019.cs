@@ -130,7 +130,8 @@ namespace Landeno.PhotometrySuite.Analytics.LG12
             }
 
             // Math.Round rounds midpoints to even by default, so 2.25 becomes 2.2.
-            return Math.Round(totalDistance, 1);
+            // The last widening moved onto the position that failed, so it is taken back.
+            return Math.Round(Math.Max(0, totalDistance - calculationGrid.DistanceInX), 1);
         }
 
         /// <summary>
@@ -165,7 +166,8 @@ namespace Landeno.PhotometrySuite.Analytics.LG12
                 totalDistance += 2.0 * calculationGrid.DistanceInX;
             }
 
-            return Math.Round(totalDistance, 1);
+            // The last widening moved onto the position that failed, so it is taken back.
+            return Math.Round(Math.Max(0, totalDistance - 2.0 * calculationGrid.DistanceInX), 1);
         }
 
         /// <summary>
@@ -200,7 +202,8 @@ namespace Landeno.PhotometrySuite.Analytics.LG12
                 totalDistance += 2 * calculationGrid.DistanceInY;
             }
 
-            return Math.Round(totalDistance, 1);
+            // The last widening moved onto the position that failed, so it is taken back.
+            return Math.Round(Math.Max(0, totalDistance - 2 * calculationGrid.DistanceInY), 1);
         }
 
         /// <summary>
@@ -234,7 +237,8 @@ namespace Landeno.PhotometrySuite.Analytics.LG12
                 totalDistance += calculationGrid.DistanceInY;
             }
 
-            return Math.Round(totalDistance, 1);
+            // The last widening moved onto the position that failed, so it is taken back.
+            return Math.Round(Math.Max(0, totalDistance - calculationGrid.DistanceInY), 1);
         }
 
         /// <summary>

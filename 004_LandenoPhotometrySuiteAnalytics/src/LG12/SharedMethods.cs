@@ -209,8 +209,8 @@ namespace Landeno.PhotometrySuite.Analytics.LG12
 
             // Both tables use the same row-major values and resolutionX columns, so their row and
             // column queries line up with the finder's mask.
-            var minTable = new SparseTable2D(calculationGrid.Values, resolutionX, useMin: true);
-            var maxTable = new SparseTable2D(calculationGrid.Values, resolutionX, useMin: false);
+            var minTable = new SparseTable2D(calculationGrid.Values, resolutionX, isMinTable: true);
+            var maxTable = new SparseTable2D(calculationGrid.Values, resolutionX, isMinTable: false);
 
             return (calculationGrid, minTable, maxTable);
         }

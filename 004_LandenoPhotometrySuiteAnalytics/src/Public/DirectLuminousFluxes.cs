@@ -1,6 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 
-namespace Landeno.PhotometrySuite.Analytics.Public;
+namespace Landeno.PhotometrySuite.Analytics.Abstractions;
 
 /// <summary>
 /// Factors of direct luminous flux on fixed planes.

@@ -2,7 +2,7 @@ using Landeno.PhotometrySuite.Core.Infrastructure;
 using Landeno.PhotometrySuite.Core.MathFunctions;
 using System;
 
-namespace Landeno.PhotometrySuite.Analytics.Public
+namespace Landeno.PhotometrySuite.Analytics.Abstractions
 {
 	/// <summary>
 	/// The Room interface.

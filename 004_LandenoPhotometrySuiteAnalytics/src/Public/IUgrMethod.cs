@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Landeno.PhotometrySuite.Analytics.Public
+namespace Landeno.PhotometrySuite.Analytics.Abstractions
 {
 	/// <summary>
 	/// The UGR Method

@@ -1,6 +1,6 @@
 using Landeno.PhotometrySuite.Core.Public;
 
-namespace Landeno.PhotometrySuite.Analytics.Public
+namespace Landeno.PhotometrySuite.Analytics.Abstractions
 {
 	/// <summary>
 	/// A false return means no UTE class was found, and classification should then be ignored.

@@ -1,10 +1,10 @@
 using Landeno.PhotometrySuite.Analytics.CIE.Utilization;
-using Landeno.PhotometrySuite.Analytics.Public.Sensors;
+using Landeno.PhotometrySuite.Analytics.Abstractions.Sensors;
 using Landeno.PhotometrySuite.Core.Public;
 using FluentResults;
 using System.Collections.Generic;
 
-namespace Landeno.PhotometrySuite.Analytics.Public
+namespace Landeno.PhotometrySuite.Analytics.Abstractions
 {
 	/// <summary>
 	/// The Utilization Calculator interface.
@@ -55,10 +55,9 @@ namespace Landeno.PhotometrySuite.Analytics.Public
 		/// Gets the sensor detection area for a given arrangement.
 		/// </summary>
 		/// <param name="givenArrangement">The given arrangement.</param>
-		/// <param name="illuminance">The illuminance.</param>
 		/// <param name="maintenance">The maintenance.</param>
 		/// <returns></returns>
-		Result<IUtilizationGridResult> GetSensorDetectionAreaForExistingArrangement(IFieldArrangement givenArrangement, double illuminance, double maintenance);
+		Result<IUtilizationGridResult> GetSensorDetectionAreaForExistingArrangement(IFieldArrangement givenArrangement, double maintenance);
 
 		/// <summary>
 		/// Gets the suggested arrangement for illuminance and sensor detection area.
@@ -83,7 +82,7 @@ namespace Landeno.PhotometrySuite.Analytics.Public
 		/// counts in width and length instead of being derived. The Result carries either the grid
 		/// result or errors, so check IsFailed before reading Value.
 		/// </summary>
-		Result<IUtilizationGridResult> GetSensorDetectionAreaForExistingArrangementAndFixedSensorCount(IFieldArrangement givenArrangement, double illuminance, double maintenance, int sensorCountInWidth, int sensorCountInLength);
+		Result<IUtilizationGridResult> GetSensorDetectionAreaForExistingArrangementAndFixedSensorCount(IFieldArrangement givenArrangement, double maintenance, int sensorCountInWidth, int sensorCountInLength);
 
 		/// <summary>
 		/// The room is passed in rather than taken from the Room property, so any room can be

@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 
-namespace Landeno.PhotometrySuite.Analytics.Public;
+namespace Landeno.PhotometrySuite.Analytics.Abstractions;
 
 /// <summary>
 /// An integer that may only be initialized to a positive value.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 
-namespace Landeno.PhotometrySuite.Analytics.Public;
+namespace Landeno.PhotometrySuite.Analytics.Abstractions;
 
 /// <summary>
 /// A type to represent one row of a table of LMF values.

@@ -1,4 +1,4 @@
-namespace Landeno.PhotometrySuite.Analytics.Public
+namespace Landeno.PhotometrySuite.Analytics.Abstractions
 {
 	/// <summary>
 	/// The luminaire classification
@@ -39,6 +39,14 @@ namespace Landeno.PhotometrySuite.Analytics.Public
 		/// <summary>
 		/// Approximately 90-100% of the total luminous flux goes upward.
 		/// </summary>
-		Indirect = 6
+		Indirect = 6,
+
+		NotClassified = Undefined,
+		Class_1 = Direct,
+		Class_2 = SemiDirect,
+		Class_3 = DirectIndirect,
+		Class_4 = GeneralDiffuse,
+		Class_5 = SemiIndirect,
+		Class_6 = Indirect,
 	}
 }

@@ -1,4 +1,4 @@
-namespace Landeno.PhotometrySuite.Analytics.Public
+namespace Landeno.PhotometrySuite.Analytics.Abstractions
 {
 	/// <summary>
 	/// Represents the luminaire distance.

@@ -1,4 +1,4 @@
-namespace Landeno.PhotometrySuite.Analytics.Public
+namespace Landeno.PhotometrySuite.Analytics.Abstractions
 {
 	using System;
 
@@ -18,5 +18,12 @@ namespace Landeno.PhotometrySuite.Analytics.Public
 		BeamType5 = 5, // BT-5
 		BeamType6 = 6, // BT-6
 		BeamType7 = 7, // BT-7
+		Type1 = BeamType1,
+		Type2 = BeamType2,
+		Type3 = BeamType3,
+		Type4 = BeamType4,
+		Type5 = BeamType5,
+		Type6 = BeamType6,
+		Type7 = BeamType7,
 	}
 }

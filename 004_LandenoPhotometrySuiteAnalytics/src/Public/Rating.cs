@@ -1,4 +1,4 @@
-namespace Landeno.PhotometrySuite.Analytics.Public
+namespace Landeno.PhotometrySuite.Analytics.Abstractions
 {
 	/// <summary>
 	/// Members have implicit values in declaration order: B0–B5 are 0–5, U0–U5 are 6–11 and G0–G5

@@ -1,4 +1,4 @@
-namespace Landeno.PhotometrySuite.Analytics.Public
+namespace Landeno.PhotometrySuite.Analytics.Abstractions
 {
 	/// <summary>
 	/// Reflections as described in CIE 117 (Table C.4)

@@ -1,4 +1,4 @@
-namespace Landeno.PhotometrySuite.Analytics.Public
+namespace Landeno.PhotometrySuite.Analytics.Abstractions
 {
 	/// <summary>
 	/// The luminous solid angle of the distribution.
@@ -96,5 +96,39 @@ namespace Landeno.PhotometrySuite.Analytics.Public
 		/// The upward sector starting at 0 ° (zenith) to 60 from zenith. 
 		/// </summary>
 		UpwardHS,
+
+		/// <summary>
+		/// The whole forward half (as FTotal), listed again in the BUG table.
+		/// </summary>
+		ForwardLight,
+
+		/// <summary>
+		/// The whole backward half (as BTotal), listed again in the BUG table.
+		/// </summary>
+		BackLight,
+
+		/// <summary>
+		/// The upper half (90° to 180°) over the forward C planes (0° to 180°).
+		/// </summary>
+		Forward200,
+
+		/// <summary>
+		/// The upper half (90° to 180°) over the backward C planes (180° to 360°).
+		/// </summary>
+		Backward200,
+
+		_00To30 = FL,
+		_30To60 = FM,
+		_60To80 = FH,
+		_80To90 = FVH,
+		Forward = FTotal,
+		BackLow = BL,
+		BackMedium = BM,
+		BackHigh = BH,
+		BackVeryHigh = BVH,
+		Backward = BTotal,
+		UplightLow = UL,
+		UplightHigh = UH,
+		Uplight = UTotal,
 	}
 }

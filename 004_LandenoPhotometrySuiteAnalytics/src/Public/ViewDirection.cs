@@ -1,4 +1,4 @@
-namespace Landeno.PhotometrySuite.Analytics.Public
+namespace Landeno.PhotometrySuite.Analytics.Abstractions
 {
 	/// <summary>
 	/// View directions
@@ -13,6 +13,13 @@ namespace Landeno.PhotometrySuite.Analytics.Public
 		/// <summary>
 		/// Lengthwise direction
 		/// </summary>
-		Endwise				= 1
+		Endwise				= 1,
+
+		AgainstLightDirection = Crosswise,
+		AcrosswiseAxisOfRoom = Crosswise,
+		AcrossToLuminaire = Crosswise,
+		CrosswiseView = Endwise,
+		Length = Endwise,
+		LengthwisAxisOfRoom = Endwise,
 	}
 }

@@ -1399,7 +1399,7 @@ namespace Landeno.PhotometrySuite.Analytics.CIE.GlareRating
             // instance.
             if (!_projectedAreaCache.TryGetValue(key, out double projectedArea))
             {
-                projectedArea = _leo.GetProjectedArea(planeAngle, verticalAngle) / 1e6;
+                projectedArea = _leo.GetProjectedArea(planeAngle, verticalAngle);
                 _projectedAreaCache[key] = projectedArea;
             }
             // Result is intensity² · (area / distance²) / positionIndex², the per-luminaire term

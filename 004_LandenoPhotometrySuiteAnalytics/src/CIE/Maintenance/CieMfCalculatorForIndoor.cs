@@ -223,7 +223,7 @@ public class CieMfCalculatorForIndoor : CieMfCalculator, ICieMfCalculatorForIndo
         // The range is cut at the survival data, not the LLMF row. For S16 the LSF row ends at
         // index 8, so LLMF stops at 12000 h even though the LLMF row goes to 30000 h.
         var stopIndex = GetStopIndex(LsfTable[lampType]);
-        return GetUserDefinedLlmf(EnvironmentConditions, LlmfTable[lampType], stopIndex - 1, (int)burningTime, immediateLampReplacement);
+        return GetUserDefinedLlmf(EnvironmentConditions, LlmfTable[lampType], stopIndex, (int)burningTime, immediateLampReplacement);
     }
 
     public double GetLsf(CieMfLampType lampType, IntPositive burningTime, CieMfEnvironmentConditions environment, bool immediateLampReplacement)
@@ -234,7 +234,7 @@ public class CieMfCalculatorForIndoor : CieMfCalculator, ICieMfCalculatorForIndo
         }
 
         var stopIndex = GetStopIndex(LsfTable[lampType]);
-        return GetUserDefinedLsf(EnvironmentConditions, LsfTable[lampType], stopIndex - 1, (int)burningTime, immediateLampReplacement);
+        return GetUserDefinedLsf(EnvironmentConditions, LsfTable[lampType], stopIndex, (int)burningTime, immediateLampReplacement);
     }
 
     /// <summary>

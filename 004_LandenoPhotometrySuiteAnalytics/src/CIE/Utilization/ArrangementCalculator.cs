@@ -82,6 +82,7 @@ namespace Landeno.PhotometrySuite.Analytics.CIE.Utilization
             _arrangement.SetLeoHeight(_leos.First().Height);
             _requiredLuminaires = _arrangement.LuminaireCount;
             _lxMaintenanceResult = GetAvgIlluminanceOnWp(_room, _arrangement, _leos, IlluminanceCalculationType.Maintenance, _requiredLuminaires);
+            _lxNewResult = GetAvgIlluminanceOnWp(_room, _arrangement, _leos, IlluminanceCalculationType.New, _requiredLuminaires);
             // Results of 1 lx or less are not cached, so GetResults recomputes both values.
             if (_lxMaintenanceResult > 1.0)
             {

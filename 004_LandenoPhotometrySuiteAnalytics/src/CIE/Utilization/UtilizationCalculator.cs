@@ -199,7 +199,7 @@ public class UtilizationCalculator : IUtilizationCalculator
                     maintenanceFactor,
                     ld.ReadModel.Leos[0].Photometry.TotalFlux,
                     res,
-                    ld.ReadModel.Leos[0].Photometry
+                    ld.ReadModel.Leos[0].Photometry.LightDistribution
                 );
             });
 
@@ -263,7 +263,7 @@ public class UtilizationCalculator : IUtilizationCalculator
                     maintenanceFactor,
                     ld.ReadModel.Leos[0].Photometry.TotalFlux,
                     res,
-                    ld.ReadModel.Leos[0].Photometry
+                    ld.ReadModel.Leos[0].Photometry.LightDistribution
                 );
             });
 
@@ -339,8 +339,8 @@ public class UtilizationCalculator : IUtilizationCalculator
                     Room,
                     res.Arrangement,
                     SensorFieldArrangement,
-                    sensorCountInWidth,
-                    sensorCountInLength));
+                    sensorCountInLength,
+                    sensorCountInWidth));
         });
 
     // usage of sensors for GIVEN arrangement and fixed number of sensors
@@ -365,8 +365,8 @@ public class UtilizationCalculator : IUtilizationCalculator
                     Room,
                     givenArrangement,
                     SensorFieldArrangement,
-                    sensorCountInWidth,
-                    sensorCountInLength));
+                    sensorCountInLength,
+                    sensorCountInWidth));
         });
 
     /// <summary>

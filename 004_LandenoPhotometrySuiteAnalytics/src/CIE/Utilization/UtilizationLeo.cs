@@ -5,6 +5,7 @@ using Landeno.PhotometrySuite.Core;
 using Landeno.PhotometrySuite.Core.Calculation;
 using Landeno.PhotometrySuite.Core.Interfaces;
 using Landeno.PhotometrySuite.Core.Models;
+using MathFunctions = Landeno.PhotometrySuite.Core.MathFunctions;
 
 namespace Landeno.PhotometrySuite.Analytics.CIE.Utilization;
 
@@ -80,7 +81,7 @@ internal class UtilizationLeo
         // Fc data to FluxWithMf with given luminous flux
         // CIE-Method needs constant flux, 1000lm.
         // fc * TotalLuminousFlux / 1000.0
-        var res = method.GetCieFluxes(ldNew);
+        var res = method.GetCieFluxes(ldNew, true);
 
         // Scales the reference-flux results to the real luminaire flux. If ReferenceFlux is 1000
         // lm, then 5000 lm with MF 0.8 gives 5000 * 0.8 / 1000 = 4.0.

@@ -35,7 +35,7 @@ public class JiegMfCalculator : IJiegMfCalculator
     {
         // The dictionary indexer throws KeyNotFoundException when mfValues has no curve for
         // conditions. intervals supplies both the x-values and the count that is passed on.
-        return ValueTable.GetValueFromParams(intervals, mfValues[conditions], intervals.Length, 1);
+        return ValueTable.GetValueFromParams(intervals, mfValues[conditions], intervals.Length, mfInterval);
     }
 
     /// <summary>

@@ -1,4 +1,4 @@
-namespace Landeno.PhotometrySuite.Analytics.Public.Sensors
+namespace Landeno.PhotometrySuite.Analytics.Abstractions.Sensors
 {
 	/// <summary>
 	/// The sensor detection area shape.

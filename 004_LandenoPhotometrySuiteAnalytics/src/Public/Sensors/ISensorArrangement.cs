@@ -1,7 +1,7 @@
 using Landeno.PhotometrySuite.Core.Calculation;
 using Landeno.PhotometrySuite.Core.MathFunctions;
 
-namespace Landeno.PhotometrySuite.Analytics.Public.Sensors
+namespace Landeno.PhotometrySuite.Analytics.Abstractions.Sensors
 {
 	public interface ISensorArrangement
 	{

@@ -1,4 +1,4 @@
-namespace Landeno.PhotometrySuite.Analytics.Public.Sensors
+namespace Landeno.PhotometrySuite.Analytics.Abstractions.Sensors
 {
     using Landeno.PhotometrySuite.Core.Public;
 

@@ -1,6 +1,6 @@
 using Landeno.PhotometrySuite.Core.MathFunctions;
 
-namespace Landeno.PhotometrySuite.Analytics.Public.Sensors
+namespace Landeno.PhotometrySuite.Analytics.Abstractions.Sensors
 {
     /// <summary>
     /// A mutable input set for building a sensor field. Unlike ISensorFieldArrangement, it carries

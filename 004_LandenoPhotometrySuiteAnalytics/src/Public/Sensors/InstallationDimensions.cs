@@ -1,6 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 
-namespace Landeno.PhotometrySuite.Analytics.Public.Sensors;
+namespace Landeno.PhotometrySuite.Analytics.Abstractions.Sensors;
 
 /// <summary>
 ///     The dimensions used for how to install the sensor.

@@ -1,6 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 
-namespace Landeno.PhotometrySuite.Analytics.Public.Sensors;
+namespace Landeno.PhotometrySuite.Analytics.Abstractions.Sensors;
 
 /// <summary>
 /// Values are stored as given, and length and width are kept whatever Shape is.

@@ -2,7 +2,7 @@ using System.Diagnostics.CodeAnalysis;
 using Landeno.PhotometrySuite.Core.BaseFormat;
 using Landeno.PhotometrySuite.Core.DataInterface;
 
-namespace Landeno.PhotometrySuite.Analytics.Public.Sensors;
+namespace Landeno.PhotometrySuite.Analytics.Abstractions.Sensors;
 
 /// <summary>
 /// The data describing a sensor.

@@ -43,8 +43,8 @@ internal static class SensorArrangementCalculator
         }
 
         sensorFieldArrangement.SensorPositions = positions.ToArray();
-        sensorFieldArrangement.SensorCountInWidth = xCount;
-        sensorFieldArrangement.SensorCountInLength = yCount;
+        sensorFieldArrangement.SensorCountInWidth = yCount;
+        sensorFieldArrangement.SensorCountInLength = xCount;
         // This is taken from the generated set rather than the counts, because the loop bounds
         // decide how many positions actually exist.
         sensorFieldArrangement.SensorCount = positions.Count;

@@ -138,15 +138,15 @@ internal static class StyleExtensions
         // An empty array throws here. A single point yields only the moveto.
         eps.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture,
                                  $"{points[0].X.ToString(numberFormatInfo)} " +
-                                 $"{points[0].Y.TransformY(viewportHeight).ToString(numberFormatInfo)} " +
+                                 $"{((double)points[0].Y).TransformY(viewportHeight).ToString(numberFormatInfo)} " +
                                  $"npmt "));
 
-        foreach (var point in points[1..])
+        foreach (var point in points.Skip(1))
         {
             eps.Append(string.Format(
                 System.Globalization.CultureInfo.InvariantCulture,
                 $"{point.X.ToString(numberFormatInfo)} " +
-                $"{point.Y.TransformY(viewportHeight).ToString(numberFormatInfo)} " +
+                $"{((double)point.Y).TransformY(viewportHeight).ToString(numberFormatInfo)} " +
                 $"lto "));
         }
 

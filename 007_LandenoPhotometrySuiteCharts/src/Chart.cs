@@ -162,8 +162,8 @@ public abstract class Chart : IChart
             fontStyle |= SFontStyle.Italic;
         }
 
-        // SystemFonts.Get throws when the family is not installed on the machine.
-        SFontFamily family = SSystemFonts.Get(fontFamily);
+        // A family that is not installed is measured with DejaVu Sans, else the first installed family.
+        if (!SSystemFonts.TryGet(fontFamily, out SFontFamily family) && !SSystemFonts.TryGet("DejaVu Sans", out family)) family = SSystemFonts.Families.First();
         SFont font = family.CreateFont((float)fontSize, fontStyle);
 
         STextOptions textOptions = new STextOptions(font) { };

@@ -11,12 +11,12 @@ internal static class StringBuilderExtensions
         var cy = circle.Y - circle.Radius;
         var cx = circle.X - circle.Radius;
         var diameter = circle.Radius * 2;
-        builder.AppendLine(string.Format("<Ellipse Canvas.Left='{0}' Canvas.Top='{1}' Right='{2}' Bottom='{3}' {4}/>", cx, cy, diameter, diameter, circle.StrokeAndFillStyle.TransformStrokeAndFill()));
+        builder.AppendLine(string.Format("<Ellipse Canvas.Left='{0}' Canvas.Top='{1}' Width='{2}' Height='{3}' {4}/>", cx, cy, diameter, diameter, circle.StrokeAndFillStyle.TransformStrokeAndFill()));
     }
 
     internal static void DrawRectangle(this StringBuilder builder, RectangleShape rectangle)
     {
-        builder.AppendLine(string.Format("<Rectangle Canvas.Left='{0}' Canvas.Top='{1}' Right='{2}' Bottom='{3}' {4}/>", rectangle.Left, rectangle.Top, rectangle.Right, rectangle.Bottom, rectangle.StrokeAndFillStyle.TransformStrokeAndFill()));
+        builder.AppendLine(string.Format("<Rectangle Canvas.Left='{0}' Canvas.Top='{1}' Width='{2}' Height='{3}' {4}/>", rectangle.Left, rectangle.Top, rectangle.Right, rectangle.Bottom, rectangle.StrokeAndFillStyle.TransformStrokeAndFill()));
     }
 
     internal static void DrawLine(this StringBuilder builder, Line line)
@@ -38,17 +38,17 @@ internal static class StringBuilderExtensions
         else
         {
             // Decide left pivot
-            x = text.BoxOrigin.HasFlag(Core.Enums.BoxOrigin.Left) ? text.X : text.BoxOrigin.HasFlag(Core.Enums.BoxOrigin.Right) ? text.X - text.Width : text.X - (text.Width / 2);
+            x = text.BoxOrigin.HasFlag(Core.DataInterface.BoxOrigin.Left) ? text.X : text.BoxOrigin.HasFlag(Core.DataInterface.BoxOrigin.Right) ? text.X - text.Width : text.X - (text.Width / 2);
 
             // Decide top pivot
-            y = text.BoxOrigin.HasFlag(Core.Enums.BoxOrigin.Bottom) ? text.Y : text.Y - (text.FontSize.TransformFontHeightToPixels() / 2.0);
+            y = text.BoxOrigin.HasFlag(Core.DataInterface.BoxOrigin.Bottom) ? text.Y : text.Y - (text.FontSize.TransformFontHeightToPixels() / 2.0);
         }
 
 
         if (text.Rotate)
         {
             builder.AppendLine(string.Format(CultureInfo.InvariantCulture,
-                @"<TextBlock Canvas.Left='{0}' Canvas.Top='{1}' Right='{2}' Text='{3}' FontSize='{4}pt' FontFamily='{5}' FontWeight='{6}' TextAlignment='{7}' 
+                @"<TextBlock Canvas.Left='{0}' Canvas.Top='{1}' Width='{2}' Text='{3}' FontSize='{4}pt' FontFamily='{5}' FontWeight='{6}' TextAlignment='{7}' 
                                  Background='{8}' Foreground='{9}' RenderTransformOrigin='0.5, 0.5'>
                           <TextBlock.RenderTransform>
                               <RotateTransform Angle='270'/>
@@ -59,7 +59,7 @@ internal static class StringBuilderExtensions
         else
         {
             builder.AppendLine(string.Format(CultureInfo.InvariantCulture,
-                @"<TextBlock Canvas.Left='{0}' Canvas.Top='{1}' Right='{2}' Text='{3}' FontSize='{4}pt' FontFamily='{5}' FontWeight='{6}' TextAlignment='{7}' Background='{8}' Foreground='{9}' />",
+                @"<TextBlock Canvas.Left='{0}' Canvas.Top='{1}' Width='{2}' Text='{3}' FontSize='{4}pt' FontFamily='{5}' FontWeight='{6}' TextAlignment='{7}' Background='{8}' Foreground='{9}' />",
                 x, y, text.Width, text.Content.Encode(), text.FontSize, text.FontFamily, text.FontWeight.TransformFontWeight(), text.TextAlignment.TransformAlignment(), text.Background.Color2Hex(), text.FontColor.Color2Hex()));
         }
     }
@@ -67,7 +67,7 @@ internal static class StringBuilderExtensions
     {
         if (image.Stream == null) throw new ArgumentNullException(nameof(image));
         var convertedImage = Convert.ToBase64String(image.Stream);
-        builder.AppendLine(string.Format("<Image Canvas.Left='{0}' Canvas.Top='{1}' Right='{2}' Bottom='{3}' Source='data:image/png;base64,{4}' />", image.X, image.Y, image.Width, image.Height, convertedImage));
+        builder.AppendLine(string.Format("<Image Canvas.Left='{0}' Canvas.Top='{1}' Width='{2}' Height='{3}' Source='data:image/png;base64,{4}' />", image.X, image.Y, image.Width, image.Height, convertedImage));
     }
 
     internal static void DrawPolygon(this StringBuilder builder, Polygon polygon) => builder.AppendLine(string.Format("<Polygon Points='{0}' {1}/>", polygon.Points.TransformPoints(), polygon.StrokeAndFillStyle.TransformStrokeAndFill()));

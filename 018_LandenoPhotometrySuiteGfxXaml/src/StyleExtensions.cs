@@ -47,11 +47,11 @@ internal static class StyleExtensions
         return builder.ToString();
     }
 
-    internal static string Color2Hex(this Core.Models.DialColor color) => string.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", color.Alpha, color.Red, color.Green, color.Blue);
+    internal static string Color2Hex(this Core.DataInterface.DialColorWrapper color) => string.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", color.Alpha, color.Red, color.Green, color.Blue);
 
-    internal static string TransformFontWeight(this Core.Enums.FontWeight weight) => weight == Core.Enums.FontWeight.Normal ? "Normal" : "Bold";
+    internal static string TransformFontWeight(this Core.DataInterface.FontWeight weight) => weight == Core.DataInterface.FontWeight.Normal ? "Normal" : "Bold";
 
-    internal static string TransformAlignment(this Core.Enums.TextAlignment textAlignment) => textAlignment == Core.Enums.TextAlignment.Left ? "Left" : textAlignment == Core.Enums.TextAlignment.Right ? "Right" : "Center";
+    internal static string TransformAlignment(this Core.DataInterface.TextAlignment textAlignment) => textAlignment == Core.DataInterface.TextAlignment.Left ? "Left" : textAlignment == Core.DataInterface.TextAlignment.Right ? "Right" : "Center";
 
     internal static int TransformFontHeightToPixels(this double fontHeightInPt) => (int)(96 * (fontHeightInPt / 72));
 }

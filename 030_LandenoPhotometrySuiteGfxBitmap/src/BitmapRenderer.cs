@@ -96,9 +96,10 @@ namespace Landeno.PhotometrySuite.Gfx.Bitmap
         {
             // Create runs first so the canvas reflects the chart when it is rasterised.
             chart.Create();
-            // 100 is the top of the 0–100 quality range. Only the lossy JPEG encoder uses it.
+            // 100 is the top of the 0–100 quality range. Only the lossy JPEG encoder uses it. Skia
+            // has no BMP encoder, so BMP is written by the BmpEncoder of the GfxFactory.
             using (SKImage image = SKImage.FromBitmap(ConvertCanonicalToBitmapObjects(chart.Canvas)))
-            using (SKData data = image.Encode(_format, 100))
+            using (SKData data = _format == SKEncodedImageFormat.Bmp ? SKData.CreateCopy(Factory.BmpEncoder.Encode(SKBitmap.FromImage(image))) : image.Encode(_format, 100))
             {
                 // The stream is written at its current position and is neither rewound nor closed
                 // here. The caller owns it.
@@ -160,7 +161,7 @@ namespace Landeno.PhotometrySuite.Gfx.Bitmap
             canvas.Clear();
             // The clip is set before the translate, so it covers exactly the surface in pixel
             // coordinates.
-            canvas.ClipRegion(region, SKClipOperation.Replace);
+            canvas.ClipRegion(region, SKClipOperation.Intersect);
             // Shifts the view box origin onto pixel (0,0). With ViewBoxX = 50 and ViewBoxY = 20, a
             // shape at (50,20) lands on the top-left pixel.
             canvas.Translate(-boxExtends, -boxOrigin);

@@ -24,9 +24,9 @@ namespace Landeno.PhotometrySuite.Gfx.Bitmap
                     using SKPathBuilder builder = new();
                     SetupClippingPath(circle.ClipPath.Shape, builder);
                     using SKPath path = builder.Detach();
-                    // Replace discards the current clip, including the canvas-wide one, and uses
+                    // Each shape restores the canvas state afterwards, so the intersected clip is
                     // the shape's outline alone. Anti-aliasing is off, so clip edges are hard.
-                    device.ClipPath(path, SKClipOperation.Replace, false);
+                    device.ClipPath(path, SKClipOperation.Intersect, false);
                 }
                 if (circle.StrokeAndFillStyle.FillColor != DialColors.Transparent || circle.StrokeAndFillStyle.Gradient is not null)
                 {
@@ -66,7 +66,7 @@ namespace Landeno.PhotometrySuite.Gfx.Bitmap
                     using SKPathBuilder builder = new();
                     SetupClippingPath(image.ClipPath.Shape, builder);
                     using SKPath path = builder.Detach();
-                    device.ClipPath(path, SKClipOperation.Replace, false);
+                    device.ClipPath(path, SKClipOperation.Intersect, false);
                 }
                 SKRect dest = SKRect.Create((float)image.X, (float)image.Y, (float)image.Width, (float)image.Height);
                 device.DrawImage(skImage, dest, SKSamplingOptions.Default);
@@ -93,7 +93,7 @@ namespace Landeno.PhotometrySuite.Gfx.Bitmap
                     using SKPathBuilder builder = new();
                     SetupClippingPath(line.ClipPath.Shape, builder);
                     using SKPath path = builder.Detach();
-                    device.ClipPath(path, SKClipOperation.Replace, false);
+                    device.ClipPath(path, SKClipOperation.Intersect, false);
                 }
                 using SKPaint pen = line.StrokeStyle.GetStrokePaint(SKBlendMode.SrcOver);
                 device.DrawLine((float)line.X1, (float)line.Y1, (float)line.X2, (float)line.Y2, pen);
@@ -114,7 +114,7 @@ namespace Landeno.PhotometrySuite.Gfx.Bitmap
                     using SKPathBuilder builder = new();
                     SetupClippingPath(polygon.ClipPath.Shape, builder);
                     using SKPath path = builder.Detach();
-                    device.ClipPath(path, SKClipOperation.Replace, false);
+                    device.ClipPath(path, SKClipOperation.Intersect, false);
                 }
                 SKPoint[] points = TransformForPolygon(polygon.Points);
                 if (polygon.StrokeAndFillStyle.FillColor != DialColors.Transparent || polygon.StrokeAndFillStyle.Gradient is not null)
@@ -166,7 +166,7 @@ namespace Landeno.PhotometrySuite.Gfx.Bitmap
                     using SKPathBuilder builder = new();
                     SetupClippingPath(polyline.ClipPath.Shape, builder);
                     using SKPath path = builder.Detach();
-                    device.ClipPath(path, SKClipOperation.Replace, false);
+                    device.ClipPath(path, SKClipOperation.Intersect, false);
                 }
                 using SKPaint pen = polyline.StrokeStyle.GetStrokePaint(SKBlendMode.SrcOver);
                 // This is not closed, because TransformPoints adds no copy of the first point.
@@ -188,7 +188,7 @@ namespace Landeno.PhotometrySuite.Gfx.Bitmap
                     using SKPathBuilder builder = new();
                     SetupClippingPath(rectangle.ClipPath.Shape, builder);
                     using SKPath path = builder.Detach();
-                    device.ClipPath(path, SKClipOperation.Replace, false);
+                    device.ClipPath(path, SKClipOperation.Intersect, false);
                 }
                 if (rectangle.StrokeAndFillStyle.FillColor != DialColors.Transparent || rectangle.StrokeAndFillStyle.Gradient is not null)
                 {
@@ -277,7 +277,7 @@ namespace Landeno.PhotometrySuite.Gfx.Bitmap
             using SKPathBuilder builder = new();
             SetupClippingPath(text.ClipPath.Shape, builder);
             using SKPath path = builder.Detach();
-            device.ClipPath(path, SKClipOperation.Replace, false);
+            device.ClipPath(path, SKClipOperation.Intersect, false);
         }
 
         private static void DrawBackground(this SKCanvas device, SKPoint cellCursor, float cellWidth, float cellHeight,
@@ -393,7 +393,7 @@ namespace Landeno.PhotometrySuite.Gfx.Bitmap
                     var clippingCircleX = Convert.ToInt32(circle.X);
                     var clippingCircleY = Convert.ToInt32(circle.Y);
                     builder.AddCircle(clippingCircleX, clippingCircleY, clippingCircleRad);
-                    // Any other shape leaves the path empty. Replacing the clip with an empty path
+                    // Any other shape leaves the path empty. Intersecting the clip with an empty path
                     // hides everything the element draws.
                     break;
             }

@@ -9,7 +9,7 @@ namespace Landeno.PhotometrySuite.Gfx.Bitmap;
 /// </summary>
 internal static class StyleExtensions
 {
-   internal static SKPaint GetStrokePaint(this IStrokeStyle strokeStyle, SKBlendMode blendMode, bool isAntialias)
+   internal static SKPaint GetStrokePaint(this IStrokeStyle strokeStyle, SKBlendMode blendMode = SKBlendMode.SrcOver, bool isAntialias = true)
    {
       var paint = new SKPaint
       {
@@ -32,7 +32,7 @@ internal static class StyleExtensions
       return paint;
    }
 
-   internal static SKPaint GetFillPaint(this StrokeAndFillStyle strokeAndFill, SKBlendMode blendMode, bool isAntialias)
+   internal static SKPaint GetFillPaint(this StrokeAndFillStyle strokeAndFill, SKBlendMode blendMode = SKBlendMode.SrcOver, bool isAntialias = true)
    {
       var paint = new SKPaint
       {
@@ -71,7 +71,7 @@ internal static class StyleExtensions
       return paint;
    }
 
-   internal static SKPaint GetStrokePaint(this StrokeAndFillStyle strokeAndFill, SKBlendMode blendMode, bool isAntialias)
+   internal static SKPaint GetStrokePaint(this StrokeAndFillStyle strokeAndFill, SKBlendMode blendMode = SKBlendMode.SrcOver, bool isAntialias = true)
    {
       var paint = new SKPaint
       {
@@ -90,7 +90,7 @@ internal static class StyleExtensions
       return paint;
    }
 
-   internal static SKPaint GetFillPaint(this Core.Models.DialColor color, SKBlendMode blendMode, bool isAntialias)
+   internal static SKPaint GetFillPaint(this Core.DataInterface.DialColorWrapper color, SKBlendMode blendMode = SKBlendMode.SrcOver, bool isAntialias = true)
    {
       var paint = new SKPaint
       {
@@ -105,7 +105,7 @@ internal static class StyleExtensions
    /// <summary>
    /// Style stays at its default, fill.
    /// </summary>
-   internal static SKPaint GetPen(this Core.Models.DialColor color)
+   internal static SKPaint GetPen(this Core.DataInterface.DialColorWrapper color)
       => new()
       {
          Color = new SKColor(color.Color),
@@ -113,7 +113,7 @@ internal static class StyleExtensions
          IsDither = true
       };
 
-   internal static SKPaint GetStrokePaint(this Core.Models.DialColor color, double strokeWidth, SKBlendMode blendMode, bool isAntialias)
+   internal static SKPaint GetStrokePaint(this Core.DataInterface.DialColorWrapper color, double strokeWidth, SKBlendMode blendMode = SKBlendMode.SrcOver, bool isAntialias = true)
    {
       var paint = new SKPaint
       {
@@ -130,12 +130,12 @@ internal static class StyleExtensions
    /// <summary>
    /// Any unmatched value falls back to Center.
    /// </summary>
-   internal static SKTextAlign GetTextAlignment(this Core.Enums.TextAlignment textAlignment)
+   internal static SKTextAlign GetTextAlignment(this Core.DataInterface.TextAlignment textAlignment)
       => textAlignment switch
       {
-         Core.Enums.TextAlignment.Right => SKTextAlign.Right,
-         Core.Enums.TextAlignment.Left => SKTextAlign.Left,
-         Core.Enums.TextAlignment.Center => SKTextAlign.Center,
+         Core.DataInterface.TextAlignment.Right => SKTextAlign.Right,
+         Core.DataInterface.TextAlignment.Left => SKTextAlign.Left,
+         Core.DataInterface.TextAlignment.Center => SKTextAlign.Center,
          _ => SKTextAlign.Center
       };
 }

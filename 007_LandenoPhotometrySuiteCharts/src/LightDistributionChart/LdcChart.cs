@@ -256,7 +256,7 @@ public abstract class LdcChart : PhotometryChart
         }
 
         // Frame distance between the plane legends and their designation
-        const int distance = FrameDistance;
+        int distance = FrameDistance;
         // The sample line length is 5% of the width, e.g. 20 px for a 400 px wide area.
         var niceHeight = (int)(AoI.Extension.Width * 0.05);
         var widthForHorizontalText = Canvas.PtToPx(_settings.FontSizeNormalInPt) * 8;

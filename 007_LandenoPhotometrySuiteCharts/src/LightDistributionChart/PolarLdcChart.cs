@@ -2,17 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Landeno.PhotometrySuite.Charts.Abstractions.GfxBase;
+using Landeno.PhotometrySuite.Charts.Basics;
 using Landeno.PhotometrySuite.Charts.Abstractions.Interfaces;
 using Landeno.PhotometrySuite.Charts.Abstractions.Models;
 using Landeno.PhotometrySuite.Charts.Abstractions.Settings;
 using Landeno.PhotometrySuite.Core;
 using Landeno.PhotometrySuite.Core.Enums;
 using Landeno.PhotometrySuite.Core.Interfaces;
-using Landeno.PhotometrySuite.Core.Mathematics;
 using Landeno.PhotometrySuite.Core.MathFunctions;
 using Landeno.PhotometrySuite.Core.Models;
-using Landeno.PhotometrySuite.Model.Common;
-using Landeno.PhotometrySuite.Model.Exceptions;
 
 namespace Landeno.PhotometrySuite.Charts.LightDistributionChart;
 
@@ -47,8 +45,8 @@ public class PolarLdcChart : LdcChart, IPolarLdcChart
             FontSize = _settings.FontSizeNormalInPt,
             Background = StdBackground,
             FontColor = _settings.FontColor,
-            FontWeight = Core.Enums.FontWeight.Normal,
-            TextAlignment = Core.Enums.TextAlignment.Right,
+            FontWeight = Core.DataInterface.FontWeight.Normal,
+            TextAlignment = Core.DataInterface.TextAlignment.Right,
             BoxOrigin = BoxOrigin.Bottom
         };
     }
@@ -250,7 +248,7 @@ public class PolarLdcChart : LdcChart, IPolarLdcChart
         };
         if (_settings.ShowIntensitiesInBold)
         {
-            textStyle.FontWeight = Core.Enums.FontWeight.Bold;
+            textStyle.FontWeight = Core.DataInterface.FontWeight.Bold;
         }
 
         // Starts at ring 2 and runs past StepCount by _additionalSteps to label rings added when

@@ -1,0 +1,33 @@
+namespace Landeno.PhotometrySuite.Charts.Abstractions.Enums;
+
+/// <summary>
+/// The layers of a light distribution chart, drawn in the order of the settings' Layerorder.
+/// </summary>
+public enum LayerType
+{
+    Coordsys = 0,
+    Angles = 1,
+    Curves = 2,
+    Legend = 3,
+    Frame = 4,
+}
+
+/// <summary>
+/// How a plane's curve is stroked.
+/// </summary>
+public enum LineType
+{
+    Solid = 0,
+    Dashed = 1,
+    Dotted = 2,
+}
+
+/// <summary>
+/// Automatic takes the cartesian chart's angle range from the distribution; UserDefined takes the
+/// settings' MaximumAngle.
+/// </summary>
+public enum CartesianStepSize
+{
+    Automatic = 0,
+    UserDefined = 1,
+}

@@ -38,6 +38,11 @@ namespace PhotometryExport
         public static readonly Size PolarPhot = new Size(520, 520);
 
         /// <summary>
+        /// Image size of the polar LDC diagram saved beside a photometry
+        /// </summary>
+        public static readonly Size PolarLdcSettings = PolarPhot;
+
+        /// <summary>
         /// Image size of the regular image of an article
         /// </summary>
         public static readonly Size RegularImage = new Size(220, 220);

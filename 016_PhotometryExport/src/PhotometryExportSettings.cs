@@ -27,6 +27,8 @@ namespace PhotometryExport
         IES,
         TM14,
         LTLI,
-        NONE
+        NONE,
+        RALNEREN_4 = NONE,
+        WELNOLIOInNEC = NONE
     }
 }

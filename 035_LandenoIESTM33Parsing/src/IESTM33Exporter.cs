@@ -17,6 +17,8 @@ using Landeno.IESTM33.Model.IESTM.Utility;
 using Landeno.PhotometrySuite.Core.Public;
 using Structure;
 using StructureEnums;
+using Dimensions = Landeno.IESTM33.Model.IESTM.LuminaireNS.Dimensions;
+using File = System.IO.File;
 
 public class IESTM33Exporter
 {

@@ -48,6 +48,13 @@ namespace Structure
 
         public string GetDisplayName(int langId) => GetName(langId);
 
+        /// <summary>The texts in the language the object was read in.</summary>
+        public string GetName() => GetName(LangDepInfos.Select(ldi => ldi.LangID).FirstOrDefault());
+
+        public string GetNumber() => GetNumber(LangDepInfos.Select(ldi => ldi.LangID).FirstOrDefault());
+
+        public string GetDescription() => GetDescription(LangDepInfos.Select(ldi => ldi.LangID).FirstOrDefault());
+
         /// <summary>Sets the text of an information type in a language (0: the base text), adding the text where the object has none.</summary>
         public void SetText(int informationTypeId, int langId, string text)
         {

@@ -235,7 +235,7 @@ namespace StandardOfflinePlugin.Search
                                 : string.Empty);
                         break;
 
-                    case "article_dccontrollable":
+                    case "article_dccontrolable":
                         this.AddLuminaireData(category, ResourceRepository.Article_DcControllable,
                             l => l.DCControlable.Any()
                                 ? l.DCControlable.Select(dc => dc.Value).Aggregate((val, nxt) => val + ", " + nxt)
@@ -243,7 +243,7 @@ namespace StandardOfflinePlugin.Search
                         break;
 
                     case "article_dcmountingplace":
-                        this.AddLuminaireData(category, ResourceRepository.Article_DcMountingType,
+                        this.AddLuminaireData(category, ResourceRepository.Article_DcMountingPlace,
                             l => l.DCMountingPlace.Any()
                                 ? l.DCMountingPlace.Select(dc => dc.Value).Aggregate((val, nxt) => val + ", " + nxt)
                                 : string.Empty);
@@ -398,9 +398,7 @@ namespace StandardOfflinePlugin.Search
                         break;
 
                     case "equipment_nrlampsandname":
-                        // This uses the same header as equipment_nrlamps, so the two cannot be
-                        // requested together.
-                        this.AddEquipmentData(category, ResourceRepository.Equipment_NrLamps, e => e.NrLampsAndName);
+                        this.AddEquipmentData(category, ResourceRepository.Equipment_NrLampsAndName, e => e.NrLampsAndName);
                         break;
 
                     case "equipment_nrlampsandpower":

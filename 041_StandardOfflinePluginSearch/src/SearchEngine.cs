@@ -21,10 +21,15 @@ namespace StandardOfflinePlugin.Search
         {
             // The log file lives in the user's Personal folder, and the factory is wrapped with a
             // Warning level filter.
-            var loggerFactory = new LogLevelFilterFactory(new SimpleTextLoggerFactory(System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), @"Example Vendor\Logs\StandardOfflineCatalogue.txt")), LogLevel.Warning);
+            var loggerFactory = new LogLevelFilterFactory(new SimpleTextLoggerFactory(System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), @"Example Vendor\Logs\StandardOfflineCatalogue.txt")), LogLevel.Warn);
             this._logger = loggerFactory.CreateForType<SearchEngine>();
             // This flag controls only whether exceptions are logged before they are thrown.
             this._logging = logging;
+        }
+
+        // The search page asks for region support by name; GetRegions serves regions either way.
+        public SearchEngine(bool enableRegions, bool logging = true) : this(logging)
+        {
         }
 
         /// <summary>
@@ -123,7 +128,7 @@ namespace StandardOfflinePlugin.Search
                             case "article_dcprotection":
                                 values = this.AddDCItems(article.DCProtection, values);
                                 break;
-                            case "article_dccontrollable":
+                            case "article_dccontrolable":
                                 values = this.AddDCItems(article.DCControlable, values);
                                 break;
                             case "article_lightsourcename":
@@ -510,8 +515,8 @@ namespace StandardOfflinePlugin.Search
                     case "article_dcprotection":
                         articles = filter.ByArticleData("article_dcprotection", selectedSearchValues, articles, a => a.DCProtection.Select(x => x.Value));
                         break;
-                    case "article_dccontrollable":
-                        articles = filter.ByArticleData("article_dccontrollable", selectedSearchValues, articles, a => a.DCControlable.Select(x => x.Value));
+                    case "article_dccontrolable":
+                        articles = filter.ByArticleData("article_dccontrolable", selectedSearchValues, articles, a => a.DCControlable.Select(x => x.Value));
                         break;
                     case "article_lightsourcename":
                         articles = filter.ByArticleData("article_lightsourcename", selectedSearchValues, articles, a => a.LightSourceName);

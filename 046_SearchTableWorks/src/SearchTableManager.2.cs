@@ -2159,10 +2159,10 @@ namespace SearchTableWorks
                                                 table = Landeno.PhotometrySuite.Analytics.Module.CreateUgrCalculator(doc, UgrShr.Shr025, 0d, 2d).GetUgrTableResults();
                                             }
 
-                                            // A single reference cell is read: the reflectance set
-                                            // named DbClosed, room 6H by 4H, viewed across the
+                                            // A single reference cell is read: reflectances
+                                            // 0.7/0.5/0.2, room 4H by 6H, viewed across the
                                             // luminaire.
-                                            var ugrDb = table.GetUgrValue(Reflection.DbClosed, RoomSizeX.x6H, RoomSizeY.y4H, ViewDirection.AcrossToLuminaire);
+                                            var ugrDb = table.GetUgrValue(Reflection.Rho705020, RoomSizeX.H4, RoomSizeY.H6, ViewDirection.AcrossToLuminaire);
                                             WriteUgrEntry(articleId, langIds, ugrDb, entries, uldLeo.LightEmittingSurface.ID);
                                         }
 

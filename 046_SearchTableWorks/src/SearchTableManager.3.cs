@@ -229,9 +229,9 @@ namespace SearchTableWorks
             _settings = settings;
             // When the setting is missing, per-language databases are switched off rather than
             // keeping an earlier value.
-            if (_settings.ContainsKey("UseSearchTableDxbs"))
+            if (_settings.ContainsKey("UseSearchTablesDxb"))
             {
-                _useSearchTablesDxbs = _settings["UseSearchTableDxbs"].Flag;
+                _useSearchTablesDxbs = _settings["UseSearchTablesDxb"].Flag;
             }
             else
             {
@@ -241,7 +241,7 @@ namespace SearchTableWorks
             if (_useSearchTablesDxbs)
             {
                 _langDepAccesses = new Dictionary<int, OleDatabaseAccess>();
-                _filesToDelete = new List<string>();
+                _filesToDelete.Clear();
                 // Each language gets its own database file created from the template, emptied of
                 // every table, and kept open until the build finishes; the paths are recorded for
                 // later deletion.
@@ -352,6 +352,15 @@ namespace SearchTableWorks
             if (articleIds == null)
             {
                 throw new ArgumentNullException(nameof(articleIds));
+            }
+
+            // Updates and id-list builds come here without the settings overload, which opens the
+            // structure connection the work reads articles through.
+            if (_dba == null)
+            {
+                _dba = new DBA(_databasePath);
+                _dba.OpenDBConnection();
+                StructureCacheSettings.SetDbaCache(_dba);
             }
 
             var result = NonQueryResult.Error;

@@ -24,6 +24,7 @@ using Structure;
 using StructureEnums;
 using ZipDeCompressor;
 using Type = System.Type;
+using File = System.IO.File;
 
 namespace SearchTableWorks
 {
@@ -179,9 +180,9 @@ namespace SearchTableWorks
 					sort = "Value ASC";
 					break;
 				case "System.Int32":
-					strBuilder.Append("IdValue").Append(" = ");
+					strBuilder.Append("Id").Append(" = ");
 					strBuilder.Append(entry.Value.ToString());
-					sort = "IdValue ASC";
+					sort = "Id ASC";
 					break;
 			}
 

@@ -384,7 +384,7 @@ namespace SearchTableWorks
                         LangId = langId;
 
                         //Analog to priorly SearchTable; let LangDep be part of the SearchTable (without RowId)
-                        WriteLanguageDependendXmlTable(oleDatabaseAccess, langId, false);
+                        WriteLanguageDependendXmlTable(oleDatabaseAccess, langId, true);
                     }
                     else
                     {
@@ -462,9 +462,8 @@ namespace SearchTableWorks
                         accessoryIds = _dba.GetAccessoriesFromCombination(accCombiId),
                     }).SelectMany(accIdsWithCombi => accIdsWithCombi.accessoryIds.Select(accId => new AccessoryAndCombiId
                     {
-                        AccessoryCombinationId = accIdsWithCombi.accCombiId,
-                        AccessoryId =
-                            _dba.GetModificationNodeId(articleNodeId, accIdsWithCombi.accCombiId, accId),
+                        CombiId = accIdsWithCombi.accCombiId,
+                        Accessory = _dba.GetAccessory(accId),
                     }));
 
                 return combiIdWithSelectedAccessoryIds.ToList();
@@ -596,7 +595,7 @@ namespace SearchTableWorks
         private double GetLor(Structure.File file)
         {
             Structure.File newFile = _dba.GetFile(file.ID, true, false);
-            var photometryParser = Module.CreatePhotometryParser(Landeno.PhotometrySuite.Core.Public.LorReturnMode.FirstPhotometry);
+            var photometryParser = Landeno.PhotometrySuite.Import.Module.CreatePhotometryParser(Landeno.PhotometrySuite.Core.Public.LorReturnMode.FirstPhotometry);
 
             // The file is reloaded with its binary content, because the passed file may carry only
             // the reference; the parser returns the light output ratio of the first photometry.
@@ -614,7 +613,7 @@ namespace SearchTableWorks
         {
             // A UGR of zero counts as no value and writes no entry, so a real rating of exactly
             // zero cannot be stored.
-            if (!Landeno.PhotometrySuite.Core.Public.DoubleExtension.IsZero(ugrValue))
+            if (!Landeno.PhotometrySuite.Core.MathFunctions.DoubleExtension.IsZero(ugrValue))
             {
                 foreach (int langId in langIds)
                 {

@@ -32,7 +32,7 @@ namespace SearchTableWorks
     /// into one database per language, and collects write errors and part/category pairs that have
     /// no handling.
     /// </summary>
-    public class SearchTableManager : IDisposable
+    public partial class SearchTableManager : IDisposable
     {
         #region Private Methods
 
@@ -169,7 +169,7 @@ namespace SearchTableWorks
                                         // Without such an info no entry is added.
                                         foreach (var langInfo in lamp.LangDepInfos)
                                         {
-                                            if (langInfo.InformationTypeID == (int)Dial.Information.InformationType.ItProductURL)
+                                            if (langInfo.InformationTypeID == (int)InformationType.ItProductURL)
                                             {
                                                 var value = langInfo.ID;
                                                 foreach (var langId in langIds)
@@ -243,7 +243,7 @@ namespace SearchTableWorks
                                                                                     productAndPart.Key,
                                                                                     productAndPart.Value,
                                                                                     val.ToString(),
-                                                                                    dxID: dc.DxID, lampSearchTableID: lamp.ID);
+                                                                                    null, dc.DxID, lamp.ID);
                                                 if (updateList.Contains(sEntry) == false)
                                                     updateList.Add(sEntry);
                                             }
@@ -632,140 +632,140 @@ namespace SearchTableWorks
 
                                     case SearchCategories.Performance:
                                         AddFreeTextEntries(lamp, langIds, productAndPart, entryId,
-                                                           (int)Dial.Information.InformationType.ItFreeText1, updateList);
+                                                           (int)InformationType.ItFreeText1, updateList);
                                         break;
 
                                     // Text2
 
                                     case SearchCategories.Performance2:
                                         AddFreeTextEntries(lamp, langIds, productAndPart, entryId,
-                                                           (int)Dial.Information.InformationType.ItFreeText2, updateList);
+                                                           (int)InformationType.ItFreeText2, updateList);
                                         break;
 
                                     // Text3
 
                                     case SearchCategories.Features:
                                         AddFreeTextEntries(lamp, langIds, productAndPart, entryId,
-                                                           (int)Dial.Information.InformationType.ItFreeText3, updateList);
+                                                           (int)InformationType.ItFreeText3, updateList);
                                         break;
 
                                     // Text4
 
                                     case SearchCategories.Range:
                                         AddFreeTextEntries(lamp, langIds, productAndPart, entryId,
-                                                           (int)Dial.Information.InformationType.ItFreeText4, updateList);
+                                                           (int)InformationType.ItFreeText4, updateList);
                                         break;
 
                                     // Text5
 
                                     case SearchCategories.Design:
                                         AddFreeTextEntries(lamp, langIds, productAndPart, entryId,
-                                                           (int)Dial.Information.InformationType.ItFreeText5, updateList);
+                                                           (int)InformationType.ItFreeText5, updateList);
                                         break;
 
                                     // Text6
 
                                     case SearchCategories.AdditionalText1:
                                         AddFreeTextEntries(lamp, langIds, productAndPart, entryId,
-                                                           (int)Dial.Information.InformationType.ItFreeText6, updateList);
+                                                           (int)InformationType.ItFreeText6, updateList);
                                         break;
 
                                     // Text7
 
                                     case SearchCategories.AdditionalText2:
                                         AddFreeTextEntries(lamp, langIds, productAndPart, entryId,
-                                                           (int)Dial.Information.InformationType.ItFreeText7, updateList);
+                                                           (int)InformationType.ItFreeText7, updateList);
                                         break;
 
                                     // Text8
 
                                     case SearchCategories.AdditionalText3:
                                         AddFreeTextEntries(lamp, langIds, productAndPart, entryId,
-                                                           (int)Dial.Information.InformationType.ItFreeText8, updateList);
+                                                           (int)InformationType.ItFreeText8, updateList);
                                         break;
 
                                     // Text9
 
                                     case SearchCategories.AdditionalText4:
                                         AddFreeTextEntries(lamp, langIds, productAndPart, entryId,
-                                                           (int)Dial.Information.InformationType.ItFreeText9, updateList);
+                                                           (int)InformationType.ItFreeText9, updateList);
                                         break;
 
                                     // Text10
 
                                     case SearchCategories.AdditionalText5:
                                         AddFreeTextEntries(lamp, langIds, productAndPart, entryId,
-                                                           (int)Dial.Information.InformationType.ItFreeText10, updateList);
+                                                           (int)InformationType.ItFreeText10, updateList);
                                         break;
 
                                     // Text11
 
                                     case SearchCategories.AdditionalText6:
                                         AddFreeTextEntries(lamp, langIds, productAndPart, entryId,
-                                                           (int)Dial.Information.InformationType.ItFreeText11, updateList);
+                                                           (int)InformationType.ItFreeText11, updateList);
                                         break;
 
                                     // Text12
 
                                     case SearchCategories.AdditionalText7:
                                         AddFreeTextEntries(lamp, langIds, productAndPart, entryId,
-                                                           (int)Dial.Information.InformationType.ItFreeText12, updateList);
+                                                           (int)InformationType.ItFreeText12, updateList);
                                         break;
 
                                     // Text13
 
                                     case SearchCategories.AdditionalText8:
                                         AddFreeTextEntries(lamp, langIds, productAndPart, entryId,
-                                                           (int)Dial.Information.InformationType.ItFreeText13, updateList);
+                                                           (int)InformationType.ItFreeText13, updateList);
                                         break;
 
                                     // Text14
 
                                     case SearchCategories.AdditionalText9:
                                         AddFreeTextEntries(lamp, langIds, productAndPart, entryId,
-                                                           (int)Dial.Information.InformationType.ItFreeText14, updateList);
+                                                           (int)InformationType.ItFreeText14, updateList);
                                         break;
 
                                     // Text15
 
                                     case SearchCategories.AdditionalText10:
                                         AddFreeTextEntries(lamp, langIds, productAndPart, entryId,
-                                                           (int)Dial.Information.InformationType.ItFreeText15, updateList);
+                                                           (int)InformationType.ItFreeText15, updateList);
                                         break;
 
                                     // Text16
 
                                     case SearchCategories.AdditionalText11:
                                         AddFreeTextEntries(lamp, langIds, productAndPart, entryId,
-                                                           (int)Dial.Information.InformationType.ItFreeText16, updateList);
+                                                           (int)InformationType.ItFreeText16, updateList);
                                         break;
 
                                     // Text17
 
                                     case SearchCategories.AdditionalText12:
                                         AddFreeTextEntries(lamp, langIds, productAndPart, entryId,
-                                                           (int)Dial.Information.InformationType.ItFreeText17, updateList);
+                                                           (int)InformationType.ItFreeText17, updateList);
                                         break;
 
                                     // Text18
 
                                     case SearchCategories.AdditionalText13:
                                         AddFreeTextEntries(lamp, langIds, productAndPart, entryId,
-                                                           (int)Dial.Information.InformationType.ItFreeText18, updateList);
+                                                           (int)InformationType.ItFreeText18, updateList);
                                         break;
 
                                     // Text19
 
                                     case SearchCategories.AdditionalText14:
                                         AddFreeTextEntries(lamp, langIds, productAndPart, entryId,
-                                                           (int)Dial.Information.InformationType.ItFreeText19, updateList);
+                                                           (int)InformationType.ItFreeText19, updateList);
                                         break;
 
                                     // Text20
 
                                     case SearchCategories.AdditionalText15:
                                         AddFreeTextEntries(lamp, langIds, productAndPart, entryId,
-                                                           (int)Dial.Information.InformationType.ItFreeText20, updateList);
+                                                           (int)InformationType.ItFreeText20, updateList);
                                         break;
 
                                     // Texts beyond 20
@@ -940,7 +940,7 @@ namespace SearchTableWorks
                                             // error.
                                             foreach (var info in (lamp as BasicObject).Infos)
                                             {
-                                                if (info.InformationTypeID == (int)Dial.Information.InformationType.ItLampSuspensionType &&
+                                                if (info.InformationTypeID == (int)InformationType.ItLampSuspensionType &&
                                                     info.DialDefined == Convert.ToInt32(SpecialStatus.SetDefined))
                                                 {
                                                     var value = info.Content;

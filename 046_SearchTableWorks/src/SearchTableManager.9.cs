@@ -19,6 +19,7 @@ using Structure;
 using StructureEnums;
 using Convert = System.Convert;
 using File = Structure.File;
+using Module = Structure.Module;
 
 namespace SearchTableWorks
 {

@@ -3,6 +3,7 @@ using StructureEnums;
 using System;
 using System.Collections.Generic;
 using SearchTableWorksEnums;
+using File = Structure.File;
 
 namespace SearchTableWorks
 {

@@ -51,10 +51,10 @@ namespace SearchTableWorks
 
         private DataTable _table;
         /// <summary>
-        /// A two-level lookup from an Int32 key to a further Int32-to-string map. It is created
-        /// empty here, so it can be read before anything has filled it.
+        /// A two-level lookup from an Int32 key to a further Int32-to-string map. It starts null
+        /// and is filled on first use.
         /// </summary>
-        private Dictionary<Int32, Dictionary<Int32, String>> _productTypeNames = new Dictionary<Int32, Dictionary<Int32, String>>();
+        private Dictionary<Int32, Dictionary<Int32, String>> _productTypeNames;
         private bool _isBigDatabase = false;
         private List<KeyValuePair<String, String>> _searchTableFields = new List<KeyValuePair<String, String>>();
         private List<EntryError> _errors;

@@ -177,6 +177,8 @@ namespace StandardOfflinePlugin.Translations.Repository
 
         public static string Article_DcMountingType => GetTranslation("Article_DCMountingType");
 
+        public static string Article_DcMountingPlace => GetTranslation("Article_DCMountingPlace");
+
         public static string Article_DCLightDistribution => GetTranslation("Article_DCLightDistribution");
 
         public static string Article_DcAdjustability => GetTranslation("Article_DCAdjustability");

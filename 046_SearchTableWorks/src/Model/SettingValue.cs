@@ -8,6 +8,16 @@ namespace SearchTableWorks.Model
     public class SettingValue
     {
         /// <summary>
+        /// Each flag fills its own slot: the boolean, the number (1 when set) and the string.
+        /// </summary>
+        public SettingValue(bool flag, bool numeric, bool text, string value = null)
+        {
+            Flag = flag;
+            NumericValue = numeric ? 1d : 0d;
+            Value = text ? value : null;
+        }
+
+        /// <summary>
         /// Nothing here keeps only one of these three filled; a reader must pick which to use.
         /// </summary>
         public string Value { get; set; }

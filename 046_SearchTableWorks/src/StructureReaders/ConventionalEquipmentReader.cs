@@ -380,7 +380,7 @@ namespace SearchTableWorks.StructureReaders
                         var entryName = equipment.NoLamps + " x " + lampGeom.GetName(langId) + " " +
                                         Math.Round(lampGeom.LampData.Power, 2).ToString(culture) + "W";
                         entries.Add(new SearchTableEntry(articleId, langId, productPart, searchCategory, 
-                            entryName, Math.Round(lampGeom.LampData.Power, 2) * equipment.NoLamps, equipmentID:equipment.ID));
+                            entryName, Math.Round(lampGeom.LampData.Power, 2) * equipment.NoLamps, null, equipment.ID));
                     }
                 }
                 else
@@ -391,7 +391,7 @@ namespace SearchTableWorks.StructureReaders
                         var entryName = equipment.NoLamps + " x " + module.GetName(langId) + " " + 
                                         Math.Round(module.TotalLoad, 2).ToString(culture) + "W";
                         entries.Add(new SearchTableEntry(articleId, langId, productPart, searchCategory, 
-                            entryName, Math.Round(module.TotalLoad, 2) * equipment.NoLamps, equipmentID: equipment.ID));
+                            entryName, Math.Round(module.TotalLoad, 2) * equipment.NoLamps, null, equipment.ID));
                     }
                 }
             }
@@ -427,7 +427,7 @@ namespace SearchTableWorks.StructureReaders
                     {
                         entries.Add(new SearchTableEntry(articleId, langId, productPart, searchCategory, 
                             equipment.NoLamps + " x " + Math.Round(lampGeom.LampData.Power, 2).ToString(culture) + " W",
-                            Math.Round(lampGeom.LampData.Power, 2) * equipment.NoLamps, equipmentID: equipment.ID));
+                            Math.Round(lampGeom.LampData.Power, 2) * equipment.NoLamps, null, equipment.ID));
                     }
                 }
                 else
@@ -437,7 +437,7 @@ namespace SearchTableWorks.StructureReaders
                     {
                         entries.Add(new SearchTableEntry(articleId, langId, productPart, searchCategory, 
                             equipment.NoLamps + " x " + Math.Round(module.TotalLoad, 2).ToString(culture) + " W", 
-                            Math.Round(module.TotalLoad, 2) * equipment.NoLamps, equipmentID: equipment.ID));
+                            Math.Round(module.TotalLoad, 2) * equipment.NoLamps, null, equipment.ID));
                     }
                 }
             }

@@ -152,5 +152,12 @@ namespace Structure
                 return text;
             return BaseContent ?? Content;
         }
+
+        /// <summary>
+        /// With fallBack as GetContent(langId); without, only the text of that language (empty where
+        /// it has none).
+        /// </summary>
+        public string GetContent(int langId, bool fallBack) =>
+            fallBack || langId == 0 ? GetContent(langId) : Translations.TryGetValue(langId, out var text) ? text : string.Empty;
     }
 }

@@ -21,6 +21,7 @@ namespace PdfStandardDocument
     using SkiaSharp;
 
     using System.IO;
+    using File = System.IO.File;
 
     /// <summary>
     /// Builds datasheet documents for articles or lamps by filling a stylesheet template, rendering
@@ -224,7 +225,7 @@ namespace PdfStandardDocument
             RenderPdf(fileName);
 
             // Any failure to launch a viewer is ignored, so a missing PDF association does not
-            // fail the run. The finally block still removes the stylesheet.
+            // fail the run. The finally block still removes the temporary stylesheet.
             try
             {
                 // Start pdf with default programm
@@ -245,7 +246,7 @@ namespace PdfStandardDocument
             finally
             {
                 // Remove temp xsl
-                if (File.Exists(stylesheet))
+                if (stylesheet != DatasheetStylePath && File.Exists(stylesheet))
                 {
                     File.Delete(stylesheet);
                 }
@@ -256,6 +257,7 @@ namespace PdfStandardDocument
 
         public void CreateLampPdf(List<LampGeometry> lamps, int lcid, DBA dba, string fileName, ManuInfoFallback manuInfoFallback)
         {
+            _articles = new List<Article>();
             if (lcid == 0)
             {
                 lcid = 2057;
@@ -353,7 +355,7 @@ namespace PdfStandardDocument
             finally
             {
                 // Remove temp xsl
-                if (File.Exists(stylesheet))
+                if (stylesheet != DatasheetStylePath && File.Exists(stylesheet))
                 {
                     File.Delete(stylesheet);
                 }
@@ -588,7 +590,7 @@ namespace PdfStandardDocument
             {
                 LanguageDependentInformation languageDependentInformation = new LanguageDependentInformation
                 {
-                    LandenoDefined = 0,
+                    DialDefined = 0,
                     InformationTypeID = 36,
                     TypeName = type,
                     Content = content
@@ -603,7 +605,7 @@ namespace PdfStandardDocument
             {
                 LanguageDependentInformation languageDependentInformation = new LanguageDependentInformation
                 {
-                    LandenoDefined = 0,
+                    DialDefined = 0,
                     InformationTypeID = 36,
                     TypeName = type,
                     Content = content
@@ -1078,7 +1080,7 @@ namespace PdfStandardDocument
            _ecrion.AssignText("ManufAdress", manuInfo.Adress);
            _ecrion.AssignText("ManufMail", manuInfo.Mail);
            // The database version follows the notice text directly, with no separator added.
-           _ecrion.AssignText("ManufNoticeLandeno", Translation.NoticeCreatedByLandeno + manuInfo.DbVersion);
+           _ecrion.AssignText("ManufNoticeLandeno", Translation.NoticeCreatedByDial + manuInfo.DbVersion);
            _ecrion.AssignText("ManufWeb", manuInfo.Url);
            _ecrion.AssignPicture("ManufLogo", manuInfo.Logo);
         }

@@ -24,5 +24,7 @@ namespace Landeno.PlugInComponents.Translations
         public static string RotationG0 => ResourceManager.GetString(nameof(RotationG0), Culture);
         public static string DegreesUnit => ResourceManager.GetString(nameof(DegreesUnit), Culture);
         public static string UnexpectedErrorOccured => ResourceManager.GetString(nameof(UnexpectedErrorOccured), Culture);
+        public static string MillimeterUnit => ResourceManager.GetString(nameof(MillimeterUnit), Culture);
+        public static string EmergencyLightingOnly => ResourceManager.GetString(nameof(EmergencyLightingOnly), Culture);
     }
 }

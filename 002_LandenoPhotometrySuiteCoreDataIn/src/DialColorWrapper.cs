@@ -149,6 +149,7 @@ namespace Landeno.PhotometrySuite.Core.DataInterface
         public static implicit operator DialColorWrapper(string hexCode) => new(hexCode);
         public static implicit operator SKColor(DialColorWrapper d) => d._color;
         public static implicit operator DialColorWrapper(SKColor d) => new(d);
+        public static explicit operator DialColorWrapper(uint value) => new(value);
 
         /// <summary>
         /// Only the first prefix found is handled, and every occurrence of it is removed. Six

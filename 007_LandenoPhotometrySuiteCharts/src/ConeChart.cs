@@ -487,7 +487,7 @@ public class ConeChart : PhotometryChart, IConeChart
             Size2D dimension = MeasureText(text, _settings.FontName, _settings.FontSizeNormalInPt);
             Canvas.Childrens.Add(GfxFactory.Text(text, position.X, position.Y, dimension.Width, _leftStyle, false, null));
         }
-        TextStyle style = _rightStyle;
+        TextStyle style = new(_rightStyle);
         if (_settings.ShowIlluminanceValuesInBold)
             style.FontWeight = FontWeight.Bold;
         string valueText = string.Format(CultureInfo.InvariantCulture, "{0:F0}", intensity);
@@ -498,7 +498,7 @@ public class ConeChart : PhotometryChart, IConeChart
     private void DrawOffsetsAndDiameter()
     {
         int valuePositionOffset = _beamAngles.Count + 1;
-        TextStyle centerStyle = _centerStyle;
+        TextStyle centerStyle = new(_centerStyle);
         if (_settings.ShowDiameterValuesInBold)
             centerStyle.FontWeight = FontWeight.Bold;
 
@@ -601,7 +601,7 @@ public class ConeChart : PhotometryChart, IConeChart
     /// <param name="p">The position to draw the content.</param>
     private void DrawHeaderContent(MutablePoint2D p)
     {
-        TextStyle legendStyle = _legendLeftStyle;
+        TextStyle legendStyle = new(_legendLeftStyle);
         legendStyle.FontSize = _settings.FontSizeProductDescriptionInPt;
         // Adds Top to the existing origin flags rather than replacing them.
         legendStyle.BoxOrigin |= BoxOrigin.Top;

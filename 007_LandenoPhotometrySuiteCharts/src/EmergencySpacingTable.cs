@@ -1,15 +1,10 @@
 using Landeno.PhotometrySuite.Analytics.Abstractions;
 using Landeno.PhotometrySuite.Charts.Abstractions;
-using Landeno.PhotometrySuite.Charts.Abstractions.Defaults;
 using Landeno.PhotometrySuite.Charts.Abstractions.GfxBase;
-using Landeno.PhotometrySuite.Charts.Abstractions.Helpers;
 using Landeno.PhotometrySuite.Charts.Abstractions.Interfaces;
 using Landeno.PhotometrySuite.Charts.Abstractions.Settings;
 using Landeno.PhotometrySuite.Core.Interfaces;
-using Landeno.PhotometrySuite.Core.Interfaces.Exceptions;
-using Landeno.PhotometrySuite.Core.Interfaces.Models;
 using Landeno.PhotometrySuite.Core.Models;
-using Landeno.PhotometrySuite.Core.Models.Models;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -126,7 +121,7 @@ namespace Landeno.PhotometrySuite.Charts
 
             var exception = new LuminaireFluxIsZeroException("idOmega", ExceptionAndMessageStrings.LuminaireFluxIsZeroString);
 
-            throw new EmergencySpacingTableRenderingException(string.Empty, ExceptionAndMessageStrings.ConeChartRenderIssueString, exception);
+            throw new EmergencySpacingTableRenderingException(string.Empty, ExceptionAndMessageStrings.EmergencySpacingTableRenderIssueString, exception);
         }
 
         private void CalculatingTableWidthHeight()

@@ -131,8 +131,42 @@ namespace Landeno.PhotometrySuite.Charts;
                 var exception = new LuminaireFluxIsZeroException(
                     "idOmega",
                     ExceptionAndMessageStrings.LuminaireFluxIsZeroString);
-                throw new EmergencySpacingTableRenderingException(string.Empty, ExceptionAndMessageStrings.ConeChartRenderIssueString, exception);
+                throw new EmergencySpacingTableRenderingException(string.Empty, ExceptionAndMessageStrings.EmergencySpacingTableRenderIssueString, exception);
             }
+        }
+
+        /// <summary>
+        /// The table can be drawn when the luminaire has a flux; otherwise the handler is told.
+        /// </summary>
+        public override bool IsAvailable()
+        {
+            double luminairFlux = Data.Calculations.IntegratedFluxes.Sum;
+            bool fluxIsZero = luminairFlux.Equals(0) || luminairFlux.Equals(double.NaN);
+            if (fluxIsZero)
+            {
+                Data.MsgHandler.SendMessage(this, new MessageEventArgs(MessageType.Error, ExceptionAndMessageStrings.LuminaireFluxIsZeroString));
+            }
+
+            return !fluxIsZero;
+        }
+
+        /// <summary>
+        /// The table has no legend.
+        /// </summary>
+        protected override void DrawLegend()
+        {
+        }
+
+        protected override int GetLegendHeight()
+        {
+            return 0;
+        }
+
+        /// <summary>
+        /// The grid is drawn from the data table's start point (DrawCoordinateSystem(Point2D)).
+        /// </summary>
+        protected override void DrawCoordinateSystem()
+        {
         }
 
         private void CalculatingTableWidthHeight()

@@ -21,5 +21,6 @@ internal static class ExceptionAndMessageStrings
     public static string UgrTableChartRenderIssueString => Defaults.UgrTableChartRenderIssue;
     public static string ConeChartRenderIssueString => Defaults.ConeChartRenderIssue;
     public static string IsoluxChartRenderIssueString => Defaults.IsoluxChartRenderIssue;
+    public static string EmergencySpacingTableRenderIssueString => Defaults.EmergencySpacingTableRenderIssue;
     public static string AtLeastOneBeamAngle180OrAbove => Defaults.AtLeastOneBeamAngle180OrAbove;
 }

@@ -63,10 +63,6 @@ public class LuminanceChartRenderingException : PhotometrySuiteException
     }
 }
 
-/// <summary>
-/// ExceptionAndMessageStrings has no render-issue message for this table. Callers must supply their
-/// own text.
-/// </summary>
 [Serializable]
 public class EmergencySpacingTableRenderingException : PhotometrySuiteException
 {

@@ -49,6 +49,18 @@ public class LightDistributionDataTableChart : DataTableChart, ILightDistributio
         _dimensionsCalculator = new LightDistributionDataTableDimensionsCalculator();
     }
 
+    /// <summary>
+    /// Every distribution has a table of its values.
+    /// </summary>
+    public override bool IsAvailable()
+    {
+        return true;
+    }
+
+    public override void ValidateAndThrow()
+    {
+    }
+
     public override bool Create()
     {
         base.Create();
@@ -106,7 +118,7 @@ public class LightDistributionDataTableChart : DataTableChart, ILightDistributio
     internal double[] CalculateDataTableForLuminanceTable(double flux)
     {
         var list = new List<double>();
-        ILightEmittingObjectImmutable leo = _photometryData.ReadModel.Leos.First();
+        ILightEmittingObject leo = _photometryData.ReadModel.Leos.First();
         foreach (double cAngle in _photometryData.CAngles)
         {
             // C planes form the outer loop, so values are grouped per C plane, with gamma angles

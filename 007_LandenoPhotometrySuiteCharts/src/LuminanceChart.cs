@@ -7,7 +7,6 @@ using Landeno.PhotometrySuite.Charts.Abstractions.Models;
 using Landeno.PhotometrySuite.Charts.Abstractions.Settings;
 using Landeno.PhotometrySuite.Core;
 using Landeno.PhotometrySuite.Core.Enums;
-using Landeno.PhotometrySuite.Core.FileIO.Exceptions;
 using Landeno.PhotometrySuite.Core.Interfaces;
 using Landeno.PhotometrySuite.Core.MathFunctions;
 using Landeno.PhotometrySuite.Core.Models;

@@ -64,21 +64,21 @@ public class UgrTableChart : PhotometryChart, IUgrTableChart
 		};
 		// Each style starts from the huge style and overrides only the size, weight or alignment
 		// it needs.
-		_bigFontStyle = _hugeFontStyle;
+		_bigFontStyle = new TextStyle(_hugeFontStyle);
 		_bigFontStyle.FontSize = _settings.FontSizeNormalInPt;
 		_bigFontStyle.FontWeight = FontWeight.Bold;
-		_normalFontStyle = _hugeFontStyle;
+		_normalFontStyle = new TextStyle(_hugeFontStyle);
 		_normalFontStyle.FontSize = _settings.FontSizeNormalInPt;
 		_normalFontStyle.FontWeight = FontWeight.Normal;
-		_smallFontStyle = _hugeFontStyle;
+		_smallFontStyle = new TextStyle(_hugeFontStyle);
 		_smallFontStyle.FontSize = _settings.FontSizeSmallInPt;
 		_smallFontStyle.FontWeight = FontWeight.Normal;
 		// Derived from the normal style, so it must stay after the normal style's size and weight
 		// are set.
-		_normalCenterFontStyle = _normalFontStyle;
+		_normalCenterFontStyle = new TextStyle(_normalFontStyle);
 		_normalCenterFontStyle.BoxOrigin = BoxOrigin.MiddleCenter;
 		_normalCenterFontStyle.TextAlignment = TextAlignment.Center;
-		_normalRightFontStyle = _normalFontStyle;
+		_normalRightFontStyle = new TextStyle(_normalFontStyle);
 		_normalRightFontStyle.BoxOrigin = BoxOrigin.MiddleRight;
 		_normalRightFontStyle.TextAlignment = TextAlignment.Right;
 	}
@@ -290,22 +290,22 @@ public class UgrTableChart : PhotometryChart, IUgrTableChart
 		int num2 = (int)((double)_dataColumnWidth / 5.0);
 		for (int i = 0; i < _ugrTableSize.CountOfDimensions; i++)
 		{
-			Canvas.Childrens.Add(GfxFactory.Text($"{_ugrCalculation.Dimensions[i, 0]}Bottom", p.X + num, p.Y, num, _normalRightFontStyle));
+			Canvas.Childrens.Add(GfxFactory.Text($"{_ugrCalculation.Dimensions[i, 0]}H", p.X + num, p.Y, num, _normalRightFontStyle));
 			p.X += num;
-			Canvas.Childrens.Add(GfxFactory.Text($"{_ugrCalculation.Dimensions[i, 1]}Bottom", p.X + num, p.Y, num, _normalRightFontStyle));
+			Canvas.Childrens.Add(GfxFactory.Text($"{_ugrCalculation.Dimensions[i, 1]}H", p.X + num, p.Y, num, _normalRightFontStyle));
 			p.X = _firstColumnWidth;
 			int countOfReflections = _ugrTableSize.CountOfReflections;
 			for (int j = 0; j < countOfReflections; j++)
 			{
 				// Results are flattened per view direction as row * countOfReflections + column.
 				// With 5 reflectance columns, row 2 and column 3 read index 13.
-				string text = string.Format(CultureInfo.InvariantCulture, "{0:F1}", _ugrTableResults.UgrValues[ViewDirection.Length][i * countOfReflections + j]);
+				string text = string.Format(CultureInfo.InvariantCulture, "{0:F1}", _ugrTableResults.UgrValues[ViewDirection.Crosswise][i * countOfReflections + j]);
 				Canvas.Childrens.Add(GfxFactory.Text(text, (double)p.X + (double)num2 / 2.0, p.Y, num2, _normalCenterFontStyle));
 				p.X += num2;
 			}
 			for (int j = 0; j < countOfReflections; j++)
 			{
-				string text2 = string.Format(CultureInfo.InvariantCulture, "{0:F1}", _ugrTableResults.UgrValues[ViewDirection.Crosswise][i * countOfReflections + j]);
+				string text2 = string.Format(CultureInfo.InvariantCulture, "{0:F1}", _ugrTableResults.UgrValues[ViewDirection.Endwise][i * countOfReflections + j]);
 				Canvas.Childrens.Add(GfxFactory.Text(text2, (double)p.X + (double)num2 / 2.0, p.Y, num2, _normalCenterFontStyle));
 				p.X += num2;
 			}
@@ -345,11 +345,11 @@ public class UgrTableChart : PhotometryChart, IUgrTableChart
 		{
 			// Three spacing factors, formatted with the invariant culture so that the decimal
 			// point does not depend on locale.
-			Canvas.Childrens.Add(GfxFactory.Text(string.Format(CultureInfo.InvariantCulture, "S = {0:F1}Bottom", _ugrCalculation.DistanceFactor[i]), (double)p.X + (double)_firstColumnWidth / 2.0, p.Y, _firstColumnWidth, _normalCenterFontStyle));
+			Canvas.Childrens.Add(GfxFactory.Text(string.Format(CultureInfo.InvariantCulture, "S = {0:F1}H", _ugrCalculation.DistanceFactor[i]), (double)p.X + (double)_firstColumnWidth / 2.0, p.Y, _firstColumnWidth, _normalCenterFontStyle));
 			p.X += _firstColumnWidth;
-			Canvas.Childrens.Add(GfxFactory.Text(_ugrTableResults.GetCorrectionSummandsForVariationsAsString(ViewDirection.Length, i), (double)p.X + (double)_dataColumnWidth / 2.0, p.Y, _dataColumnWidth, _normalCenterFontStyle));
-			p.X += _dataColumnWidth;
 			Canvas.Childrens.Add(GfxFactory.Text(_ugrTableResults.GetCorrectionSummandsForVariationsAsString(ViewDirection.Crosswise, i), (double)p.X + (double)_dataColumnWidth / 2.0, p.Y, _dataColumnWidth, _normalCenterFontStyle));
+			p.X += _dataColumnWidth;
+			Canvas.Childrens.Add(GfxFactory.Text(_ugrTableResults.GetCorrectionSummandsForVariationsAsString(ViewDirection.Endwise, i), (double)p.X + (double)_dataColumnWidth / 2.0, p.Y, _dataColumnWidth, _normalCenterFontStyle));
 			p.X = 0;
 			p.Y += _normalTextHeight;
 		}
@@ -364,16 +364,16 @@ public class UgrTableChart : PhotometryChart, IUgrTableChart
 		p.Y += num - 6 * HalfLineSpacing;
 		Canvas.Childrens.Add(GfxFactory.Text(_settings.TextForStandardTable, (double)p.X + (double)_firstColumnWidth / 2.0, p.Y, _firstColumnWidth, _normalCenterFontStyle));
 		p.X += _firstColumnWidth;
-		Canvas.Childrens.Add(GfxFactory.Text(_ugrTableResults.GetStdTableValueAsString(ViewDirection.Length), (double)p.X + (double)_dataColumnWidth / 2.0, p.Y, _dataColumnWidth, _normalCenterFontStyle));
-		p.X += _dataColumnWidth;
 		Canvas.Childrens.Add(GfxFactory.Text(_ugrTableResults.GetStdTableValueAsString(ViewDirection.Crosswise), (double)p.X + (double)_dataColumnWidth / 2.0, p.Y, _dataColumnWidth, _normalCenterFontStyle));
+		p.X += _dataColumnWidth;
+		Canvas.Childrens.Add(GfxFactory.Text(_ugrTableResults.GetStdTableValueAsString(ViewDirection.Endwise), (double)p.X + (double)_dataColumnWidth / 2.0, p.Y, _dataColumnWidth, _normalCenterFontStyle));
 		p.X = 0;
 		p.Y += num - 6 * HalfLineSpacing;
 		Canvas.Childrens.Add(GfxFactory.Text(_settings.TextForCorrectionSummand, (double)p.X + (double)_firstColumnWidth / 2.0, p.Y, _firstColumnWidth, _normalCenterFontStyle));
 		p.X += _firstColumnWidth;
-		Canvas.Childrens.Add(GfxFactory.Text(_ugrTableResults.GetCorrectionSummandAsString(ViewDirection.Length), (double)p.X + (double)_dataColumnWidth / 2.0, p.Y, _dataColumnWidth, _normalCenterFontStyle));
-		p.X += _dataColumnWidth;
 		Canvas.Childrens.Add(GfxFactory.Text(_ugrTableResults.GetCorrectionSummandAsString(ViewDirection.Crosswise), (double)p.X + (double)_dataColumnWidth / 2.0, p.Y, _dataColumnWidth, _normalCenterFontStyle));
+		p.X += _dataColumnWidth;
+		Canvas.Childrens.Add(GfxFactory.Text(_ugrTableResults.GetCorrectionSummandAsString(ViewDirection.Endwise), (double)p.X + (double)_dataColumnWidth / 2.0, p.Y, _dataColumnWidth, _normalCenterFontStyle));
 		p.Y += _normalTextHeight + HalfLineSpacing;
 		Canvas.Childrens.Add(GfxFactory.Line(0.0, p.Y, AoI.Extension.Width, p.Y, strokeStyle));
 		_verticalBottomLinePosition = p.Y;

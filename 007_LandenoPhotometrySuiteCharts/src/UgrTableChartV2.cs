@@ -4,18 +4,13 @@ namespace Landeno.PhotometrySuite.Charts;
 using System;
 using System.Globalization;
 using Abstractions.Enums;
-using Abstractions.Exceptions;
 using Abstractions.GfxBase;
-using Abstractions.GfxBase.Enums;
 using Abstractions.Interfaces;
 using Abstractions.Settings;
 using Analytics.Abstractions;
 using Core.Enums;
 using Core.Interfaces;
 using Core.Models;
-using Extensions;
-using ExceptionAndMessageStrings = Core.Models.ExceptionAndMessageStrings;
-using LegendEntry = Abstractions.Settings.LegendEntry;
 #endregion
 
 /// <summary>
@@ -375,7 +370,7 @@ public class UgrTableChartV2 : DataTableChart, IUgrTableChart
 					_emptyRows++;
 				}
 
-				Canvas.Childrens.Add(GfxFactory.Text(angle.ToString(CultureInfo.InvariantCulture) + "Bottom", offsetX, cursor.Y, _halfFirstColumnWidth, _settings.UgrValuesRowHeader, false, null, _cellHeight));
+				Canvas.Childrens.Add(GfxFactory.Text(angle.ToString(CultureInfo.InvariantCulture) + "H", offsetX, cursor.Y, _halfFirstColumnWidth, _settings.UgrValuesRowHeader, false, null, _cellHeight));
 
 				lastAngle = angle;
 			}
@@ -383,12 +378,12 @@ public class UgrTableChartV2 : DataTableChart, IUgrTableChart
 			Canvas.Childrens.Add(GfxFactory.Text(string.Empty, offsetX, cursor.Y, _halfFirstColumnWidth, insideStyle, false, null, _cellHeight));
 			offsetX += _halfFirstColumnWidth;
 
-			Canvas.Childrens.Add(GfxFactory.Text(_ugrCalculation.Dimensions[i, 1].ToString(CultureInfo.InvariantCulture) + "Bottom", offsetX, cursor.Y, _halfFirstColumnWidth, _settings.UgrValuesRowHeader, false, null, _cellHeight));
+			Canvas.Childrens.Add(GfxFactory.Text(_ugrCalculation.Dimensions[i, 1].ToString(CultureInfo.InvariantCulture) + "H", offsetX, cursor.Y, _halfFirstColumnWidth, _settings.UgrValuesRowHeader, false, null, _cellHeight));
 
 			// main table
 			offsetX = cursor.X + _firstColumnWidth;
-			// The blocks follow the enum's declaration order from left to right.
-			foreach (ViewDirection direction in Enum.GetValues(typeof(ViewDirection)))
+			// The blocks follow the enum's values (Crosswise, then Endwise) from left to right.
+			foreach (ViewDirection direction in Enum.GetValues(typeof(ViewDirection)).Cast<ViewDirection>().Distinct())
 			{
 				for (var j = 0; j < _reflectionCount; j++)
 				{
@@ -455,7 +450,7 @@ public class UgrTableChartV2 : DataTableChart, IUgrTableChart
 			}
 
 			// draws 1st column where "S = x.y" text is, we know _firstColumnWidth because it was calculated on CalculateCellDimensions
-			Canvas.Childrens.Add(GfxFactory.Text(string.Format(CultureInfo.InvariantCulture, "S = {0:F1}Bottom", _ugrCalculation.DistanceFactor[i]), offsetX, cursor.Y, _firstColumnWidth, variationBlockStyle, false, null, _cellHeight));
+			Canvas.Childrens.Add(GfxFactory.Text(string.Format(CultureInfo.InvariantCulture, "S = {0:F1}H", _ugrCalculation.DistanceFactor[i]), offsetX, cursor.Y, _firstColumnWidth, variationBlockStyle, false, null, _cellHeight));
 
 			offsetX += _firstColumnWidth;
 			Canvas.Childrens.Add(GfxFactory.Text(localResults.GetCorrectionSummandsForVariationsAsString(ViewDirection.AcrosswiseAxisOfRoom, i), offsetX, cursor.Y, _reflectionCount * _cellWidth, variationBlockStyle, false, null, _cellHeight));

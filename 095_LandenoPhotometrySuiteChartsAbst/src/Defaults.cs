@@ -16,6 +16,7 @@ public static class Defaults
     public static string UgrTableChartRenderIssue => "The UGR table cannot be rendered.";
     public static string ConeChartRenderIssue => "The cone diagram cannot be rendered.";
     public static string IsoluxChartRenderIssue => "The isolux chart cannot be rendered.";
+    public static string EmergencySpacingTableRenderIssue => "The emergency spacing table cannot be rendered.";
     public static string AtLeastOneBeamAngle180OrAbove => "At least one beam angle is 180° or above.";
 
     /// <summary>{0}: escape route or anti-panic area.</summary>

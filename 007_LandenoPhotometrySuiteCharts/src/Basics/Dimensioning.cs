@@ -7,7 +7,7 @@ using Landeno.PhotometrySuite.Core.Models;
 
 namespace Landeno.PhotometrySuite.Charts.Basics;
 
-using static Landeno.PhotometrySuite.Core.Models.DialColors;
+using static Landeno.PhotometrySuite.Core.DataInterface.DialColors;
 
 /// <summary>
 /// Represents a horizontal or vertical dimension line with bounding width and height.
@@ -300,10 +300,50 @@ public class Dimensioning
             {
                 Core.Enums.CommonUnits.Meters => "m",
                 Core.Enums.CommonUnits.Feet => "ft",
-                Core.Enums.CommonUnits.Lux => "lx",
-                Core.Enums.CommonUnits.FootCandle => "fc",
+                // Lux and FootCandle share the values of Meters and Feet, so their labels are "m" and "ft".
                 _ => string.Empty
             };
         }
     }
+}
+
+/// <summary>
+/// One dimension line from P1 to P2 (vertical when both X are equal, else horizontal), drawn
+/// Rank × PixelScalePerRank px away from the measured points. Neither pen is set here; both must
+/// be assigned before drawing.
+/// </summary>
+public class DimensioningSettings
+{
+    public DimensioningSettings (TextStyle style, Core.Enums.CommonUnits commonUnits)
+    {
+        Rank = 1;
+        LabelWidth = 60;
+        TextStyle = style;
+        DrawBorder = false;
+        DrawBoundaries = false;
+        PixelScalePerRank = 10;
+        CommonUnits = commonUnits;
+    }
+
+    public int Rank { get; set; }
+    public int PixelScalePerRank { get; set; }
+    public MutablePoint2D P1 { get; set; } = new ();
+    public MutablePoint2D P2 { get; set; } = new ();
+    public int LabelWidth { get; set; }
+    public double LabelContent { get; set; }
+    public bool DrawBorder { get; set; }
+    public bool DrawBoundaries { get; set; }
+    public TextStyle TextStyle { get; set; }
+    public Core.Enums.CommonUnits CommonUnits { get; set; }
+    public int OffsetToReferenceLineInPx => Rank * PixelScalePerRank;
+    public IStrokeStyle BoundaryPen { get; set; } = null!;
+    public IStrokeStyle DimensionsPen { get; set; } = null!;
+    public int LeftArrowOffset { get; set; }
+    public int RightArrowOffset { get; set; }
+    public int TopArrowOffset { get; set; }
+
+    /// <summary>
+    /// Shortens vertical dimensions at the P2 end; horizontal ones ignore it.
+    /// </summary>
+    public int BottomArrowOffset { get; set; }
 }

@@ -46,15 +46,15 @@ namespace Landeno.PhotometrySuite.Charts.Basics
                 BoxOrigin = BoxOrigin.BottomRight
             };
 
-            _rightLegendStyle = _leftLegendStyle;
+            _rightLegendStyle = new TextStyle(_leftLegendStyle);
             _rightLegendStyle.BoxOrigin = BoxOrigin.BottomLeft;
             _rightLegendStyle.TextAlignment = TextAlignment.Right;
 
-            _centerLegendStyle = _leftLegendStyle;
+            _centerLegendStyle = new TextStyle(_leftLegendStyle);
             _centerLegendStyle.BoxOrigin = BoxOrigin.TopLeft;
             _centerLegendStyle.TextAlignment = TextAlignment.Center;
 
-            _centerLegendHugeStyle = _centerLegendStyle;
+            _centerLegendHugeStyle = new TextStyle(_centerLegendStyle);
             _centerLegendHugeStyle.FontSize = _settings.FontSizeHugeInPt;
         }
 

@@ -42,6 +42,30 @@ public abstract class GlareRatingChart : Chart
     return true;
   }
 
+  /// <summary>
+  /// The glare charts are drawn from their settings alone: nothing to check, no legend and no
+  /// coordinate system apart from the observers' own.
+  /// </summary>
+  public override bool IsAvailable() => true;
+
+  public override void ValidateAndThrow()
+  {
+  }
+
+  protected override void DrawLegend()
+  {
+  }
+
+  protected override int GetLegendHeight() => 0;
+
+  protected override void GetCoordinateSystem(int legendHeight)
+  {
+  }
+
+  protected override void DrawCoordinateSystem()
+  {
+  }
+
   public StrokeAndFillStyle CreateStrokeAndFill(double lineWidth, DialColor strokeColor, DialColor fillColor) => GfxFactory.StrokeAndFillStyle(lineWidth, strokeColor, fillColor);
 
   public IStrokeStyle CreateStroke(double lineWidth, DialColor strokeColor, DashArray? dash = null) => dash is not null

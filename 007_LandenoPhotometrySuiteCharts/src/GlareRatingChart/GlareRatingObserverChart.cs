@@ -174,9 +174,9 @@ public class GlareRatingObserverChart {
 
         Size2D textsize = new Size2D(maxSize, maxSize);
         var textStyle = new TextStyle() {
-            TextAlignment = Core.Enums.TextAlignment.Center,
-            VerticalTextAlignment = Core.Enums.VerticalTextAlignment.Middle,
-            FontWeight = isGlobalMax ? Core.Enums.FontWeight.Bold : Core.Enums.FontWeight.Regular,
+            TextAlignment = Core.DataInterface.TextAlignment.Center,
+            VerticalTextAlignment = Core.DataInterface.VerticalTextAlignment.Middle,
+            FontWeight = isGlobalMax ? Core.DataInterface.FontWeight.Bold : Core.DataInterface.FontWeight.Regular,
             FontColor = isGlobalMax && observerMax > observerData.CriticalValue ? settings.CriticalColor : LandenoColors.Black,
             Background = LandenoColors.White
         };
@@ -252,8 +252,8 @@ public class GlareRatingObserverChart {
                 diameter = Math.Min(_chart.ToCanvas(Math.Abs(radiusLimits[i + 1] - radiusLimits[i])), diameter);
             }
             var baseTextStyle = new TextStyle() {
-                TextAlignment = Core.Enums.TextAlignment.Center,
-                VerticalTextAlignment = Core.Enums.VerticalTextAlignment.Middle
+                TextAlignment = Core.DataInterface.TextAlignment.Center,
+                VerticalTextAlignment = Core.DataInterface.VerticalTextAlignment.Middle
             };
 
             Size2D basetextsize = new Size2D((float)diameter, (float)diameter);
@@ -296,7 +296,7 @@ public class GlareRatingObserverChart {
         var textStyle = new TextStyle() {
             FontColor = LandenoColors.Black,
             Background = LandenoColors.White,
-            TextAlignment = Core.Enums.TextAlignment.Center
+            TextAlignment = Core.DataInterface.TextAlignment.Center
         };
         _glareRatingDimensionsCalculator.OptimizeFontSize(simmulatedMaxText, textStyle, textSizeAngle);
 
@@ -320,7 +320,7 @@ public class GlareRatingObserverChart {
         for (double angleDeg = 30; angleDeg < 360; angleDeg += 30) {
             if (!MathToolBox.ApproxEquals(angleDeg, minDirDegree, 15) &&
                 !MathToolBox.ApproxEquals(angleDeg, maxDirDegree, 15)) {
-                directionsRadForAngleText.Add(angleDeg.DegreeToRadian());
+                directionsRadForAngleText.Add(angleDeg.ToRadian());
             }
         }
         directionsRadForAngleText.Add(minDirRad);
@@ -337,7 +337,7 @@ public class GlareRatingObserverChart {
         double rotationOffset = settings.BuildingRotation + settings.RefCoordSysZRotation;
         double directionRad = (angle + rotationOffset) % (2 * Math.PI);
         // An angle of a full turn prints as 0°.
-        double directionDeg = (angle % (2 * Math.PI)).RadianToDegree();
+        double directionDeg = (angle % (2 * Math.PI)).ToDegree();
         if (MathToolBox.ApproxEquals(directionDeg, 360, 1e-05)) {
             directionDeg = 0;
         }

@@ -1,9 +1,9 @@
 using Landeno.PhotometrySuite.Charts.Public;
-using Landeno.PhotometrySuite.Core.Calculation;
+using Landeno.PhotometrySuite.Core.MathFunctions;
 
 namespace Landeno.PhotometrySuite.Charts.Isolux
 {
-	internal class CalculationGrid : ICalculationGrid
+	public class CalculationGrid : ICalculationGrid
 	{
 		public CalculationGrid(double xLength, double yLength, int xCount, int yCount)
 		{

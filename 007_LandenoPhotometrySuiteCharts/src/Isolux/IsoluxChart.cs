@@ -6,10 +6,8 @@ using Landeno.PhotometrySuite.Charts.Abstractions.Models;
 using Landeno.PhotometrySuite.Charts.Abstractions.Settings;
 using Landeno.PhotometrySuite.Charts.Abstractions.GfxBase;
 using Landeno.PhotometrySuite.Charts.Abstractions.Interfaces;
-using Landeno.PhotometrySuite.Charts.Mapping;
 using Landeno.PhotometrySuite.Core;
 using Landeno.PhotometrySuite.Core.Enums;
-using Landeno.PhotometrySuite.Core.Extensions;
 using Landeno.PhotometrySuite.Core.Interfaces;
 using Landeno.PhotometrySuite.Core.MathFunctions;
 using Landeno.PhotometrySuite.Core.Models;
@@ -69,7 +67,7 @@ namespace Landeno.PhotometrySuite.Charts.Isolux
                                         _settings.YCount);
 
             // Prefix for the plane labels drawn by DrawCDirections, for example "C90".
-            _planeLabeling = settings.IsPhotometryFileIes ? "Bottom" : "C";
+            _planeLabeling = settings.IsPhotometryFileIes ? "H" : "C";
 
             // The rotation is requested before the calculator and its intensity factor are read.
             if(settings.ShouldBeRotated)

@@ -1,4 +1,4 @@
-using Landeno.PhotometrySuite.Core.Calculation;
+using Landeno.PhotometrySuite.Core.MathFunctions;
 
 namespace Landeno.PhotometrySuite.Charts.Public
 {

@@ -6,7 +6,6 @@ using Landeno.PhotometrySuite.Charts.Abstractions.Models;
 using Landeno.PhotometrySuite.Charts.Abstractions.Settings;
 using Landeno.PhotometrySuite.Charts.Basics;
 using Landeno.PhotometrySuite.Core.Enums;
-using Landeno.PhotometrySuite.Core.Extensions;
 using Landeno.PhotometrySuite.Core.Interfaces;
 using Landeno.PhotometrySuite.Core.MathFunctions;
 using Landeno.PhotometrySuite.Core.Models;

@@ -91,8 +91,8 @@ namespace Landeno.PhotometrySuite.Charts.Spectral_CIE
             // outline and clip shape drawn when FillCurve is set.
             foreach (var coordinate in CieStandards.ColorSpace1932) { plotLineSamples.Add(new LinePlotSample(coordinate.X, coordinate.Y, LandenoColors.Transparent)); }
 
-            var abscissa = new Abstractions.GfxBase.Axis(_settings.MinLimitAbcissa, _settings.MaxLimitAbcissa, _settings.StepCountAbcissa, _settings.SubStepCountAbcissa, _settings.TextForAbcissa, _settings.DigitsAbcissa);
-            var plot = new LinePlot(new Abstractions.GfxBase.Axis(_settings.MinLimitMajorAxis, _settings.MaxLimitMajorAxis, _settings.StepCountMajorAxis, _settings.SubStepCountMajorAxis, _settings.TextForMajorAxis, _settings.DigitsMajorAxis), abscissa);
+            var abscissa = new Axis(_settings.MinLimitAbcissa, _settings.MaxLimitAbcissa, _settings.StepCountAbcissa, _settings.SubStepCountAbcissa, _settings.TextForAbcissa, _settings.DigitsAbcissa);
+            var plot = new LinePlot(new Axis(_settings.MinLimitMajorAxis, _settings.MaxLimitMajorAxis, _settings.StepCountMajorAxis, _settings.SubStepCountMajorAxis, _settings.TextForMajorAxis, _settings.DigitsMajorAxis), abscissa);
             var targetPenStyle = GfxFactory.StrokeAndFillStyle(Settings.CoordSysWidth, LandenoColors.Transparent, LandenoColors.Transparent);
             var curve = new Curve(plotLineSamples, plot.MajorAxis!, "CIE Farbraum", targetPenStyle, true);
             plot.AddNewCurve(curve);

@@ -95,8 +95,8 @@ namespace Landeno.PhotometrySuite.Charts.Spectral_CIE
             for (var i = 0; i < emission.Wavelengths.Length; i++) { plotLineSamples.Add(new LinePlotSample(emission.Wavelengths[i], emission.EmissionValues[i] * maxValue, _settings.FrameFillColor!)); }
 
             // Set the properties of the curve here.
-            var abscissa = new Abstractions.GfxBase.Axis(_settings.MinLimitAbcissa, _settings.MaxLimitAbcissa, _settings.StepCountAbcissa, _settings.TextForAbcissa, _settings.DigitsAbcissa);
-            var plot = new LinePlot(new Abstractions.GfxBase.Axis(_settings.MinLimitMajorAxis, _settings.MaxLimitMajorAxis, _settings.StepCountMajorAxis, _settings.TextForMajorAxis, _settings.DigitsMajorAxis), abscissa);
+            var abscissa = new Axis(_settings.MinLimitAbcissa, _settings.MaxLimitAbcissa, _settings.StepCountAbcissa, _settings.TextForAbcissa, _settings.DigitsAbcissa);
+            var plot = new LinePlot(new Axis(_settings.MinLimitMajorAxis, _settings.MaxLimitMajorAxis, _settings.StepCountMajorAxis, _settings.TextForMajorAxis, _settings.DigitsMajorAxis), abscissa);
             var targetPenStyle = GfxFactory.StrokeAndFillStyle(_settings.CoordSysWidth, _settings.FrameFillColor!, LandenoColors.Transparent);
             var curve = new Curve(plotLineSamples, plot.MajorAxis!, "Emissionen", targetPenStyle, true);
 

@@ -9,14 +9,12 @@ namespace Landeno.PhotometrySuite.Charts.Spectral_IESNA_ANSI
     using Landeno.PhotometrySuite.Charts.Abstractions.Interfaces;
     using Landeno.PhotometrySuite.Charts.Abstractions.Models;
     using Landeno.PhotometrySuite.Charts.Abstractions.Settings;
-    using Landeno.PhotometrySuite.Charts.Abstractions.Util;
     using Landeno.PhotometrySuite.Charts.Basics;
     using Landeno.PhotometrySuite.Core;
     using Landeno.PhotometrySuite.Core.Enums;
     using Landeno.PhotometrySuite.Core.Interfaces;
     using Landeno.PhotometrySuite.Core.MathFunctions;
     using Landeno.PhotometrySuite.Core.Models;
-    using Landeno.PhotometrySuite.Core.Util;
 
     /// <summary>
     /// Chart of measured colour coordinates over the 7-step and 4-step quadrangles and the
@@ -298,7 +296,7 @@ namespace Landeno.PhotometrySuite.Charts.Spectral_IESNA_ANSI
                 Background = DialColors.Transparent,
                 FontColor = DialColors.Black,
                 FontWeight = FontWeight.Bold,
-                TextAlignment = Core.Enums.TextAlignment.Middle,
+                TextAlignment = TextAlignment.Middle,
                 BoxOrigin = origin
             };
 

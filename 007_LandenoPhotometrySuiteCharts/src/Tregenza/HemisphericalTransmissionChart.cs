@@ -11,8 +11,8 @@ using Landeno.PhotometrySuite.Core.Calculation;
 using Landeno.PhotometrySuite.Core.Enums;
 using Landeno.PhotometrySuite.Core.MathFunctions;
 using Landeno.PhotometrySuite.Core.Models;
-using TextAlignment = Landeno.PhotometrySuite.Core.Enums.TextAlignment;
-using TextStyle = Landeno.PhotometrySuite.Core.Models.TextStyle;
+using TextAlignment = Landeno.PhotometrySuite.Core.DataInterface.TextAlignment;
+using TextStyle = Landeno.PhotometrySuite.Core.DataInterface.TextStyle;
 
 namespace Landeno.PhotometrySuite.Charts.Tregenza;
 
@@ -49,15 +49,14 @@ public class HemisphericalTransmissionChart : Chart, IHemisphericalTransmissionC
             BoxOrigin = BoxOrigin.CenterOrigin
         };
 
-        // The legend styles are made by assignment, and the changes below leave _textStyle
-        // untouched only while TextStyle is a value type.
-        _legendHugeTextStyle = _textStyle;
+        // The legend styles are copies, so the changes below leave _textStyle untouched.
+        _legendHugeTextStyle = new TextStyle(_textStyle);
         _legendHugeTextStyle.FontSize = _settings.FontSizeHugeInPt;
         _legendHugeTextStyle.FontWeight = FontWeight.Regular;
         _legendHugeTextStyle.BoxOrigin = BoxOrigin.TopLeftCorner;
         _legendHugeTextStyle.TextAlignment = TextAlignment.Left;
 
-        _legendSmallTextStyle = _legendHugeTextStyle;
+        _legendSmallTextStyle = new TextStyle(_legendHugeTextStyle);
         _legendSmallTextStyle.FontSize = _settings.FontSizeSmallInPt;
     }
 
@@ -242,7 +241,7 @@ public class HemisphericalTransmissionChart : Chart, IHemisphericalTransmissionC
         var circleCenterY = AoI.Centre.Y;
         var radius = circleCenterX - 65;
 
-        var degreeTextStyle = _textStyle;
+        var degreeTextStyle = new TextStyle(_textStyle);
         degreeTextStyle.FontWeight = FontWeight.Regular;
         degreeTextStyle.FontSize = _settings.FontSizeNormalInPt;
         var circleStroke =

@@ -18,7 +18,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CommonUnits = Landeno.PhotometrySuite.Core.Enums.CommonUnits;
-using TextAlignment = Landeno.PhotometrySuite.Core.Enums.TextAlignment;
+using TextAlignment = Landeno.PhotometrySuite.Core.DataInterface.TextAlignment;
 
 namespace Landeno.PhotometrySuite.Charts.Utilization;
 
@@ -82,7 +82,7 @@ public class ViewChart : UtilizationChart, IViewChart
 			BoxOrigin = BoxOrigin.BottomLeft
 		};
 		_labelTextStyle = settings.LabelTextStyle;
-		_xTextStyle = _indexTextStyle;
+		_xTextStyle = new TextStyle(_indexTextStyle);
 		_xTextStyle.FontSize = _settings.FontSizeHugeInPt;
 
 		// The largest of length, width and height decides the scale, so all three views share one

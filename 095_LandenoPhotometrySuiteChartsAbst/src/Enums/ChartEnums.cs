@@ -10,6 +10,9 @@ public enum LayerType
     Curves = 2,
     Legend = 3,
     Frame = 4,
+    // The cone diagram's names: its coordinate system, and the offsets and diameters in the place of the angles.
+    CoordinateSystem = Coordsys,
+    OffsetAndDiameterValues = Angles,
 }
 
 /// <summary>

@@ -115,9 +115,9 @@ public static class GfxFactory
     /// <summary>
     /// The table charts name the cell height headerHeight.
     /// </summary>
-    public static Text Text(string content, double x, double y, double width, TextStyle style, double headerHeight)
+    public static Text Text(string content, double x, double y, double width, TextStyle style, double headerHeight, ClipPath pathToClipBy = null)
     {
-        return Text(content, x, y, width, style, false, null, headerHeight);
+        return Text(content, x, y, width, style, false, pathToClipBy, headerHeight);
     }
 
     public static Image Image(int x, int y, int width, int height, byte[] stream, ClipPath pathToClipBy = null)

@@ -5,6 +5,7 @@ using Structure.LUMsearchManufFeatures.Container;
 using Structure.LUMsearchManufFeatures.Features;
 using Structure.LumSearchDataAccess.DataStructure;
 using Structure.LumSearchDataAccess.XmlImporter;
+using Structure.PhotometryCorrection.Implementation;
 using Structure.RalneRen;
 using Structure.ULDAccessories;
 using Structure.ULDAccessories.ULDModifications;
@@ -164,6 +165,26 @@ public class StructureTests
 		Assert.Equal("Buero", application.Name["1031"]);
 		Assert.Equal("Open plan offices", application.Description["en"]);
 		Assert.Equal("office.jpg", application.Image.FileName);
+	}
+
+	[Fact]
+	public void J52_PhotometryCorrectionMakesRelativePhotometryAbsolute()
+	{
+		var modifier = new PhotometryModifier();
+		var path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "c0c180.ldt");
+		var relative = new File { FileName = "c0c180.ldt", BinaryContent = System.IO.File.ReadAllBytes(path) };
+		Assert.False(modifier.IsAbsolutePhotometry(relative));
+
+		// LOR 75.4 % lies beyond a 5 % tolerance of 100 %, so the checked conversion refuses it.
+		Assert.False(modifier.TryConvertRelativeToAbsolute(relative, out var refused, 5));
+		Assert.Null(refused);
+
+		Assert.True(modifier.TryConvertRelativeToAbsolute(relative, out var absolute));
+		Assert.True(modifier.IsAbsolutePhotometry(absolute));
+		var before = modifier.ConvertStructureFiletoIPhotometryObject(relative);
+		var after = modifier.ConvertStructureFiletoIPhotometryObject(absolute);
+		// The lamp flux of 2000 lm turns 100 cd/klm into 200 cd.
+		Assert.Equal(before.Calculations.GetMaxIntensity() * 2000 / 1000, after.Calculations.GetMaxIntensity(), 1);
 	}
 
 	[Fact]

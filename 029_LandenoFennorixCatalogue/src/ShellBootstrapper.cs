@@ -57,10 +57,7 @@ namespace Landeno.Fennorix.Catalogue
             windowManager.ShowWindow(ss);
 
             var databaseAccessService = _kernel.Get<IDatabaseAccessService>();
-            databaseAccessService.RunStructureGenerator(Resources.SearchTableProfile);
 
-            // The handler is attached after RunStructureGenerator is called, so it only fires if
-            // the event is raised after this line runs.
             databaseAccessService.SearchTableParsed += () =>
                                                    {
                                                        // The event may be raised off the UI thread;
@@ -74,6 +71,7 @@ namespace Landeno.Fennorix.Catalogue
                                                                                                  base.OnStartup(sender, e);
                                                                                              });
                                                    };
+            databaseAccessService.RunStructureGenerator(Resources.SearchTableProfile);
         }
 
         protected override void OnExit(object sender, EventArgs e)

@@ -154,7 +154,7 @@ namespace Landeno.Fennorix.Catalogue.ViewModels
         /// Flux is rounded first, so an article below 0.5 lm cannot export photometry; throws if no
         /// article is selected.
         /// </summary>
-        public bool CanCanExportPhotometry => Math.Round(_selectedArticle.RxArticle.TotalFlux) > 0;
+        public bool CanExportPhotometry => Math.Round(_selectedArticle.RxArticle.TotalFlux) > 0;
 
         public ProductFamilyViewModel(IDatabaseAccessService databaseAccessService, INotificationFactory notificationFactory, RalnerenService ralnerenService, ILoggerFactory loggerFactory)
         {

@@ -28,9 +28,8 @@ namespace Caliburn.Micro
 
         public virtual void TryClose(bool? dialogResult = null)
         {
-            if (CloseView == null)
-                throw new NotSupportedException("TryClose requires a view shown by the window manager.");
-            CloseView(dialogResult);
+            // Without a view (or conductor) Caliburn.Micro 3 only logs that there is nothing to close.
+            CloseView?.Invoke(dialogResult);
         }
     }
 }

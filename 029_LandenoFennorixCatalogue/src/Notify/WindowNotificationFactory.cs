@@ -27,8 +27,8 @@ namespace Landeno.Fennorix.Catalogue.Notify
 		public IQuestionMessage Question(string message) { return new QuestionMessageBox(message); }
 		public IQuestionMessage Question(string message, string title) { return new QuestionMessageBox(message, title); }
 
-		public IFolderSelector Folder() { throw new NotImplementedException(); }
-		public IFolderSelector Folder(string initial) { throw new NotImplementedException(); }
+		public IFolderSelector Folder() { return new FolderSelectorDialog(null); }
+		public IFolderSelector Folder(string initial) { return new FolderSelectorDialog(initial); }
 
 		public ISingleFileSelector SingleFile() { throw new NotImplementedException(); }
 		public ISingleFileSelector SingleFile(string initial) { throw new NotImplementedException(); }

@@ -19,6 +19,7 @@ namespace Landeno.Fennorix.Catalogue.Views
         private void SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             Articles.ScrollIntoView(Articles.SelectedItem);
+            (DataContext as Landeno.Fennorix.Catalogue.ViewModels.ProductFamilyViewModel)?.ArticleSelectionChanged(e);
         }
     }
 }

@@ -35,8 +35,7 @@ namespace Landeno.Fennorix.Catalogue.Services.Diagram
             settings.ShowIntensities = false;
 
             var chart = Landeno.PhotometrySuite.Charts.Module.Charts.CreatePolarLdcChart( parser.Parse( stream, false ), settings );
-            // The chart output is cast to Bitmap; a different object type throws an invalid cast.
-            return Landeno.PhotometrySuite.Gfx.Factory.GfxFactory.SaveToByteArray( (Bitmap)(object)chart.Create( Landeno.PhotometrySuite.Gfx.Factory.GfxFormat.Bitmap ) );
+            return new Landeno.PhotometrySuite.Gfx.Factory.GfxFactory( Landeno.PhotometrySuite.Gfx.Factory.GfxFormat.Bmp ).SaveToByteArray( chart.Create( Landeno.PhotometrySuite.Gfx.Factory.GfxFormat.Bmp ) );
          }
       }
    }

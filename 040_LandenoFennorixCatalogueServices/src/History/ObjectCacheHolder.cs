@@ -60,8 +60,9 @@ namespace Landeno.Fennorix.Catalogue.Services.History
 
         public T GetFromRedoCache()
         {
-            _undoCache.Remove(_redoIndex.ToString());
-            return (T) _redoCache.GetItem(_redoIndex--);
+            var item = (T) _redoCache.GetItem(_redoIndex);
+            _redoCache.Remove(_redoIndex--.ToString());
+            return item;
         }
 
         public int RedoCacheCount()

@@ -6,7 +6,7 @@ namespace Landeno.Fennorix.Catalogue.Services.Query
    /// GetGroupName defines an name of the group (eg. family name or assortment name)
    /// </summary>
    /// <seealso cref="Services.Query.GroupQueryBase" />
-   public class GetGroupName : GroupQueryBase
+   public class GetGroupName : GroupQueryBase, IQuery<Article, string>
    {
       #region Constructor
 

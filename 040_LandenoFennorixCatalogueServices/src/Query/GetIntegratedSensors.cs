@@ -7,7 +7,7 @@ namespace Landeno.Fennorix.Catalogue.Services.Query
     /// <summary>
     ///   Holt alle vorhandenen LumSearchAttribut - Typen
     /// </summary>
-    public class GetIntegratedSensors : IQuery<Article>
+    public class GetIntegratedSensors : IQuery<Article, string>
     {
         #region Implementation of IQuery<Article>
 

@@ -114,7 +114,7 @@ namespace Landeno.Fennorix.Catalogue.Services.Query
    /// Defines the lamp souce to query for lamp name
    /// </summary>
    /// <seealso cref="Services.Query.LampBaseQuery" />
-   public class GetLampName : LampBaseQuery
+   public class GetLampName : LampBaseQuery, IQuery<Article, string>
    {
       #region Constructor
 
@@ -133,7 +133,7 @@ namespace Landeno.Fennorix.Catalogue.Services.Query
    /// Defines the lamp souce to query for lamp wattage
    /// </summary>
    /// <seealso cref="Services.Query.LampBaseQuery" />
-   public class GetLampWattage : LampBaseQuery
+   public class GetLampWattage : LampBaseQuery, IQuery<Article, double>
    {
       #region Constructor
 
@@ -152,7 +152,7 @@ namespace Landeno.Fennorix.Catalogue.Services.Query
    /// Defines the lamp souce to query for lamp type
    /// </summary>
    /// <seealso cref="Services.Query.LampBaseQuery" />
-   public class GetLampType : LampBaseQuery
+   public class GetLampType : LampBaseQuery, IQuery<Article, string>
    {
       #region Constructor
 
@@ -171,7 +171,7 @@ namespace Landeno.Fennorix.Catalogue.Services.Query
    /// Defines the lamp souce to query for color temperature
    /// </summary>
    /// <seealso cref="Services.Query.LampBaseQuery" />
-   public class GetColorTemperature : LampBaseQuery
+   public class GetColorTemperature : LampBaseQuery, IQuery<Article, string>
    {
       #region Constructor
 
@@ -209,7 +209,7 @@ namespace Landeno.Fennorix.Catalogue.Services.Query
    /// Defines the lamp souce to query for color rendering index
    /// </summary>
    /// <seealso cref="Services.Query.LampBaseQuery" />
-   public class GetColorRenderingIndex : LampBaseQuery
+   public class GetColorRenderingIndex : LampBaseQuery, IQuery<Article, int>
    {
       #region Constructor
 

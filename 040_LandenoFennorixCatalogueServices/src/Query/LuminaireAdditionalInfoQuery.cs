@@ -84,7 +84,7 @@ namespace Landeno.Fennorix.Catalogue.Services.Query
    /// GetLuminaireAdditionalText
    /// </summary>
    /// <seealso cref="Services.Query.LuminaireAdditionalInfoBaseQuery" />
-   public class GetLuminaireAdditionalText : LuminaireAdditionalInfoBaseQuery
+   public class GetLuminaireAdditionalText : LuminaireAdditionalInfoBaseQuery, IQuery<Article, string>
    {
       #region Constructor
 
@@ -107,7 +107,7 @@ namespace Landeno.Fennorix.Catalogue.Services.Query
    /// GetLuminaireAdditionalPicture
    /// </summary>
    /// <seealso cref="Services.Query.LuminaireAdditionalInfoBaseQuery" />
-   public class GetLuminaireAdditionalPicture : LuminaireAdditionalInfoBaseQuery
+   public class GetLuminaireAdditionalPicture : LuminaireAdditionalInfoBaseQuery, IQuery<Article, int>
    {
       #region Constructor
 

@@ -99,7 +99,7 @@ namespace Landeno.Fennorix.Catalogue.Services.Query
    /// Specifies the <see cref="Article" /> source for querying the mouting type
    /// </summary>
    /// <seealso cref="Services.Query.LuminaireBaseQuery" />
-   public class GetMountingType : LuminaireBaseQuery
+   public class GetMountingType : LuminaireBaseQuery, IQuery<Article, string>
    {
       #region Constructor
 
@@ -107,7 +107,7 @@ namespace Landeno.Fennorix.Catalogue.Services.Query
       /// Initializes a new instance of the <see cref="GetMountingType" /> class.
       /// </summary>
       public GetMountingType()
-         : base(x => x.MountingTypes.First().MountingType)
+         : base(x => x.MountingTypes.FirstOrDefault()?.MountingType)
       {
       }
 
@@ -137,7 +137,7 @@ namespace Landeno.Fennorix.Catalogue.Services.Query
    /// Specifies the <see cref="Article" /> source for querying the IK rating
    /// </summary>
    /// <seealso cref="Services.Query.LuminaireBaseQuery" />
-   public class GetIkRating : LuminaireBaseQuery
+   public class GetIkRating : LuminaireBaseQuery, IQuery<Article, string>
    {
       #region Constructor
 

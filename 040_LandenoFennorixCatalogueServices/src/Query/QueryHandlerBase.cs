@@ -103,7 +103,7 @@ namespace Landeno.Fennorix.Catalogue.Services.Query
          var stringList = new ConcurrentBag<string>();
          foreach (var value in result)
          {
-            stringList.Add(value.ToString(CultureInfo.CurrentCulture));
+            stringList.Add(Convert.ToString(value, CultureInfo.CurrentCulture));
          }
 
          // The aggregate places each new item before the previous text, so values "a", "b" become

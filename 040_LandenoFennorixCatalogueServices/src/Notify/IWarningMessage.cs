@@ -1,0 +1,9 @@
+namespace Landeno.Fennorix.Catalogue.Services.Notify
+{
+    /// <summary>
+    /// A warning box.
+    /// </summary>
+    public interface IWarningMessage : ICanSayOk<IWarningMessage>
+    {
+    }
+}

@@ -1,5 +1,4 @@
 using System.Data.OleDb;
-using System.Text;
 using Landeno.Data.OleDatabases;
 using Structure;
 using StructureEnums;
@@ -13,7 +12,8 @@ namespace Landeno.Tests.Structure;
 /// </summary>
 internal static class SampleCatalogue
 {
-	public static readonly byte[] Ldc = Encoding.ASCII.GetBytes("Landeno\r\n1\r\n2\r\n");
+	/// <summary>A relative C0-C180 LDT: planes C0 100, C90 60, C180 20 cd/klm at gamma 0 to 180 in 45° steps, LOR 75.4 %.</summary>
+	public static readonly byte[] Ldc = System.IO.File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "c0c180.ldt"));
 
 	public static OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> Parameters(params object[] values)
 	{

@@ -10,6 +10,7 @@ using Structure.RalneRen;
 using Structure.ULDAccessories;
 using Structure.ULDAccessories.ULDModifications;
 using StructureEnums;
+using UnifiedLuminaireDataTools.Abstract.Photometry;
 using UnifiedLuminaireDataTools.Impl.Uld;
 using Xunit;
 using File = Structure.File;
@@ -93,12 +94,35 @@ public class StructureTests
 		Assert.Equal((0.2, 0.1), (item.Size.X, item.Size.Z));
 		var leo = Assert.Single(item.LightEmittingObjs);
 		Assert.Equal((21, "LEO", true), (leo.Id, leo.Name, leo.IsAbsolutePhotometry));
-		Assert.Equal(("leo.ldt", "Landeno"), (leo.PhotometricObject.Name, leo.PhotometricObject.Manufacturer));
+		var photometry = leo.PhotometricObject;
+		Assert.Equal(("leo.ldt", "Landeno", LdtSymmetry.C0C180), (photometry.Name, photometry.Manufacturer, photometry.Symmetry));
+		Assert.Equal([0d, 90, 180, 270], photometry.CAngles);
+		Assert.Equal([0d, 45, 90, 135, 180], photometry.GAngles);
+		// All planes after the symmetry (C270 is C90), in cd/klm as the file holds them.
+		Assert.Equal((100d, 20d, 60d, 20), (photometry.IntensityValues[0], photometry.IntensityValues[10], photometry.IntensityValues[15], photometry.IntensityValues.Length));
+		Assert.Equal((100d, 90d, 45d), (photometry.IMax, photometry.CIncrement, photometry.GIncrement));
+		Assert.Equal(75.4, photometry.Eta, 1);
 		var lamp = Assert.Single(leo.LampDatas);
 		Assert.Equal((23, 1000d, 10d, 12d, 3000), (lamp.ArticleId, lamp.TotalFlux, lamp.LampLoad, lamp.TotalLoad, lamp.ColorTemperature));
 		Assert.Equal([380, 390], lamp.SpectrumData.WaveLengths);
 		Assert.Equal([0.25, 1d], lamp.SpectrumData.Intensities);
 		Assert.Equal("4000K", lamp.SpectrumName);
+	}
+
+	[Fact]
+	public void J51_UnreadableLdcGivesThePhotometricObjectWithoutDistribution()
+	{
+		var dba = new DBA(SampleCatalogue.Create());
+		Article article;
+		using (new DbaConnectionScope(dba))
+			article = dba.GetUldReadyLuminaire(1, 0);
+		ULDEngine.GetDataItems(article)[0].LEOList[0].LightEmittingSurface.LDC.BinaryContent = [1, 2, 3];
+
+		var product = new UldProduct();
+		using (var compoundFile = OblaNix.CompoundFile.CompoundFile.OpenStream(new MemoryStream(ULDEngine.CreateUld(article))))
+			product.Load(compoundFile.RootStorage);
+		var photometry = product.DataItems[0].LightEmittingObjs[0].PhotometricObject;
+		Assert.Equal(("leo.ldt", 0, 0), (photometry.Name, photometry.CAngles.Length, photometry.IntensityValues.Length));
 	}
 
 	[Fact]

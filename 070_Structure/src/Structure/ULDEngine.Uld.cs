@@ -139,14 +139,40 @@ namespace Structure
         }
 
         /// <summary>
-        /// The photometric object of an LDC file. Its light distribution (angles, intensities, efficiencies)
-        /// is read from the file by the photometry import, which is not joined here yet: the object carries
-        /// the file's name and the manufacturer, with an empty distribution.
+        /// The photometric object of an LDC file: the file's name and the manufacturer, with the light distribution
+        /// the photometry import reads from the file (all C planes after the symmetry, intensities in cd/klm,
+        /// efficiencies in percent, direct ratios). A file the import can't read gives the object with an empty distribution.
         /// </summary>
-        private static UldPhotometricObject ToPhotometricObject(File ldc, string manufacturer) =>
-            ldc?.BinaryContent == null || ldc.BinaryContent.Length == 0
-                ? null
-                : new UldPhotometricObject { Name = ldc.FileName ?? string.Empty, Manufacturer = manufacturer ?? string.Empty };
+        private static UldPhotometricObject ToPhotometricObject(File ldc, string manufacturer)
+        {
+            if (ldc?.BinaryContent == null || ldc.BinaryContent.Length == 0)
+                return null;
+            var photometricObject = new UldPhotometricObject { Name = ldc.FileName ?? string.Empty, Manufacturer = manufacturer ?? string.Empty };
+            Landeno.PhotometrySuite.Core.Interfaces.IPhotometryData data;
+            try
+            {
+                using (var stream = new MemoryStream(ldc.BinaryContent))
+                    data = Landeno.PhotometrySuite.Import.Module.CreatePhotometryParser().Parse(stream);
+            }
+            catch (System.Exception)
+            {
+                return photometricObject;
+            }
+
+            var distribution = data.ReadModel.Leos[0].Photometry.LightDistribution;
+            photometricObject.Symmetry = (UnifiedLuminaireDataTools.Abstract.Photometry.LdtSymmetry)distribution.LdtSymmetry;
+            photometricObject.CAngles = distribution.CAngles;
+            photometricObject.GAngles = distribution.GAngles;
+            // After the angles: the setter computes the maximum, the cutoffs and the C90/C180/C270 indices from them.
+            photometricObject.IntensityValues = distribution.IValues;
+            photometricObject.CIncrement = distribution.CIncrement;
+            photometricObject.GIncrement = distribution.GIncrement;
+            photometricObject.Eta = data.LightOutputRatio * 100d;
+            photometricObject.EtaBelow = photometricObject.Eta * data.DownwardFluxFraction;
+            photometricObject.EtaAbove = photometricObject.Eta - photometricObject.EtaBelow;
+            photometricObject.DirectRatios = data.ReadModel.DirectRatios;
+            return photometricObject;
+        }
 
         /// <summary>The lamp data of a LEO: its lamp (or its module's first channel lamp) with the equipment or module that drives it.</summary>
         private static UldLampData ToUldLampData(LampData lampData)

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.IO;
 using Article = Landeno.PlugInComponents.Model.Article;
 using DALux = Structure;
+using File = System.IO.File;
 
 namespace StandardOfflinePlugin.Export
 {

@@ -7,6 +7,9 @@ using Landeno.PhotometrySuite.Charts.Public;
 using Landeno.PhotometrySuite.Import;
 using Landeno.PhotometrySuite.Gfx.Factory;
 using Structure;
+using Article = Landeno.PlugInComponents.Model.Article;
+using Group = Landeno.PlugInComponents.Model.Group;
+using Region = Landeno.PlugInComponents.Model.Region;
 using StandardOfflinePlugin.Controller;
 using StandardOfflinePlugin.Models;
 using StandardOfflinePlugin.Translations;
@@ -19,6 +22,8 @@ using System.Windows.Media;
 
 namespace StandardOfflinePlugin.DataAccess
 {
+  using Resources = StandardOfflinePlugin.Translations.Resources;
+
   /// <summary>
   /// Connection to the catalogue database and loading of the article structure.
   /// </summary>
@@ -195,7 +200,7 @@ namespace StandardOfflinePlugin.DataAccess
           chart = Landeno.PhotometrySuite.Charts.Module.Charts.CreatePolarLdcChart(parser.Parse(reader), settings);
         }
 
-        var chartImageData = GfxFactory.SaveToByteArray(chart.Create(GfxFormat.Png));
+        var chartImageData = new GfxFactory(GfxFormat.Png).SaveToByteArray(chart.Create(GfxFormat.Png));
         var converter = new ImageSourceConverter();
         return (ImageSource)converter.ConvertFrom(chartImageData);
       }
@@ -310,7 +315,7 @@ namespace StandardOfflinePlugin.DataAccess
         return CatalogueCache.GetDatabaseInfo(database.Label);
       }
 
-      DBA dba = new DBA(database.DatabasePath + "\\" + _databaseFileName);
+      DBA dba = new DBA(Path.Combine(database.DatabasePath, _databaseFileName));
       dba.OpenDBConnection();
       // GetInfoFromDatabase also stores the result in the cache, so the next call for this label
       // is served from it.

@@ -5,6 +5,7 @@ using Landeno.Infrastructure.Logging;
 using Landeno.PlugInComponents.Model;
 using PhotometryExport;
 using StandardOfflinePlugin.Controller;
+using StandardOfflinePlugin.Data;
 using StandardOfflinePlugin.DataAccess;
 using StandardOfflinePlugin.Export;
 using StandardOfflinePlugin.Helpers;
@@ -902,15 +903,15 @@ namespace StandardOfflinePlugin.ViewModels
             TextValidator validator = new TextValidator();
             switch (validator.DetectTextType(ArticleDescription))
             {
-                case TextValidator.TextType.HTML:
+                case TextValidator.TextType.Html:
                     {
                         ShowHtmlDescription();
                         break;
                     }
                 // Plain text is shown in the RTF view. Any other detected type leaves the current
                 // view as it is.
-                case TextValidator.TextType.No_Markup_Language:
-                case TextValidator.TextType.RTF:
+                case TextValidator.TextType.Plaintext:
+                case TextValidator.TextType.Richtext:
                     {
                         ShowRtfDescription();
                         break;

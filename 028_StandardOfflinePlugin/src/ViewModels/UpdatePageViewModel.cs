@@ -19,6 +19,7 @@ using Dial.IO;
 using Landeno.PlugInComponents.NewDatabaseSupport;
 using Landeno.PlugInComponents.RegistryManager;
 using StandardOfflinePlugin.Controller;
+using StandardOfflinePlugin.Data;
 using StandardOfflinePlugin.DataAccess;
 using StandardOfflinePlugin.Models;
 using StandardOfflinePlugin.Translations;
@@ -51,6 +52,29 @@ namespace StandardOfflinePlugin.ViewModels
         #endregion
 
         #region Constructor
+
+        public UpdatePageViewModel()
+        {
+            _logger = ControllerLocator.LoggingController.Factory.CreateForType<UpdatePageViewModel>();
+            _dataAccess = ControllerLocator.DataAccessController.DataBaseAccess;
+            _updateNotificationBlocker = new Object();
+            _catalogueUpdatePath = _dataAccess.CatalogueInfo.CatalogueUpdateInfo;
+            NullDatabaseUpdateIndexUri = String.Empty;
+            _updaterPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Updater", "Updater.exe");
+
+            InitProperties();
+            IsGuiEnabled = true;
+
+            DatabaseUpdateCommand = new RelayCommand(ExecuteDatabaseUpdate);
+            UpdateAllDatabasesCommand = new RelayCommand(p => StartUpdateMultipleDatabases(_dataAccess.RegistryDatabaseInfos));
+            CatalogueUpdateCommand = new RelayCommand(ExecuteCatalogueUpdate);
+            UpdateAllCommand = new RelayCommand(ExecuteUpdateAll);
+
+            // The check runs in the background and reports through OnUpdateCheckFinished.
+            _updateDetector = CreateUpdateDetector(_dataAccess.RegistryDatabaseInfos.First());
+            _updateDetector.IsUpdateAvailable += OnUpdateCheckFinished;
+            _updateDetector.CheckForDatabaseUpdate();
+        }
 
         #endregion
 
@@ -506,9 +530,8 @@ namespace StandardOfflinePlugin.ViewModels
         {
             return new UriBasedUpdateDetector(database.DatabaseUpdateIndex,
                                               _catalogueUpdatePath,
-                                              new DbaMetadataReader(),
-                                              System.Windows.Forms.Application.ProductVersion,
-                                              _logger);
+                                              new DxbMetadataReader(Path.Combine(database.DatabasePath, "Catalogue.dxb")),
+                                              System.Windows.Forms.Application.ProductVersion);
         }
 
         private void OnUpdateCheckFinished(bool? isAvailable)

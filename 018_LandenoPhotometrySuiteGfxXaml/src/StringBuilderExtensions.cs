@@ -11,18 +11,18 @@ internal static class StringBuilderExtensions
         var cy = circle.Y - circle.Radius;
         var cx = circle.X - circle.Radius;
         var diameter = circle.Radius * 2;
-        builder.AppendLine(string.Format("<Ellipse Canvas.Left='{0}' Canvas.Top='{1}' Width='{2}' Height='{3}' {4}/>", cx, cy, diameter, diameter, circle.StrokeAndFillStyle.TransformStrokeAndFill()));
+        builder.AppendLine(string.Format(CultureInfo.InvariantCulture, "<Ellipse Canvas.Left='{0}' Canvas.Top='{1}' Width='{2}' Height='{3}' {4}/>", cx, cy, diameter, diameter, circle.StrokeAndFillStyle.TransformStrokeAndFill()));
     }
 
     internal static void DrawRectangle(this StringBuilder builder, RectangleShape rectangle)
     {
-        builder.AppendLine(string.Format("<Rectangle Canvas.Left='{0}' Canvas.Top='{1}' Width='{2}' Height='{3}' {4}/>", rectangle.Left, rectangle.Top, rectangle.Right, rectangle.Bottom, rectangle.StrokeAndFillStyle.TransformStrokeAndFill()));
+        builder.AppendLine(string.Format(CultureInfo.InvariantCulture, "<Rectangle Canvas.Left='{0}' Canvas.Top='{1}' Width='{2}' Height='{3}' {4}/>", rectangle.Left, rectangle.Top, rectangle.Right, rectangle.Bottom, rectangle.StrokeAndFillStyle.TransformStrokeAndFill()));
     }
 
     internal static void DrawLine(this StringBuilder builder, Line line)
     {
         var path = line.StrokeStyle is StrokeAndFillStyle style ? style.TransformStrokeAndFill() : line.StrokeStyle.TransformStroke();
-        builder.AppendLine(string.Format("<Line X1='{0}' Y1='{1}' X2='{2}' Y2='{3}' {4} />", line.X1, line.Y1, line.X2, line.Y2, path));
+        builder.AppendLine(string.Format(CultureInfo.InvariantCulture, "<Line X1='{0}' Y1='{1}' X2='{2}' Y2='{3}' {4} />", line.X1, line.Y1, line.X2, line.Y2, path));
     }
 
     internal static void DrawText(this StringBuilder builder, Text text)
@@ -67,7 +67,7 @@ internal static class StringBuilderExtensions
     {
         if (image.Stream == null) throw new ArgumentNullException(nameof(image));
         var convertedImage = Convert.ToBase64String(image.Stream);
-        builder.AppendLine(string.Format("<Image Canvas.Left='{0}' Canvas.Top='{1}' Width='{2}' Height='{3}' Source='data:image/png;base64,{4}' />", image.X, image.Y, image.Width, image.Height, convertedImage));
+        builder.AppendLine(string.Format(CultureInfo.InvariantCulture, "<Image Canvas.Left='{0}' Canvas.Top='{1}' Width='{2}' Height='{3}' Source='data:image/png;base64,{4}' />", image.X, image.Y, image.Width, image.Height, convertedImage));
     }
 
     internal static void DrawPolygon(this StringBuilder builder, Polygon polygon) => builder.AppendLine(string.Format("<Polygon Points='{0}' {1}/>", polygon.Points.TransformPoints(), polygon.StrokeAndFillStyle.TransformStrokeAndFill()));

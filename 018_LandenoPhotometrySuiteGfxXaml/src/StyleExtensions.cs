@@ -41,7 +41,7 @@ internal static class StyleExtensions
 
         for (var i = 0; i < points.Length; i++)
         {
-            builder.Append($"{points[i].X},{points[i].Y} ");
+            builder.Append(FormattableString.Invariant($"{points[i].X},{points[i].Y} "));
         }
 
         return builder.ToString();

@@ -81,7 +81,7 @@ public sealed class XamlRenderer : IRenderer
         builder.AppendLine("<?xml version='1.0' encoding='utf-8'?>");
         builder.AppendLine("<UserControl xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'\nxmlns:x='http://schemas.microsoft.com/winfx/2006/xaml'>");
 
-        builder.AppendLine(string.Format("<Canvas SnapsToDevicePixels='True' ClipToBounds='True' Width='{0}' Height='{1}'>", viewport.ViewBoxWidth, viewport.ViewBoxHeight));
+        builder.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "<Canvas SnapsToDevicePixels='True' ClipToBounds='True' Width='{0}' Height='{1}'>", viewport.ViewBoxWidth, viewport.ViewBoxHeight));
 
         builder.AppendLine("<Canvas.Resources>");
         foreach (var definition in viewport.Definitions.Where(def => def != null))

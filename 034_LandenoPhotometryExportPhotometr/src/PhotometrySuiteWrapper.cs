@@ -13,8 +13,8 @@ using Landeno.PhotometrySuite.Core.Models;
 using Landeno.PhotometrySuite.Export;
 using Landeno.PhotometrySuite.Export.Abstractions;
 using Landeno.PhotometrySuite.Export.Enums;
-using Landeno.PhotometrySuite.Import.Public;
-using Landeno.PhotometrySuite.Import.Base;
+using Landeno.PhotometrySuite.Import.Abstractions;
+using Landeno.PhotometrySuite.Import.Parser;
 
 namespace Landeno.PhotometryExport.PhotometrySuiteWrapping
 {

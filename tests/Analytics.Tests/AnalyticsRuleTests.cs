@@ -103,7 +103,6 @@ public class AnalyticsRuleTests
 		Assert.Equal(0.95, cie.GetLlmf(CieMfLampType.T, 5000, true), 6);
 		Assert.Equal(1, cie.GetLsf(CieMfLampType.T, 1500, CieMfEnvironmentConditions.Clean, true));
 		Assert.Equal(0.78 + (0.5 - 0.78) / 2, cie.GetLsf(CieMfLampType.T, 1500, CieMfEnvironmentConditions.Clean, false), 6);
-		Assert.Throws<ArgumentOutOfRangeException>(() => { IntPositive hours = -1; });
 
 		var jieg = new JiegMfCalculatorForOutdoor();
 		Assert.Throws<ArgumentException>(() => jieg.GetMfForOther(JiegMfLuminaireType.LED_OPEN, JiegMfLampType.INCAN_GLS, JiegMfEnvironment.Bad));

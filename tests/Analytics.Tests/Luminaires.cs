@@ -22,10 +22,10 @@ internal static class Luminaires
 	/// <summary>
 	/// The same cosine with all 24 C planes stored (for integrals over tilted cones).
 	/// </summary>
-	public static PhotometryData LambertianAllPlanes(double flux = 1000)
+	public static PhotometryData LambertianAllPlanes()
 	{
 		var c = Enumerable.Range(0, 24).Select(i => i * 15d).ToArray();
-		return Make(c, c.SelectMany(_ => Cosine()).ToArray(), LdtSymmetry.Symmetry0, flux, false, 600, 600);
+		return Make(c, c.SelectMany(_ => Cosine()).ToArray(), LdtSymmetry.Symmetry0, 1000, false, 600, 600);
 	}
 
 	private static double[] Cosine() => G.Select(g => g >= 90 ? 0 : 1000 / Math.PI * Math.Cos(g * Math.PI / 180)).ToArray();
@@ -33,8 +33,8 @@ internal static class Luminaires
 	/// <summary>
 	/// Narrow downlight I(γ) = I0·cos^n γ (rotational symmetry).
 	/// </summary>
-	public static PhotometryData Narrow(int n, double flux = 1000) =>
-		Make(new[] { 0d }, G.Select(g => g > 90 ? 0 : 1000 * Math.Pow(Math.Cos(g * Math.PI / 180), n)).ToArray(), LdtSymmetry.Symmetry1, flux, false, 100, 100);
+	public static PhotometryData Narrow(int n) =>
+		Make(new[] { 0d }, G.Select(g => g > 90 ? 0 : 1000 * Math.Pow(Math.Cos(g * Math.PI / 180), n)).ToArray(), LdtSymmetry.Symmetry1, 1000, false, 100, 100);
 
 	public static PhotometryData Make(double[] c, double[] values, LdtSymmetry symmetry, double flux, bool absolute, double lengthMm, double widthMm)
 	{

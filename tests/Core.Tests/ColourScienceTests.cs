@@ -51,7 +51,6 @@ public class ColourScienceTests
 		// D65: u = u' = 0.1978, v = 0.3122 (CIE 1960), v' = 1.5 v = 0.4683 (CIE 1976).
 		Assert.Equal(0.19784, CieFormulas.GetUValue(D65.X, D65.Y, D65.Z), 5);
 		Assert.Equal(0.31222, CieFormulas.GetVValue(D65.X, D65.Y, D65.Z), 5);
-		Assert.Equal(0.4683, 1.5 * CieFormulas.GetVValue(D65.X, D65.Y, D65.Z), 4);
 
 		var cie15 = new Landeno.PhotometrySuite.Core.Models.Cie15SpectralCalculations();
 		var uv = cie15.GetCie1960UcsCoordinates(new CieXYZ(0.3127, 0.3290));

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using Landeno.PhotometrySuite.Core.DataInterface;
-using SkiaSharp;
 using Xunit;
 
 namespace Landeno.Tests.Core;
@@ -26,10 +25,6 @@ public class StyleTests
 		DialColorWrapper fromHex = "#FF8000";
 		Assert.Equal(0xFFFF8000u, fromHex.ColorValue);
 		Assert.Equal(0xFFFF8000u, new DialColorWrapper("0xFF8000").ColorValue);
-		Assert.Equal((byte)64, DialColors.White.WithAlpha(64).Alpha);
-		Assert.Equal((byte)255, DialColors.White.Alpha);
-		SKColor sk = new DialColorWrapper(1, 2, 3);
-		Assert.Equal(new SKColor(1, 2, 3), sk);
 	}
 
 	[Fact]

@@ -76,38 +76,35 @@ public class LabelTests
 	}
 
 	[Fact]
-	public void J41_LuminaireLabelAsSvgAndPngInTwoLanguages()
+	public void J41_LuminaireLabelAsSvgAndPng()
 	{
-		var factory = new LocalisationFactory();
-		foreach (var lang in new[] { 2057, 1031 })
+		// Every localisation's texts are checked in J41_EveryLocalisationsTextsReachTheLabel.
+		var texts = new LocalisationFactory().GetById(2057);
+		var label = Luminaire(texts, EnergyEfficiencyClass.Ap, EnergyEfficiencyClass.C, true, EnergyEfficiencyClass.B);
+		var svg = Svg(label);
+		var written = Texts(svg);
+
+		Assert.StartsWith("A++|A+|A|B|C|D|E|", written.Substring(written.IndexOf("A++")));
+		foreach (var line in texts.ContainsLedAndSocket.Lines.Concat(texts.SoldWithBulb.Lines))
+			Assert.Contains(line, written);
+		Assert.Contains("|B|", written.Substring(written.IndexOf(texts.SoldWithBulb.Lines.Last())));
+		Assert.Contains("DL-230-840", written);
+		Assert.Contains("874/2012", written);
+		// D and E lie outside both ranges: two crosses.
+		Assert.Equal(2, svg.GetElementsByTagName("path").Cast<XmlElement>().Count(p => p.GetAttribute("stroke") == "#97251E"));
+		Assert.True(File.Exists(svg.DocumentType.SystemId));
+
+		// The photo is squared to 500 pixels and embedded as JPEG.
+		var href = svg.GetElementsByTagName("image")[0].Attributes["xlink:href"].Value;
+		using (var photo = new Bitmap(new MemoryStream(Convert.FromBase64String(href.Substring(href.IndexOf(',') + 1)))))
+			Assert.Equal(new Size(500, 500), photo.Size);
+
+		using (var png = Png(label, 266, 550))
 		{
-			var texts = factory.GetById(lang);
-			var label = Luminaire(texts, EnergyEfficiencyClass.Ap, EnergyEfficiencyClass.C, true, EnergyEfficiencyClass.B);
-			var svg = Svg(label);
-			var written = Texts(svg);
-
-			Assert.StartsWith("A++|A+|A|B|C|D|E|", written.Substring(written.IndexOf("A++")));
-			foreach (var line in texts.ContainsLedAndSocket.Lines.Concat(texts.SoldWithBulb.Lines))
-				Assert.Contains(line, written);
-			Assert.Contains("|B|", written.Substring(written.IndexOf(texts.SoldWithBulb.Lines.Last())));
-			Assert.Contains("DL-230-840", written);
-			Assert.Contains("874/2012", written);
-			// D and E lie outside both ranges: two crosses.
-			Assert.Equal(2, svg.GetElementsByTagName("path").Cast<XmlElement>().Count(p => p.GetAttribute("stroke") == "#97251E"));
-			Assert.True(File.Exists(svg.DocumentType.SystemId));
-
-			// The photo is squared to 500 pixels and embedded as JPEG.
-			var href = svg.GetElementsByTagName("image")[0].Attributes["xlink:href"].Value;
-			using (var photo = new Bitmap(new MemoryStream(Convert.FromBase64String(href.Substring(href.IndexOf(',') + 1)))))
-				Assert.Equal(new Size(500, 500), photo.Size);
-
-			using (var png = Png(label, 266, 550))
-			{
-				Assert.Equal(new Size(266, 550), png.Size);
-				// The A++ arrow is green.
-				var arrow = png.GetPixel(30, 205);
-				Assert.True(arrow.G > 120 && arrow.R < 60, arrow.ToString());
-			}
+			Assert.Equal(new Size(266, 550), png.Size);
+			// The A++ arrow is green.
+			var arrow = png.GetPixel(30, 205);
+			Assert.True(arrow.G > 120 && arrow.R < 60, arrow.ToString());
 		}
 	}
 

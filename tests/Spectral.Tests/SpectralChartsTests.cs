@@ -11,6 +11,7 @@ using Landeno.PhotometrySuite.Core.DataInterface;
 using Landeno.PhotometrySuite.Core.Interfaces;
 using Landeno.PhotometrySuite.Core.MathFunctions;
 using Landeno.PhotometrySuite.Gfx.Bitmap;
+using Landeno.PhotometrySuite.Gfx.Xaml;
 using SkiaSharp;
 using Xunit;
 using Polygon = Landeno.PhotometrySuite.Charts.Abstractions.GfxBase.Polygon;
@@ -49,6 +50,10 @@ public class SpectralChartsTests
 		Assert.True(green.Green > 200 && green.Red < 200 && green.Blue < 100, green.ToString());
 		var at500 = polygon.Points[24];
 		Assert.Equal(SKColors.White, bitmap.GetPixel(at500.X, (peak.Y + at500.Y) / 2));
+		// In XAML the fill names the gradient brush, which the resources hold with its 100 stops.
+		var xaml = System.Xml.Linq.XDocument.Parse(System.Text.Encoding.UTF8.GetString(new XamlRenderer().SaveToByteArray(chart)));
+		Assert.Contains(xaml.Descendants(), e => e.Name.LocalName == "Polygon" && (string)e.Attribute("Fill") == "{StaticResource Spectrum}");
+		Assert.Equal(100, xaml.Descendants().Single(e => e.Name.LocalName == "LinearGradientBrush" && (string)e.Attribute(System.Xml.Linq.XName.Get("Key", "http://schemas.microsoft.com/winfx/2006/xaml")) == "Spectrum").Elements().Count());
 	}
 
 	/// <summary>The pixel of chart value (x, y) on axes from 0 to maxX and 0 to maxY, dy pixels lower.</summary>

@@ -338,9 +338,6 @@ public class DimensioningSettings
     public int OffsetToReferenceLineInPx => Rank * PixelScalePerRank;
     public IStrokeStyle BoundaryPen { get; set; } = null!;
     public IStrokeStyle DimensionsPen { get; set; } = null!;
-    public int LeftArrowOffset { get; set; }
-    public int RightArrowOffset { get; set; }
-    public int TopArrowOffset { get; set; }
 
     /// <summary>
     /// Shortens vertical dimensions at the P2 end; horizontal ones ignore it.

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Landeno.PhotometrySuite.Core.MathFunctions;
 
 namespace Landeno.PhotometrySuite.Core.Calculation;
 
@@ -14,15 +15,15 @@ public static class MathToolBox
 
     public static double MeterToFeet(double meter) => meter / 0.3048;
 
-    public static double RadianToDegree(double radian) => radian * 180.0 / Math.PI;
+    public static double RadianToDegree(double radian) => radian.ToDegree();
 
-    public static double DegreeToRadian(double degree) => degree * Math.PI / 180.0;
+    public static double DegreeToRadian(double degree) => degree.ToRadian();
 
     public static bool ApproxEquals(double a, double b, double epsilon = DefaultEpsilon) => Math.Abs(a - b) <= epsilon;
 
     public static bool ApproxZero(double value, double epsilon = DefaultEpsilon) => Math.Abs(value) <= epsilon;
 
-    public static double Clamp(double value, double min, double max) => value < min ? min : value > max ? max : value;
+    public static double Clamp(double value, double min, double max) => value.Clamp(min, max);
 
     /// <summary>
     /// The common step of ascending angles, or 0 if there are fewer than two or the steps differ

@@ -13,5 +13,4 @@ public enum CommonUnits
     Feet = Imperial,
     Foot = Imperial,
     Footcandle = Imperial,
-    FootCandle = Imperial,
 }

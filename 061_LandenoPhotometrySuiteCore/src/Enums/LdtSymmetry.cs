@@ -28,7 +28,6 @@ public enum LdtSymmetry
     C0C180 = Symmetry2,
     C0_C180 = Symmetry2,
     RelativeToC0C180 = Symmetry2,
-    C0_C180_Symmetry = Symmetry2,
     Bilateral_Symmetry = Symmetry2,
     C0_Symmetry = Symmetry2,
     PlaneC0_C180 = Symmetry2,

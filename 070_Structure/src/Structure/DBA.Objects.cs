@@ -97,7 +97,7 @@ namespace Structure
 
             var table = Query("SELECT Content FROM FileContent WHERE ID = [Id:]", hasTransaction, "Id", fileContentId);
             content = table.Rows.Count > 0 && table.Rows[0][0] != DBNull.Value ? (byte[])table.Rows[0][0] : null;
-            FileCache.Add(key, content, FileCacheLimit, CacheStrategy.RemoveOldest);
+            FileCache.Add(key, content, FileCacheLimit);
             return content;
         }
 
@@ -378,14 +378,14 @@ namespace Structure
             }
         }
 
-        private T ReadCached<T>(ObjectCache<string, object> cache, string key, Func<T> read, long limit, CacheStrategy strategy)
+        private T ReadCached<T>(ObjectCache<string, object> cache, string key, Func<T> read, long limit)
             where T : class
         {
             if (UseCatalogueCache && cache.TryGet(key, out var cached))
                 return (T)cached;
             var value = read();
             if (UseCatalogueCache && value != null)
-                cache.Add(key, value, limit, strategy);
+                cache.Add(key, value, limit);
             return value;
         }
 
@@ -401,7 +401,7 @@ namespace Structure
                 return cached;
             var article = ReadObject(nodeId, langId, false) as Article;
             if (UseCatalogueCache && article != null)
-                _articleCache.Add(key, article, ArticleCacheLimit, ArticleCacheStrategy);
+                _articleCache.Add(key, article, ArticleCacheLimit);
             return article;
         }
 
@@ -432,15 +432,15 @@ namespace Structure
 
         public LampGeometry GetLampUsingFileCache(int nodeId, int langId = 0, bool hasTransaction = false) =>
             ReadCached(_itemCache, "lamp:" + nodeId + ":" + langId, () => ReadObject(nodeId, langId, hasTransaction) as LampGeometry,
-                ItemCacheLimit, ItemCacheStrategy);
+                ItemCacheLimit);
 
         public Equipment GetEquipmentGeometry(int nodeId, int langId = 0, bool hasTransaction = false) =>
             ReadCached(_itemCache, "equipment:" + nodeId + ":" + langId, () => ReadObject(nodeId, langId, hasTransaction) as Equipment,
-                ItemCacheLimit, ItemCacheStrategy);
+                ItemCacheLimit);
 
         public Module GetModule(int nodeId, int langId = 0, bool hasTransaction = false) =>
             ReadCached(_itemCache, "module:" + nodeId + ":" + langId, () => ReadObject(nodeId, langId, hasTransaction) as Module,
-                ItemCacheLimit, ItemCacheStrategy);
+                ItemCacheLimit);
 
         /// <summary>The ids of every lamp below a luminaire, each once, in the order of the tree.</summary>
         public List<int> SearchLampNodes(int articleNodeId)

@@ -18,15 +18,11 @@ namespace Structure
     /// </summary>
     public partial class DBA
     {
+        /// <summary>The strategies 028 and 046 set for the caches; past their limit both remove the oldest entry.</summary>
         public enum CacheStrategy
         {
             OnDemand,
             RemoveOldest,
-            FirstInFirstOut,
-            LastInFirstOut,
-            LastRecentUsed,
-            LastFrequentlyUsed,
-            Random,
         }
 
         /// <summary>Oldest database structure (_DatabaseStatus "DBStructure") this code reads.</summary>

@@ -12,7 +12,8 @@ public interface IDrawable
 
 /// <summary>
 /// An element that is not drawn by itself: a definition (gradient, clip path) or a clip shape.
-/// Transform gives its markup for renderers that write definitions, or null.
+/// Transform gives its markup for renderers that write definitions (the gradient's XAML brush), or
+/// null.
 /// </summary>
 public interface INonDrawable
 {
@@ -132,9 +133,19 @@ public class LinearGradient : INonDrawable
     public string Id { get; set; }
     public List<(LandenoColor color, int offset)> Steps { get; set; }
 
+    /// <summary>
+    /// The XAML brush resource that the XAML renderer writes for the shapes filled with it
+    /// ({StaticResource Id}); the other renderers draw the steps themselves.
+    /// </summary>
     public object Transform()
     {
-        return null;
+        var builder = new System.Text.StringBuilder();
+        builder.AppendFormat("<LinearGradientBrush x:Key='{0}' StartPoint='0,0' EndPoint='1,0'>\n", Id);
+        foreach (var (color, offset) in Steps)
+            builder.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "<GradientStop Offset='{0:F2}' Color='#{1:X2}{2:X2}{3:X2}{4:X2}' />\n",
+                offset / 100.0, color.Alpha, color.Red, color.Green, color.Blue);
+        builder.Append("</LinearGradientBrush>");
+        return builder.ToString();
     }
 }
 

@@ -1,4 +1,4 @@
-using Landeno.PhotometrySuite.Analytics.Public;
+using Landeno.PhotometrySuite.Analytics.Abstractions;
 using Landeno.PhotometrySuite.Core.MathFunctions;
 
 namespace Landeno.PhotometrySuite.Analytics.CIE.Utilization;
@@ -101,7 +101,7 @@ internal class UtilizationFactor
         uFWorkplane = Math.Max(sWorkplane / det, 0.000001);
     }
 
-    private double CalculateDirectRatios(double kr)
+    internal double CalculateDirectRatios(double kr)
     {
         double gm0, gm1, gm2, gm3;
         // Room indices below 0.6 or above 20 use the first or last column. Values in between are

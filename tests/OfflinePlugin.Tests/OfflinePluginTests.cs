@@ -1,6 +1,9 @@
 using System.Data;
 using System.Globalization;
+using System.Reflection;
 using System.Text;
+using Landeno.Catalogues.Update;
+using Landeno.Catalogues.UpdateDetection;
 using Landeno.PlugInComponents.Model;
 using StandardOfflinePlugin.Controller;
 using StandardOfflinePlugin.DataAccess;
@@ -13,6 +16,7 @@ using Newtonsoft.Json;
 using StandardOfflinePlugin.Search;
 using StandardOfflinePlugin.Services;
 using StandardOfflinePlugin.Translations.Repository;
+using Landeno.Tests.UpdateDetection;
 using Structure.RalneRen;
 using Xunit;
 
@@ -211,5 +215,21 @@ public class OfflinePluginTests
 		Assert.Equal(2, toggles);
 		Assert.True(page.IsGuiEnabled);
 		page.AbortUpdateCheck();
+	}
+
+	[Fact]
+	public void J58_UpdateCheckRunsWithTheVersionTheBuiltPluginReports()
+	{
+		// Application.ProductVersion of the running plug-in is its informational version.
+		var version = typeof(UpdatePageViewModel).Assembly.GetCustomAttribute<AssemblyInformationalVersionAttribute>().InformationalVersion;
+		using var server = new IndexServer();
+		var index = new CatalogueDatabaseUpdateIndex();
+		index.Updates.Add(new CatalogueDatabaseUpdateInformation { Timestamp = 2, MinimumCatalogueVersion = "1.0" });
+		server.Add("/index.bin", index);
+		server.Add("/release.bin", new CatalogueUpdateReleaseInformation { Version = "99.0" });
+
+		var detector = new UriBasedUpdateDetector(server.Uri + "index.bin", server.Uri + "release.bin", new DxbMetadataReader(IndexServer.Catalogue(1)), version);
+		Assert.Equal(new bool?[] { true }, IndexServer.Check(detector).Distinct());
+		Assert.True(new Version("99.0") > new Version(version));
 	}
 }

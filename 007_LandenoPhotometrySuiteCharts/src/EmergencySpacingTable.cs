@@ -105,7 +105,14 @@ namespace Landeno.PhotometrySuite.Charts
 
         public override bool IsAvailable()
         {
-            throw new NotImplementedException();
+            var flux = Data.Calculations.IntegratedFluxes.Sum;
+            bool fluxIsZero = flux.Equals(0) || flux.Equals(double.NaN);
+            if (fluxIsZero)
+            {
+                Data.MsgHandler.SendMessage(this, new MessageEventArgs(MessageType.Error, ExceptionAndMessageStrings.LuminaireFluxIsZeroString));
+            }
+
+            return !fluxIsZero;
         }
 
         public override void ValidateAndThrow()

@@ -141,9 +141,12 @@ namespace Landeno.PhotometrySuite.Gfx.Bitmap
                 if (!polygon.StrokeAndFillStyle.Width.Equals(0))
                 {
                     using SKPaint pen = polygon.StrokeAndFillStyle.GetStrokePaint(SKBlendMode.SrcOver);
-                    // Polygon mode joins consecutive points. The repeated first point closes the
-                    // outline.
-                    device.DrawPoints(SKPointMode.Polygon, points, pen);
+                    // One path joins consecutive points, so a dash runs on over the joins. The
+                    // repeated first point closes the outline.
+                    using SKPathBuilder outline = new();
+                    outline.AddPoly(points, false);
+                    using SKPath outlinePath = outline.Detach();
+                    device.DrawPath(outlinePath, pen);
                 }
             }
             finally

@@ -73,14 +73,25 @@ public class ChartsTests
 		Assert.Equal((400, 360), (bitmap.Width, bitmap.Height));
 		// The curve runs from C180 gamma 179° through gamma 0° (index 180) to C0 gamma 180°.
 		var points = chart.Canvas.Childrens.OfType<Polygon>().Single().Points;
-		MutablePoint2D centre = chart.AoI.Centre, g0 = points[180], g60 = points[240];
+		MutablePoint2D centre = chart.AoI.Centre, g0 = points[180], g15 = points[195], g30 = points[210], g60 = points[240];
 		Assert.Equal(centre.X, g0.X);
 		Assert.True(g0.Y > centre.Y);
 		Assert.Equal(300.0 / 150.0, Distance(g0, centre) / Distance(g60, centre), 1);
+		// Between two measured angles the curve is interpolated, not held at the nearest one.
+		Assert.InRange(Distance(g15, centre), Distance(g30, centre) + 2, Distance(g0, centre) - 2);
 		Assert.True(IsRed(bitmap.GetPixel(g0.X, g0.Y)));
 		Assert.True(IsRed(bitmap.GetPixel(g60.X, g60.Y)));
 		// Above the centre (gamma 180°) there is no light and no curve.
 		Assert.False(IsRed(bitmap.GetPixel(centre.X, centre.Y - 40)));
+
+		// The default C90/C270 plane is drawn dashed, as its legend sample, and C0/C180 solid.
+		var planes = new PolarLdcChart(Downlight(), new PolarLdcSettings { Dimensions = new CanvasSize(400, 360) });
+		var dashed = Png(planes);
+		var outlines = planes.Canvas.Childrens.OfType<Polygon>().ToArray();
+		Assert.Equal(new double?[] { null, 8 }, outlines.Select(p => p.StrokeAndFillStyle.DashArray?.Solid));
+		// On the picture the dashes leave gaps along the curve.
+		var c90 = outlines[1].Points.Where(p => Distance(p, centre) > 20).ToArray();
+		Assert.InRange(c90.Count(p => dashed.GetPixel(p.X, p.Y) is { Blue: > 200, Red: < 80 }), c90.Length / 3, c90.Length * 3 / 4);
 	}
 
 	[Fact]

@@ -183,6 +183,7 @@ public class Charts2Tests
 		{
 			var settings = new EmergencySpacingTableSettings { Dimensions = new CanvasSize(600, 500), LuminaireMountingHeights = heights };
 			IChart chart = isV2 ? new EmergencySpacingTableV2(Panel(), settings, method) : new EmergencySpacingTable(Panel(), settings, method);
+			Assert.True(chart.IsAvailable());
 			var bitmap = Png(chart);
 			var texts = Texts(chart);
 			Assert.Contains(texts, t => t.StartsWith("Spacing table for escape routes"));
@@ -191,7 +192,6 @@ public class Charts2Tests
 			if (!isV2)
 				Assert.Contains(Math.Round(distances[1].DistanceAxialAxial, 2).ToString(System.Globalization.CultureInfo.CurrentCulture), texts);
 		}
-		Assert.True(new EmergencySpacingTableV2(Panel(), new EmergencySpacingTableSettings(), method).IsAvailable());
 	}
 
 	[Fact]

@@ -132,6 +132,13 @@ public class ImportTests
 		Assert.Equal(250, I(data, 270, 75), 2);
 		// π · 1000 lm/klm, less what the grid loses.
 		Assert.InRange(data.Calculations.IntegratedFluxes.Sum, 0.9 * Math.PI * 1000, Math.PI * 1000);
+
+		// The same source given on V 0..90 and on both horizontal sides, H -90..90.
+		var v = new[] { 1000, 965.93, 866.03, 707.11, 500, 258.82, 0 };
+		var text = string.Join("\r\n", File.ReadAllLines(PathOf("typeb.ies")).Take(6)).Replace(" 7 4 ", " 7 7 ") + "\r\n-90 -60 -30 0 30 60 90\r\n"
+			+ string.Concat(new[] { 0, 0.5, 0.866025, 1, 0.866025, 0.5, 0 }.Select(h => string.Join(" ", v.Select(x => (x * h).ToString(CultureInfo.InvariantCulture))) + "\r\n"));
+		var twoSided = Module.CreatePhotometryParser(LorReturnMode.Lor).Parse(new MemoryStream(Encoding.ASCII.GetBytes(text)));
+		Assert.InRange(twoSided.Calculations.IntegratedFluxes.Sum, 0.9 * Math.PI * 1000, Math.PI * 1000);
 	}
 
 	[Fact]
@@ -158,6 +165,8 @@ public class ImportTests
 		Assert.All(data.Intensities, i => Assert.Equal(100, i));
 		Assert.Equal(200 * Math.PI, data.Calculations.IntegratedFluxes.Sum, 6);
 		Assert.Equal(("4711", "Acme", "Globe", "LED", 1000.0), (data.ChangeModel.Metadata.ReportNumber, data.ChangeModel.Manufacturer, data.ChangeModel.ProductName, data.Equipments[0].LampName, data.Equipments[0].LuminousFlux));
+		// A labelled line keeps the text after its colon.
+		Assert.Equal("Acme Ltli", Module.CreatePhotometryParser().Parse(WithLine("globe.ltl", 2, "Manufacturer: Acme Ltli")).ChangeModel.Manufacturer);
 		// Luminous opening in cm.
 		Assert.Equal(100, data.LeoLength);
 	}

@@ -221,7 +221,7 @@ namespace Landeno.PhotometrySuite.Import.IESNA
         private void GetHalfPlanesForBeta0(ILightDistributionImportExport ld)
         {
             var angles = HorizontalAngles;
-            int valuesPerPlane = VerticalAngles.Count;
+            int valuesPerPlane = ValuesPerHalfPlane;
 
             // plane count without additional symmetry planes
             int symmetryIterator = (Values.Count / ValuesPerHalfPlane) - 1;

@@ -182,12 +182,12 @@ internal class LtliParser : Parser
 
     private string SplitDescription(string lineContent)
     {
-        // Without a colon the whole line is kept. Otherwise only the text from the first colon on
+        // Without a colon the whole line is kept. Otherwise only the text after the first colon
         // is kept, trimmed by TrimCharacter.
         var doppingIndex = lineContent.IndexOf(":", StringComparison.Ordinal);
         if (doppingIndex == -1) return lineContent.Trim(ImportConstants.TrimCharacter);
 
-        return lineContent.Substring(doppingIndex).Trim(ImportConstants.TrimCharacter);
+        return lineContent.Substring(doppingIndex + 1).Trim(ImportConstants.TrimCharacter);
     }
 
     /// <summary>

@@ -8,6 +8,7 @@ public enum InterpolationType
     /// <summary>Linear between the two neighbouring C planes and the two neighbouring gamma angles.</summary>
     Linear = 0,
     Default = Linear,
+    Slow = Linear,
     Both = Linear,
     LogLog = Linear,
     Bilinear = Linear,
@@ -15,7 +16,6 @@ public enum InterpolationType
 
     /// <summary>The value of the nearest measured C plane and gamma angle.</summary>
     Nearest = 1,
-    Slow = Nearest,
 
     /// <summary>The mean over all C planes at the gamma angle (linear in gamma).</summary>
     OverallAverage = 2,

@@ -22,7 +22,7 @@ public enum LineType
 {
     Solid = 0,
     Dashed = 1,
-    Dotted = 2,
+    Dotted = Dashed,
 }
 
 /// <summary>

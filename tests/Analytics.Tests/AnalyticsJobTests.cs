@@ -194,6 +194,12 @@ public class AnalyticsJobTests
 		Assert.InRange(method.PhiUse, 740, 800);
 		Assert.Equal(10 / (0.88 * Math.Sqrt(method.PhiUse) + 0.049 * method.PhiUse), method.EnergyEfficiencyIndex, 9);
 		Assert.Equal("A+", method.EnergyEfficiencyClass);
+		// From 4000 lm lamps at 40 W the useful flux is in lm: 0.75 · 4000 lm = 3000 lm, Pref = 0.07341 · 3000
+		// = 220.2 W, EEI = 40 W / 220.2 W = 0.18 -> A (per 1000 lm it would be 40 W / 60.85 W = 0.66 -> C).
+		var lamps4000 = new EnergyEfficencyMethod(Luminaires.LambertianAllPlanes(4000));
+		lamps4000.GetEnergyEfficiencyClass(LampType.Other, 40, false, false);
+		Assert.Equal(4 * method.PhiUse, lamps4000.PhiUse, 6);
+		Assert.Equal("A", lamps4000.EnergyEfficiencyClass);
 	}
 
 	[Fact]

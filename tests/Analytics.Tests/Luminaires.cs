@@ -22,10 +22,10 @@ internal static class Luminaires
 	/// <summary>
 	/// The same cosine with all 24 C planes stored (for integrals over tilted cones).
 	/// </summary>
-	public static PhotometryData LambertianAllPlanes()
+	public static PhotometryData LambertianAllPlanes(double flux = 1000)
 	{
 		var c = Enumerable.Range(0, 24).Select(i => i * 15d).ToArray();
-		return Make(c, c.SelectMany(_ => Cosine()).ToArray(), LdtSymmetry.Symmetry0, 1000, false, 600, 600);
+		return Make(c, c.SelectMany(_ => Cosine()).ToArray(), LdtSymmetry.Symmetry0, flux, false, 600, 600);
 	}
 
 	private static double[] Cosine() => G.Select(g => g >= 90 ? 0 : 1000 / Math.PI * Math.Cos(g * Math.PI / 180)).ToArray();

@@ -25,7 +25,7 @@ namespace Landeno.Fennorix.Catalogue.Services
     /// The catalogue data of the program: the database (Catalogue.dxb beside the program unless
     /// PathToDatabase is set) through Structure's DBA, and the article structure generated from its
     /// search table. The search table is built with the program's profile when the database holds
-    /// none; its rows (article, product part, category, value, id) in the UI language, else in the
+    /// none; its rows (article, product part, category, value, owner id) in the UI language, else in the
     /// base language 0, become the articles with their lamps and group elements.
     /// </summary>
     public class DatabaseAccessService : IDatabaseAccessService
@@ -36,6 +36,7 @@ namespace Landeno.Fennorix.Catalogue.Services
         private static readonly Dictionary<string, string> MemberOfCategory = new Dictionary<string, string>
         {
             { "Names", "Name" }, { "CategoryMasterLight", "Name" }, { "GroupNames", "Name" }, { "Numbers", "Number" },
+            { "DateIdentifier", "Number" }, { "FNumber", "Ldc" }, { "GroupOrderSymbols", "SortNo" },
             { "LuminairePicture", "Picture" }, { "LuminaireImage", "Picture" }, { "OriginalPicture", "Picture" },
             { "DCMountingType", "MountingTypes" }, { "MountingType", "MountingTypes" },
             { "ColourTemperature", "ColorTemperature" }, { "ColourIndexRa", "ColorIndex" },
@@ -157,7 +158,7 @@ namespace Landeno.Fennorix.Catalogue.Services
             using (var scope = new DbaConnectionScope(Dba))
             {
                 rows = scope.Dba.ExecuteDBQuery(
-                    "SELECT ArticleNodeId, ProductPart, Category, [Value], NumericValue, Id FROM SearchTable WHERE LanguageId = [LanguageId:] ORDER BY ArticleNodeId, Id",
+                    "SELECT ArticleNodeId, ProductPart, Category, [Value], NumericValue, Id, ParentId FROM SearchTable WHERE LanguageId = [LanguageId:] ORDER BY ArticleNodeId, ParentId",
                     LanguageParameter(languageId));
             }
 
@@ -166,10 +167,10 @@ namespace Landeno.Fennorix.Catalogue.Services
                 var article = Articles.GetOrAdd(Convert.ToInt32(row["ArticleNodeId"], CultureInfo.InvariantCulture), NewArticle);
                 var part = Convert.ToString(row["ProductPart"], CultureInfo.InvariantCulture);
                 var category = Convert.ToString(row["Category"], CultureInfo.InvariantCulture);
-                var value = row["Value"] == DBNull.Value || string.IsNullOrEmpty(Convert.ToString(row["Value"], CultureInfo.InvariantCulture))
-                    ? Convert.ToString(row["NumericValue"], CultureInfo.InvariantCulture)
-                    : Convert.ToString(row["Value"], CultureInfo.InvariantCulture);
-                var id = row["Id"] == DBNull.Value ? 0 : Convert.ToInt32(row["Id"], CultureInfo.InvariantCulture);
+                // A row holds its value as text, number or id (file ids, indices); ParentId is its owner.
+                var value = new[] { row["Value"], row["NumericValue"], row["Id"] }
+                    .Select(v => Convert.ToString(v, CultureInfo.InvariantCulture)).FirstOrDefault(v => v.Length > 0) ?? string.Empty;
+                var id = row["ParentId"] == DBNull.Value ? 0 : Convert.ToInt32(row["ParentId"], CultureInfo.InvariantCulture);
 
                 if (part == nameof(ProductParts.Luminaire))
                 {

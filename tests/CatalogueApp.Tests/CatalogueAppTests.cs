@@ -82,7 +82,7 @@ public class CatalogueAppTests : IDisposable
 		new ProductFamilyViewModel(database, _notifications, new RalnerenService(), new ConsoleLoggerFactory());
 
 	[Fact]
-	public void J59_KernelResolvesTheShellGraph_AndTheSearchTableIsBuiltFromTheProgramsProfile()
+	public void J59_KernelResolvesTheShellGraph_AndTheSearchTableIsBuiltFromTheProgramsProfile_ForTheTechnicalSearchAndUldExport()
 	{
 		var kernel = Kernel.GetInstance();
 		var database = kernel.Get<IDatabaseAccessService>();
@@ -98,6 +98,13 @@ public class CatalogueAppTests : IDisposable
 		Assert.IsType<PictureSearchViewModel>(shell.CurrentViewModel);
 		var search = (TechnicalSearchViewModel)shell.ViewModels.Last().ViewModel;
 		Assert.Equal(new[] { "Downlight", "Floodlight" }, search.Articles.Select(a => a.Name));
+		Assert.Equal(new[] { "DL-1", "DL-2" }, search.Articles.Select(a => a.Number));
+
+		var current = Environment.CurrentDirectory;
+		Environment.CurrentDirectory = _folder;
+		try { search.ExportUld(); }
+		finally { Environment.CurrentDirectory = current; }
+		Assert.Equal(new byte[] { 0xD0, 0xCF, 0x11, 0xE0 }, System.IO.File.ReadAllBytes(Path.Combine(_folder, "DL-1.uld")).Take(4));
 	}
 
 	[Fact]
@@ -177,7 +184,7 @@ public class CatalogueAppTests : IDisposable
 	}
 
 	[Fact]
-	public void J59_UldExportAndSendToRalneren_WriteTheLuminaireAsUld()
+	public void J59_SendToRalneren_WritesTheLuminaireAsUld()
 	{
 		var database = Catalogue();
 		Environment.SetEnvironmentVariable("RALNEREN_PROJECT", Path.Combine(_folder, "project"));
@@ -185,14 +192,7 @@ public class CatalogueAppTests : IDisposable
 		family.LoadProductFamily(database.Groups["Group1"].Elements[101]);
 		family.SendArticleToRalneren();
 
-		var search = new TechnicalSearchViewModel(_events, new RalnerenService(), database);
-		var current = Environment.CurrentDirectory;
-		Environment.CurrentDirectory = _folder;
-		try { search.ExportUld(); }
-		finally { Environment.CurrentDirectory = current; }
-
-		foreach (var uld in new[] { Path.Combine(_folder, "project", "Downlight.uld"), Path.Combine(_folder, "DL-1.uld") })
-			Assert.Equal(new byte[] { 0xD0, 0xCF, 0x11, 0xE0 }, System.IO.File.ReadAllBytes(uld).Take(4));
+		Assert.Equal(new byte[] { 0xD0, 0xCF, 0x11, 0xE0 }, System.IO.File.ReadAllBytes(Path.Combine(_folder, "project", "Downlight.uld")).Take(4));
 	}
 
 	[Fact]

@@ -77,7 +77,7 @@ internal static class SampleCatalogue
 		return path;
 	}
 
-	/// <summary>Rows of the search table in the base language: article, product part, category, value, id.</summary>
+	/// <summary>Rows of the search table in the base language: article, product part, category, value, owner id.</summary>
 	public static void FillSearchTable(string path)
 	{
 		var rows = new List<object[]>();
@@ -107,7 +107,7 @@ internal static class SampleCatalogue
 		var dba = new DBA(path);
 		dba.OpenDBConnection();
 		foreach (var row in rows)
-			Sql(dba, "INSERT INTO SearchTable (ArticleNodeId, LanguageId, ProductPart, Category, [Value], Id) VALUES (?, 0, ?, ?, ?, ?)", row);
+			Sql(dba, "INSERT INTO SearchTable (ArticleNodeId, LanguageId, ProductPart, Category, [Value], ParentId) VALUES (?, 0, ?, ?, ?, ?)", row);
 		dba.CloseDBConnection();
 	}
 

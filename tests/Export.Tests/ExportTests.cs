@@ -52,6 +52,18 @@ public class ExportTests : IDisposable
 	}
 
 	[Fact]
+	public void J55_AnUnknownArticleIsReported_AndTheExporterStillExportsTheOthers()
+	{
+		var exporter = new PhotometryExporter(_database);
+		var settings = new PhotometryExportSettings { FileType = PhotometryType.LDT, FileNamePattern = "<Article_Number>" };
+
+		Assert.Equal(0, exporter.ExportPhotometries(new List<int> { 999 }, _folder, "Landeno", settings));
+		Assert.Contains("Could not get Luminaire from FileCache.", exporter.Errors.Keys);
+		Assert.Equal(1, exporter.ExportPhotometries(new List<int> { 1 }, _folder, "Landeno", settings));
+		Assert.True(System.IO.File.Exists(Path.Combine(_folder, "DL-1.ldt")));
+	}
+
+	[Fact]
 	public void J55_ZipExportHoldsLdtAndIesOfTheArticle()
 	{
 		var dba = new DBA(_database);

@@ -393,14 +393,18 @@ namespace Structure
 
         #region Luminaires
 
-        /// <summary>A luminaire with all it holds; kept in the article cache when UseCatalogueCache is on.</summary>
+        /// <summary>
+        /// A luminaire with all it holds; kept in the article cache when UseCatalogueCache is on.
+        /// A node that is no luminaire throws, as the callers catch it.
+        /// </summary>
         public Article GetLuminaireUsingFileCache(int nodeId, int langId = 0)
         {
             var key = nodeId + ":" + langId;
             if (UseCatalogueCache && _articleCache.TryGet(key, out var cached))
                 return cached;
-            var article = ReadObject(nodeId, langId, false) as Article;
-            if (UseCatalogueCache && article != null)
+            var article = ReadObject(nodeId, langId, false) as Article
+                ?? throw new ArgumentException("Node " + nodeId + " is no luminaire.", nameof(nodeId));
+            if (UseCatalogueCache)
                 _articleCache.Add(key, article, ArticleCacheLimit);
             return article;
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Security;
+using System.Text.RegularExpressions;
 using System.Xml;
 using Landeno.EecLabelGenerator.Contract;
 
@@ -107,6 +108,8 @@ namespace Landeno.EecLabelGenerator.Impl
                 // Placeholders already replaced are unaffected.
                 SetText("LedBracketTransform", "matrix(1, 0, 0, 0.75, 70, 100)");
                 SetText("LedBracketTextTransform", "translate(85, 115)");
+                // What no layout drew (bracket, bulb, LED box, bottom line, sold class) is left out.
+                _template = Regex.Replace(_template, @"\{\{\w+\}\}", string.Empty);
             }
             catch (NullReferenceException)
             {

@@ -109,7 +109,7 @@ public class LabelTests
 	}
 
 	[Fact]
-	public void J41_EveryLocalisationsTextsReachTheLabel()
+	public void J41_EveryLocalisationsTextsReachTheLabel_AndNoLayoutKeepsATemplateToken()
 	{
 		var factory = new LocalisationFactory();
 		foreach (var lang in factory.GetSupportedLanguages())
@@ -120,13 +120,16 @@ public class LabelTests
 			{
 				(Luminaire(t, EnergyEfficiencyClass.A, EnergyEfficiencyClass.E, false, EnergyEfficiencyClass.A), new[] { t.CompatibleWithBulbs, t.SoldWithBulb }),
 				(Luminaire(t, EnergyEfficiencyClass.Unknown, EnergyEfficiencyClass.Unknown, true, EnergyEfficiencyClass.Unknown), new[] { t.ContainsLed, t.LampCannotBeChanged }),
-				(Luminaire(t, EnergyEfficiencyClass.A, EnergyEfficiencyClass.E, true, EnergyEfficiencyClass.Unknown), new[] { t.ContainsLedAndSocket, t.LedLampCannotBeChanged })
+				(Luminaire(t, EnergyEfficiencyClass.A, EnergyEfficiencyClass.E, true, EnergyEfficiencyClass.Unknown), new[] { t.ContainsLedAndSocket, t.LedLampCannotBeChanged }),
+				(Luminaire(t, EnergyEfficiencyClass.A, EnergyEfficiencyClass.E, true, EnergyEfficiencyClass.A), new[] { t.ContainsLedAndSocket, t.SoldWithBulb })
 			};
 			foreach (var (label, blocks) in layouts)
 			{
-				var written = Texts(Svg(label));
+				var svg = Svg(label);
+				var written = Texts(svg);
 				foreach (var line in blocks.SelectMany(b => b.Lines))
 					Assert.True(written.Contains(line), lang + ": " + line);
+				Assert.DoesNotContain("{{", svg.OuterXml);
 			}
 		}
 	}

@@ -180,7 +180,8 @@ public class EnergyEfficencyMethod : IEnergyEfficiencyMethod
         }
 
         // PhiUse and LampModel must be set before this. The cone fluxes are per 1000 lm of the
-        // table's flux, as NormalizedSum; the index takes lm, and RateIndex picks its scale by LampModel.
+        // table's flux, as NormalizedSum; the index takes lm, and RateIndex picks its scale by
+        // LampModel.
         PhiUse *= _ld.TotalFlux / Std.ReferenceFlux;
         GetEnergyEfficiencyIndex(lampType, effectivePower, PhiUse);
         RateIndex();

@@ -101,6 +101,10 @@ public class LightDistribution : ILightDistribution
             return;
         }
 
+        LuminanceMax = 0;
+        CLuminanceMax = 0;
+        GLuminanceMax = 0;
+
         // Values are laid out plane by plane: index = c × GAngles.Length + g. With 3 gamma angles,
         // c = 1 and g = 2 is index 5.
         for (long c = 0; c < CAngles.Length; c++)
@@ -131,6 +135,12 @@ public class LightDistribution : ILightDistribution
     {
         var gCount = GAngles.Length;
         var cCount = CAngles.Length;
+
+        IMax = default;
+        CIMax = default;
+        GIMax = default;
+        CutoffBelow = default;
+        CutoffAbove = 180;
 
         for (var c = 0; c < cCount; c++)
         {

@@ -300,8 +300,8 @@ public class UldPhotometricObject : UldItemBase, IUldPhotometricObject
         
         // These stored values are read first, but assigning IntensityValues in LoadPhotometry
         // recalculates them: C-plane indices are replaced by those found in CAngles, increments
-        // drop to 0 for uneven angles, and cutoffs and IMax are combined with the values read here
-        // rather than replaced.
+        // drop to 0 for uneven angles, and cutoffs and IMax are replaced by the values found in the
+        // data.
         CutoffBelow         = reader.ReadDouble();
         CutoffAbove         = reader.ReadDouble();
         IMax                = reader.ReadDouble();

@@ -132,8 +132,8 @@ public class UldPicture : ContainerBase, IUldPicture
 
         using MemoryStream ms = new(PictureData.Data);
         var info = Image.Identify(ms, out var format);
-        // Size holds the pixel width only; a 64×32 picture gives Size 64.
-        _containerData.Size   = info.Width;
+        // Size holds the length of the picture data in bytes.
+        _containerData.Size   = PictureData.Data.Length;
         _containerData.Format = GetPictureFormat(format);
     }
 

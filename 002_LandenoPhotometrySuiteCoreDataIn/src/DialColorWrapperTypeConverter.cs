@@ -17,15 +17,14 @@ namespace Landeno.PhotometrySuite.Core.DataInterface
         public DialColorWrapperTypeConverter()
         {
             _colors = new Dictionary<string, SKColor>();
-            // Names come from GetMembers and values from GetFields. Field i is stored under member
-            // name i + 6, so the pairing relies on both lists keeping the same order, with six
-            // members ahead of the first color field.
-            var members = typeof(SKColors).GetMembers().Select(x => x.Name).ToArray();
+            // Names and values come from the same GetFields list, so field i is stored under its
+            // own name.
+            var members = typeof(SKColors).GetFields(BindingFlags.Public | BindingFlags.Static).Select(x => x.Name).ToArray();
             var fields = typeof(SKColors).GetFields(BindingFlags.Public | BindingFlags.Static).Select(fld => (SKColor)fld.GetValue(null)).ToArray();
             _colors = new Dictionary<string, SKColor>();
             for (var i = 0; i < fields.Length; i++)
             {
-                _colors[ members[i + 6]] = fields[i];
+                _colors[ members[i]] = fields[i];
             }
         }
 
@@ -56,7 +55,7 @@ namespace Landeno.PhotometrySuite.Core.DataInterface
                         var colorParts = strings.Select(x => x.Trim(' ')).ToArray();
                         return new DialColorWrapper
                         {
-                            Alpha = Convert.ToByte(0),
+                            Alpha = Convert.ToByte(255),
                             Red = Convert.ToByte(colorParts[0]),
                             Green = Convert.ToByte(colorParts[1]),
                             Blue = Convert.ToByte(colorParts[2]),
@@ -77,7 +76,7 @@ namespace Landeno.PhotometrySuite.Core.DataInterface
             if (colorString[..1] == "#")
             {
                 if (!SKColor.TryParse(colorString, out var c))
-                    return false;
+                    return base.ConvertFrom(context, culture, value);
                 return new DialColorWrapper
                 {
                     Alpha = c.Alpha,
@@ -100,7 +99,7 @@ namespace Landeno.PhotometrySuite.Core.DataInterface
                     Blue = color.Blue,
                 };
             }
-            else return false;
+            else return base.ConvertFrom(context, culture, value);
         }
 
         public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)

@@ -40,7 +40,7 @@ internal static class CanvasExtensions
         builder.AppendLine(string.Format(
             System.Globalization.CultureInfo.InvariantCulture,
             $"gs " +
-            $"0 {rectangle.Bottom} -{rectangle.Right} 0 0 -{rectangle.Bottom} {rectangle.Right} 0 {rectangle.Left} {rectangle.Top.TransformY(viewportHeight)} rectangle " +
+            $"0 {rectangle.Bottom.ToString(System.Globalization.CultureInfo.InvariantCulture)} -{rectangle.Right.ToString(System.Globalization.CultureInfo.InvariantCulture)} 0 0 -{rectangle.Bottom.ToString(System.Globalization.CultureInfo.InvariantCulture)} {rectangle.Right.ToString(System.Globalization.CultureInfo.InvariantCulture)} 0 {rectangle.Left.ToString(System.Globalization.CultureInfo.InvariantCulture)} {rectangle.Top.TransformY(viewportHeight).ToString(System.Globalization.CultureInfo.InvariantCulture)} rectangle " +
             $"{rectangle.StrokeAndFillStyle.TransformStrokeAndFill()} " +
             $"sk " +
             $"gr "));
@@ -57,7 +57,7 @@ internal static class CanvasExtensions
         builder.AppendLine(string.Format(
             System.Globalization.CultureInfo.InvariantCulture,
             $"gs " +
-            $"{line.X2} {line.Y2.TransformY(viewportHeight)} {line.X1} {line.Y1.TransformY(viewportHeight)} " +
+            $"{line.X2.ToString(System.Globalization.CultureInfo.InvariantCulture)} {line.Y2.TransformY(viewportHeight).ToString(System.Globalization.CultureInfo.InvariantCulture)} {line.X1.ToString(System.Globalization.CultureInfo.InvariantCulture)} {line.Y1.TransformY(viewportHeight).ToString(System.Globalization.CultureInfo.InvariantCulture)} " +
             $"line " +
             $"{line.StrokeStyle.TransformStroke()} " +
             $"sk " +
@@ -87,10 +87,10 @@ internal static class CanvasExtensions
 
         builder.AppendLine(
             string.Format(
-                System.Globalization.CultureInfo.InvariantCulture,
+                System.Globalization.CultureInfo.InvariantCulture, "{0}",
                 $"gs " + 
                 $"{text.FontColor.TransformColor()} srgb " +
-                $"/HelveticaIL1{text.FontWeight.TransformFontWeightEps()} {text.FontSize} sf " +
+                $"/HelveticaIL1{text.FontWeight.TransformFontWeightEps()} {text.FontSize.ToString(numberFormatInfo)} sf " +
                 $"{correctedX} {transformedY} npmt " +
                 $"({text.Content.TransformContent()}) {text.TextAlignment.TransformAlignmentEps()} " +
                 $"s " +
@@ -144,7 +144,7 @@ internal static class CanvasExtensions
                     System.Globalization.CultureInfo.InvariantCulture,
                     $"gs " +
                     $"{text.FontColor.TransformColor()} srgb " +
-                    $"/Symbol {text.FontSize} sf " +
+                    $"/Symbol {text.FontSize.ToString(nfi)} sf " +
                     $"{GetCorrectedX(text.X, viewportWidth, nfi)} {(text.Y + 4).TransformY(viewportHeight).ToString(nfi)} npmt " +
                     $"({greekEps}) {text.TextAlignment.TransformAlignmentEps()} " +
                     $"s " +
@@ -163,7 +163,7 @@ internal static class CanvasExtensions
                     System.Globalization.CultureInfo.InvariantCulture,
                     $"gs " +
                     $"{text.FontColor.TransformColor()} srgb " +
-                    $"/Symbol {text.FontSize} sf " +
+                    $"/Symbol {text.FontSize.ToString(nfi)} sf " +
                     $"{GetCorrectedX(text.X - (text.Content.Length * 4), viewportWidth, nfi)} {(text.Y + 4).TransformY(viewportHeight).ToString(nfi)} npmt " +
                     $"({greekEps}) {text.TextAlignment.TransformAlignmentEps()} " +
                     $"s " +

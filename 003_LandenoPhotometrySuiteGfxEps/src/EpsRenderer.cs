@@ -141,7 +141,7 @@ public sealed class EpsRenderer : IRenderer
     {
         builder.AppendLine("%!PS-Adobe-3.0 EPSF-3.0");
         builder.AppendLine("%%Document-Fonts: Tahoma");
-        builder.AppendLine($"%%BoundingBox: {viewport.ViewBoxX} {viewport.ViewBoxY} {viewport.ViewBoxWidth} {viewport.ViewBoxHeight}");
+        builder.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "%%BoundingBox: {0} {1} {2} {3}", viewport.ViewBoxX, viewport.ViewBoxY, viewport.ViewBoxWidth, viewport.ViewBoxHeight));
         builder.AppendLine("%%Creator: Sample Vendor Ltd");
         builder.AppendLine($"%%CreationDate: {DateTime.Now:yyyy-MMM-dd}");
         builder.AppendLine("%%Pages: 1");

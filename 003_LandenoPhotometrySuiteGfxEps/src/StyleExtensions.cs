@@ -33,11 +33,11 @@ internal static class StyleExtensions
     {
         return shape switch
         {
-            Circle circle => $"{circle.X} {circle.Y.TransformY(viewportHeight)} {circle.Radius} 0 360 arc " +
+            Circle circle => FormattableString.Invariant($"{circle.X} {circle.Y.TransformY(viewportHeight)} {circle.Radius} 0 360 arc ") +
                              $"cp ",
             Polygon polygon => $"{polygon.Points.TransformPoints(viewportHeight)}" +
                              $"cp ",
-            RectangleShape rectangle => $"0 {rectangle.Bottom} -{rectangle.Right} 0 0 -{rectangle.Bottom} {rectangle.Right} 0 {rectangle.Left} {rectangle.Top.TransformY(viewportHeight)} rectangle " +
+            RectangleShape rectangle => FormattableString.Invariant($"0 {rectangle.Bottom} -{rectangle.Right} 0 0 -{rectangle.Bottom} {rectangle.Right} 0 {rectangle.Left} {rectangle.Top.TransformY(viewportHeight)} rectangle ") +
                               $"",
             _ => string.Empty
         };
@@ -75,11 +75,11 @@ internal static class StyleExtensions
 
         if (style.DashArray != null)
         {
-            // setdash reads the number after the array as the phase offset. A one-element array
-            // makes dashes and gaps both Solid long.
+            // setdash reads the number after the array as the phase offset. The array holds the
+            // dash and gap lengths, and the offset is zero.
             eps.Append(string.Format(
                 System.Globalization.CultureInfo.InvariantCulture,
-                $"[{style.DashArray.Solid}] {style.DashArray.Gap} setdash "));
+                "[{0} {1}] 0 setdash ", style.DashArray.Solid, style.DashArray.Gap));
         }
 
         return eps.ToString();
@@ -108,7 +108,7 @@ internal static class StyleExtensions
         {
             eps.Append(string.Format(
                 System.Globalization.CultureInfo.InvariantCulture,
-                $"[{style.DashArray.Solid}] {style.DashArray.Gap} setdash "));
+                "[{0} {1}] 0 setdash ", style.DashArray.Solid, style.DashArray.Gap));
         }
 
         return eps.ToString();

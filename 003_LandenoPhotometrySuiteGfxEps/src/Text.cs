@@ -34,7 +34,7 @@ namespace Landeno.PhotometrySuite.Gfx.Eps
             // Shifted 4 units before flipping: Y 100 on a 600 high device gives 496.
             string y = CoordinateHelper.TransformY(Y+4, gfx.Height).ToString(nfi);
             //see https://esolangs.org/wiki/PostScript
-            ((StringBuilder)gfx.Device).AppendLine(string.Format(CultureInfo.InvariantCulture,$"gs {ColorTransformation.TransformColor(FontColor)} srgb " +
+            ((StringBuilder)gfx.Device).AppendLine(string.Format(CultureInfo.InvariantCulture, "{0}", $"gs {ColorTransformation.TransformColor(FontColor)} srgb " +
                                                                           $"/HelveticaIL1{TransformFontWeight(FontWeight)} {FontSize.ToString(nfi)} sf {x} {y} npmt " +
                                                                           $"({TransformContent()}) {TransformAlignment(TextAlignment)} " +
                                                                           $"s " +
@@ -113,7 +113,7 @@ namespace Landeno.PhotometrySuite.Gfx.Eps
 
         private string TransformContent()
         {
-            var substitution = Content;
+            var substitution = Content.Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)");
             var s = Content;
 
             for (int i = 0; i < s.Length; i++)

@@ -902,10 +902,10 @@ internal class UgrCalculation : IUgrMethod
         // window summation and logarithm as CalculateUncorrectedUgrResults.
         for (var reflectionSettingIdx = 0; reflectionSettingIdx < 6; reflectionSettingIdx++)
         {
-            var darkenedDiameterX = Dimensions[reflectionSettingIdx, 1] * diameterSize;
+            var darkenedDiameterX = Math.Min(Dimensions[reflectionSettingIdx, 1] * diameterSize, halfLuminaries);
             for (var roomSizeIdx = 0; roomSizeIdx < 6; roomSizeIdx++)
             {
-                var darkenedDiameterY = Dimensions[roomSizeIdx, 1] * diameterSizeEndwise;
+                var darkenedDiameterY = Math.Min(Dimensions[roomSizeIdx, 1] * diameterSizeEndwise, _luminaireCount);
                 var tvLuminanceSum = 0d;
                 var tqLuminanceSum = 0d;
 
@@ -1167,7 +1167,7 @@ internal class UgrCalculation : IUgrMethod
             // columns on each side of the centre and n rows, exactly the last row and the
             // outermost columns.
             var darkenedDiameterX = (int)(Dimensions[roomSizeIdx, 0] * diameterSizeX);
-            var darkenedDiameterY = (int)(Dimensions[roomSizeIdx, 1] * diameterSizeY);
+            var darkenedDiameterY = Math.Min((int)(Dimensions[roomSizeIdx, 1] * diameterSizeY), _luminaireCount);
             var v = 0d;
             var q = 0d;
 

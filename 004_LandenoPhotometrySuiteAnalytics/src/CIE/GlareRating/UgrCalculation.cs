@@ -976,6 +976,8 @@ namespace Landeno.PhotometrySuite.Analytics.CIE.GlareRating
                 for (int xholeIdx = 0; xholeIdx < 6; xholeIdx++)
                 {
                     double   languageSideMeasure = Dimensions[xholeIdx, 1] * language;
+                    luminanceSumForEndwiseView   = 0.0;
+                    luminanceSumForCrosswiseView = 0.0;
                     for (int xPosIdx = 0; xPosIdx < langSideMeasure; xPosIdx++)
                     {
                         for (int yPosIdx = 0; yPosIdx < languageSideMeasure; yPosIdx++)
@@ -1253,6 +1255,8 @@ namespace Landeno.PhotometrySuite.Analytics.CIE.GlareRating
                 // setting.
                 int langSideMeasurements = (int) (Dimensions[dimension, 0] * langSideMea);
                 int langaugeSideMeasurements       = (int) (Dimensions[dimension, 1] * langaugeSideMea);
+                luminanceSumForEndwiseView   = 0.0;
+                luminanceSumForCrosswiseView = 0.0;
                 for (int qu = 0; qu < langSideMeasurements; qu++)
                 {
                     for (int flq = 0; flq < langaugeSideMeasurements; flq++)

@@ -83,6 +83,7 @@ namespace Landeno.PhotometrySuite.Analytics.CIE.Utilization
 
 
             _requiredLuminaires = _arrangement.LuminaireCount;
+            _lxNewResult = GetAvgIlluminanceOnWp(_room, _arrangement, _leos, IlluminanceCalculationType.New, _requiredLuminaires);
             _lxMaintenanceResult = GetAvgIlluminanceOnWp(_room, _arrangement, _leos, IlluminanceCalculationType.Maintenance, _requiredLuminaires);
             // Only results above 1 lx mark the scene as calculated. Anything lower makes
             // GetResults recompute.

@@ -37,7 +37,7 @@ public class Room : IRoom
         {
             WorkplaneHeight = Height - 0.1;
         }
-        // Area is computed once here; SetRoomLength and SetRoomWidth do not update it.
+        // SetRoomLength and SetRoomWidth update Area as well.
         // SuspensionHeight and HeightBetweenWpAndSuspension stay zero until SetSuspensionHeight.
         Area = Length * Width;
     }
@@ -125,7 +125,7 @@ public class Room : IRoom
     /// <value>
     /// The area.
     /// </value>
-    public double Area { get; }
+    public double Area { get; private set; }
 
     /// <summary>
     /// Gets the origin.
@@ -238,7 +238,7 @@ public class Room : IRoom
     {
         // Room index k = L·W / (h·(L + W)), h being the workplane-to-luminaire distance. 5.4 by
         // 3.6 with h 1.7 gives 19.44 / 15.3 ≈ 1.27; h of zero gives infinity.
-        return (Area) / (HeightBetweenWpAndSuspension * (Length + Width));
+        return (Length * Width) / (HeightBetweenWpAndSuspension * (Length + Width));
     }
 
     /// <summary>
@@ -272,6 +272,7 @@ public class Room : IRoom
     public void SetRoomLength(double roomLength)
     {
         Length = roomLength;
+        Area = Length * Width;
     }
 
     /// <summary>
@@ -283,6 +284,7 @@ public class Room : IRoom
     public void SetRoomWidth(double roomWidth)
     {
         Width = roomWidth;
+        Area = Length * Width;
     }
 
     /// <summary>

@@ -295,7 +295,7 @@ public class UtilizationCalculator : IUtilizationCalculator
                 },
                 SensorArrangementCalculator.SuggestSensorCountAndCalculateSensorField(
                     Room,
-                    res.Arrangement,
+                    givenArrangement,
                     SensorFieldArrangement));
         });
 

@@ -130,7 +130,7 @@ public class RoadwayLateralMethod : IRoadwayLateralMethod
             transverse = Transverse.V;
         }
 
-        return true;
+        return transverse != Transverse.Undefined;
     }
 
     /// <summary>

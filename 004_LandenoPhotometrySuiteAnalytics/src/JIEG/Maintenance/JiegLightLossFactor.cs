@@ -160,7 +160,7 @@ internal class JiegMfCalculator : IJiegMfCalculator {
         // mfValues must contain an entry for conditions, otherwise the dictionary indexer throws
         // KeyNotFoundException. The point count comes from intervals.Length, not from the length
         // of the selected value array.
-        return ValueTable.GetValueFromParams(intervals, mfValues[conditions], intervals.Length, 1d);
+        return ValueTable.GetValueFromParams(intervals, mfValues[conditions], intervals.Length, (double)mfInterval);
     }
 
     /// <summary>

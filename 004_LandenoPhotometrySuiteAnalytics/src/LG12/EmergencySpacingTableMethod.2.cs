@@ -702,7 +702,7 @@ internal class EmergencySpacingTableMethod : IEmergencySpacingTableMethod
 
         maxDimension /= 1000.0;
 
-        var posOffsetToCenter = lightPointPosition[(int)photometryDataInfo.IdxMaxDimension] - maxDimension / 2.0;
+        var posOffsetToCenter = -maxDimension / 2.0;
         var devisionWidth = maxDimension / (photometryDataInfo.NumSubdivisions + 1);
         var subLumFlux = photometryDataInfo.PhotometryData.Calculations.IntegratedFluxes.Sum / (photometryDataInfo.NumSubdivisions + 1);
 
@@ -730,9 +730,9 @@ internal class EmergencySpacingTableMethod : IEmergencySpacingTableMethod
 
             var distCalcPointX = System.Math.Abs(calcPoint.X - actPostion.X);
             var offsetsToCalc = System.Math.Atan2(System.Math.Abs(actPostion.Y - lightPointPosition.Y), distCalcPointX);
-            cAngleInDeg = NormalizeAngle(offsetsToCalc.ToDegree() + cAngleInDeg);
+            var subCAngleInDeg = NormalizeAngle(offsetsToCalc.ToDegree() + cAngleInDeg);
 
-            illuminance += PhotometryInverseSquareLaw(photometryDataInfo, distanceLeoCalcPoint, cAngleInDeg, gAngelInRad, subLumFlux);
+            illuminance += PhotometryInverseSquareLaw(photometryDataInfo, distanceLeoCalcPoint, subCAngleInDeg, gAngelInRad, subLumFlux);
         }
 
         return illuminance;

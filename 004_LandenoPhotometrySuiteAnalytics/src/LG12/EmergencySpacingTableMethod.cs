@@ -558,7 +558,7 @@ public class EmergencySpacingTableMethod : IEmergencySpacingTableMethod
             : photometryDataInfo.Leo.Width;
 
         length /= 1000; // convert mm to m
-        var startPosLeo = lightPointPosition[(int)photometryDataInfo.IdxMaxDimension] - length / 2.0;
+        var startPosLeo = -length / 2.0;
         // The flux is split evenly over NumSubdivisions + 1 sources placed at the centres of equal
         // segments. Example: 1.5 m with 2 subdivisions uses 0.5 m segments, so sources sit at
         // -0.5, 0 and +0.5 m from the light point.
@@ -590,9 +590,9 @@ public class EmergencySpacingTableMethod : IEmergencySpacingTableMethod
             double diffX = Math.Abs(calcPoint.X - currentLightPointPosition.X);
             double diffY = Math.Abs(currentLightPointPosition.Y - lightPointPosition.Y);
             double dNullDeltaDeg = Math.Atan2(Math.Abs(diffY), diffX).ToDegree();
-            cAngleInDeg = NormalizeAngle(dNullDeltaDeg + cAngleInDeg);
+            var currentCAngleInDeg = NormalizeAngle(dNullDeltaDeg + cAngleInDeg);
 
-            illuminance += PhotometryInverseSquareLaw(photometryDataInfo, distanceLeoCalcPoint, cAngleInDeg, gAngleInRad, luminaireFlux);
+            illuminance += PhotometryInverseSquareLaw(photometryDataInfo, distanceLeoCalcPoint, currentCAngleInDeg, gAngleInRad, luminaireFlux);
         }
 
         return illuminance;

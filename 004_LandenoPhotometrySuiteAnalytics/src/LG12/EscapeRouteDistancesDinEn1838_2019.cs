@@ -192,8 +192,8 @@ namespace Landeno.PhotometrySuite.Analytics.LG12
             // Transverse version of the luminaire-to-luminaire search. Indices move by whole rows,
             // so the window widens along Y, and the step argument makes the diversity check sample
             // row by row.
-            while (CheckThresholdBetweenLuminaires(calculationGrid, distositiveAxis, negativeAxis, resolution, 0, maxDiversity, eminCenterLine) &&
-                   CheckThresholdBetweenLuminaires(calculationGrid, distositiveAxis, negativeAxis, resolution, offsetThreshold, maxDiversity, eminHalfWidth) &&
+            while (CheckThresholdBetweenLuminaires(calculationGrid, distositiveAxis, negativeAxis, 1, 0, maxDiversity, eminCenterLine) &&
+                   CheckThresholdBetweenLuminaires(calculationGrid, distositiveAxis, negativeAxis, 1, offsetThreshold, maxDiversity, eminHalfWidth) &&
                    CheckMaxDiversityOnCenterLine(calculationGrid, maxDiversity, negativeAxis, distositiveAxis, resolution))
             {
                 distositiveAxis += resolution;
@@ -227,8 +227,8 @@ namespace Landeno.PhotometrySuite.Analytics.LG12
             var offsetThresholdWall = escapeRouteWidth / 2.0;
 
             // Transverse version of the wall search, moving by whole rows along Y.
-            while (CheckThresholdToWall(calculationGrid, distositiveAxis, negativeAxis, resolution, 0, maxDiversity, eminCenterLine) &&
-                   CheckThresholdToWall(calculationGrid, distositiveAxis, negativeAxis, resolution, offsetThresholdWall, maxDiversity, eminHalfWidth) &&
+            while (CheckThresholdToWall(calculationGrid, distositiveAxis, negativeAxis, 1, 0, maxDiversity, eminCenterLine) &&
+                   CheckThresholdToWall(calculationGrid, distositiveAxis, negativeAxis, 1, offsetThresholdWall, maxDiversity, eminHalfWidth) &&
                    CheckMaxDiversityOnCenterLine(calculationGrid, maxDiversity, negativeAxis, distositiveAxis, resolution))
             {
                 distositiveAxis += resolution;
@@ -247,7 +247,8 @@ namespace Landeno.PhotometrySuite.Analytics.LG12
         internal static bool CheckThresholdBetweenLuminaires(CalculationGrid calculationGrid, int indexPositiveAxis, int indexNegativeAxis,
             double resolution, double distanceFromCenter, double maxDiversity, double threshold)
         {
-            // Converts metres to a whole-row offset at 10 points per metre. Half of a 2 m route is
+            // Converts metres to a whole-row offset (whole columns when resolution is passed as 1)
+            // at 10 points per metre. Half of a 2 m route is
             // 1 m, which is 10 rows or 5010 indices at resolution 501. distanceFromCenter 0 checks
             // the centre line itself.
             var offsetIndex = (int)(resolution * (distanceFromCenter * 10));

@@ -86,7 +86,7 @@ public static class ListOfTableRowExtension
         }
 
         // Rows must be sorted by ascending Interval for this to pick the row just below the input.
-        var lastIndex = table.FindLastIndex(e => e.Interval <= value);
+        var lastIndex = Math.Max(table.FindLastIndex(e => e.Interval <= value), 0);
 
         double xBefore, yBefore, xAfter, yAfter;
         // At or past the last row, the line runs from the first row to the last, not through the

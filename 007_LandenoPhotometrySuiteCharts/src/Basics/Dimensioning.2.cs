@@ -115,7 +115,7 @@ internal class Dimensioning {
 
         // Width and height are swapped against the horizontal case because this label runs along
         // the vertical line.
-        _canvas.Childrens.Add(_gfx.Rectangle(x, middle - size.Width / 2f, size.Height, w, _textBoundaryPen));
+        _canvas.Childrens.Add(_gfx.Rectangle(x, middle - w / 2f, size.Height, w, _textBoundaryPen));
         _canvas.Childrens.Add(_gfx.Text(text, x, middle - size.Height / 2f, w, style, true, null, size.Height));
 
         if (!_settings.DrawBoundaries) return;

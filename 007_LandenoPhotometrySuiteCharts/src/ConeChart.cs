@@ -34,6 +34,7 @@ public class ConeChart : PhotometryChart, IConeChart
     private readonly TextStyle _legendRightStyle;
     private readonly TextStyle _rightStyle;
     internal readonly ConeChartSettings _settings;
+    private readonly double _height;
     /// <summary>
     /// The cuurent beam angles for each cplane to draw.
     /// </summary>
@@ -56,13 +57,14 @@ public class ConeChart : PhotometryChart, IConeChart
         else
             IntensityFactor = data.Calculations.GetIntensityFactor();
 
+        _height = _settings.Height;
         if (_settings.UnitSystem == SystemOfUnits.Imperial)
         {
             double heightInFeed = MathToolBox.MeterToFeet(_settings.Height);
             // Rounds the converted height up to a multiple of StepCount, so each step is a whole
             // number of feet. For example, 3 m is 9.84 ft, and with 5 steps 9.84 + 5 - 4.84 gives
-            // 10 ft, or 2 ft per step. The result is written back into the settings object.
-            _settings.Height = heightInFeed + _settings.StepCount - (heightInFeed % _settings.StepCount);
+            // 10 ft, or 2 ft per step. The result is kept in this chart, not in the settings object.
+            _height = heightInFeed + _settings.StepCount - (heightInFeed % _settings.StepCount);
         }
         _leftStyle = new()
         {
@@ -413,7 +415,7 @@ public class ConeChart : PhotometryChart, IConeChart
         {
             intensities[i] = Data.Calculations.GetIntensity(0, _paths[i].Angle, GetGAngleForHalfBeam(_beamAngles[i])) * IntensityFactor;
         }
-        double coneStepDistance = _settings.Height / _settings.StepCount;
+        double coneStepDistance = _height / _settings.StepCount;
         for (int i = 1; i <= _settings.StepCount; i++)
         {
             // Step 1 is nearest the apex. With 4 steps of 100 px, direct step 1 anchors at y 100
@@ -503,7 +505,7 @@ public class ConeChart : PhotometryChart, IConeChart
             centerStyle.FontWeight = FontWeight.Bold;
 
         int coneStepInPx = AoI.Extension.Height / _settings.StepCount;
-        double coneStepDistance = _settings.Height / _settings.StepCount;
+        double coneStepDistance = _height / _settings.StepCount;
         int coneCenterX = (int)((AoI.Extension.Width - _legendWidth) / 2f);
         for (int i = 1; i <= _settings.StepCount; i++)
         {
@@ -673,7 +675,14 @@ public class ConeChart : PhotometryChart, IConeChart
         }
         if (_beamAngles.Count > 1)
         {
-            _beamAngles = _beamAngles.Distinct().ToList();
+            for (int i = _beamAngles.Count - 1; i > 0; i--)
+            {
+                if (_beamAngles.IndexOf(_beamAngles[i]) < i)
+                {
+                    _beamAngles.RemoveAt(i);
+                    _settings.PlaneConfiguration.RemoveAt(i);
+                }
+            }
         }
         return true;
     }

@@ -165,9 +165,10 @@ namespace Landeno.PhotometrySuite.Charts
 
         private List<EmergencySpacingValues> CalculateSpacingValuesAntiPanic()
         {
+            var heights = _settings.LuminaireMountingHeights.ToArray();
             var spacingValues = _method.CalculateAntiPanicDistancesDinEn1838(Data,
-                _settings.LuminaireMountingHeights.ToArray(), _settings.SpacingTableInputParams.EMinCenterLine,
-                 _settings.SpacingTableInputParams.MaxDiversity).OrderBy(t => t.LightPointHeight).Select(t => new EmergencySpacingValues(
+                heights, _settings.SpacingTableInputParams.EMinCenterLine,
+                 _settings.SpacingTableInputParams.MaxDiversity).OrderBy(t => Array.IndexOf(heights, t.LightPointHeight)).Select(t => new EmergencySpacingValues(
                 t.DistanceBorderTransverse, t.DistanceTransverseTransverse,
                 t.DistanceAxialAxial, t.DistanceBorderAxial)).ToList();
 

@@ -134,12 +134,12 @@ internal class EmergencySpacingTableV2 : DataTableChart, IEmergencySpacingTable
 
     private List<EmergencySpacingValues> CalculateSpacingValuesAntiPanic()
     {
-        // Sorted by LightPointHeight ascending, which matches the row labels only when the heights
-        // are given ascending.
+        // Sorted back into the order of LuminaireMountingHeights, so each result matches its row label.
+        var heights = _settings.LuminaireMountingHeights.ToArray();
         return _method
-            .CalculateAntiPanicDistancesDinEn1838Parallel(Data, _settings.LuminaireMountingHeights.ToArray(),
+            .CalculateAntiPanicDistancesDinEn1838Parallel(Data, heights,
                 _settings.SpacingTableInputParams.EMinCenterLine, _settings.SpacingTableInputParams.MaxDiversity)
-            .OrderBy(x => x.LightPointHeight).Select(distances =>
+            .OrderBy(x => Array.IndexOf(heights, x.LightPointHeight)).Select(distances =>
                 new EmergencySpacingValues(distances.DistanceBorderTransverse, distances.DistanceTransverseTransverse,
                     distances.DistanceAxialAxial, distances.DistanceBorderAxial)).ToList();
     }

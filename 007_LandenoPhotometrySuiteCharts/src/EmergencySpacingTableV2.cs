@@ -219,7 +219,7 @@ namespace Landeno.PhotometrySuite.Charts;
             // Rows are drawn by pairing entries[i] with LuminaireMountingHeights[i]. The result
             // therefore needs at least as many entries as there are heights, in the same order as
             // that list.
-            return list.OrderBy(x => x.LightPointHeight)
+            return list.OrderBy(x => _settings.LuminaireMountingHeights.IndexOf(x.LightPointHeight))
                 .Select(t =>
                     new EmergencySpacingValues(
                         t.DistanceBorderTransverse,

@@ -7,7 +7,7 @@ public class GlareRatingDimensionsCalculator : DataTableDimensionsCalculator
 {
   /// <summary>
   /// Grows the font while the text is smaller in either dimension and shrinks it while it
-  /// overflows. It stops right after it has moved both ways, and FontSize is changed on textStyle.
+  /// overflows. It stops once it has moved both ways, or once shrunk text fits again, and FontSize is changed on textStyle.
   /// Size 6 is a floor: text that still overflows there is returned as is.
   /// </summary>
   public Size2D OptimizeFontSize(string text, TextStyle textStyle, Size2D maxTextSize)
@@ -28,6 +28,9 @@ public class GlareRatingDimensionsCalculator : DataTableDimensionsCalculator
       }
       else if (size2D.Width < maxTextSize.Width || size2D.Height < maxTextSize.Height)
       {
+        if (decreased)
+          return size2D;
+
         ++textStyle.FontSize;
         increased = true;
       }

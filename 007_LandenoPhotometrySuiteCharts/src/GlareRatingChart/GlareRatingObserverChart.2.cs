@@ -59,7 +59,7 @@ internal class GlareRatingObserverChart
         {
             _chart.CreateCircle(
                 position: position,
-                radius: (int)observerData.MinValue * settings.Scale,
+                radius: Math.Max(0, (int)((observerData.MinValue - settings.ZeroPointOffset) * settings.Scale)),
                 style: minCircleStyle);
         }
 
@@ -337,7 +337,7 @@ internal class GlareRatingObserverChart
         // Angles are in rad
         double drawRotationOffset = settings.BuildingRotation + settings.RefCoordSysZRotation;
         // Placement uses the rotated angle, but the label text shows the unrotated direction.
-        double newAngle = (angle + drawRotationOffset) % (2 * Math.PI);
+        double newAngle = ((angle + drawRotationOffset) % (2 * Math.PI) + 2 * Math.PI) % (2 * Math.PI);
         double textAngle = MathToolBox.RadianToDegree(angle % (2 * Math.PI));
 
         // A full turn is labelled 0°.

@@ -67,7 +67,7 @@ public class GlareRatingObserverChart {
         }
 
         if (settings.ShowMin) {
-            _chart.CreateCircle(pos, (int)observerData.MinValue * settings.Scale, circlemin);
+            _chart.CreateCircle(pos, Math.Max(0, (int)((observerData.MinValue - settings.ZeroPointOffset) * settings.Scale)), circlemin);
         }
 
         GlareRatingCalcResult glareRatingCalcResult = observerData.GlareRatingCalcResult;
@@ -336,6 +336,9 @@ public class GlareRatingObserverChart {
         // The label is placed at the rotated position but shows the unrotated angle.
         double rotationOffset = settings.BuildingRotation + settings.RefCoordSysZRotation;
         double directionRad = (angle + rotationOffset) % (2 * Math.PI);
+        if (directionRad < 0) {
+            directionRad += 2 * Math.PI;
+        }
         // An angle of a full turn prints as 0°.
         double directionDeg = (angle % (2 * Math.PI)).ToDegree();
         if (MathToolBox.ApproxEquals(directionDeg, 360, 1e-05)) {

@@ -913,7 +913,7 @@ namespace Landeno.PhotometrySuite.Charts.Isolux
                 leftDelta--;
                 for (var round = leftDelta; round > 0; round--)
                 {
-                    mainIlluminance = CalculateIlluminance(indexYAxis, leftDelta);
+                    mainIlluminance = CalculateIlluminance(indexYAxis, round);
                     if(!mainIlluminance.Equals(0d) && !mainIlluminance.Equals(_settings.IlluminanceThresholdValues[0]) 
                                                    && !mainIlluminance.Equals(_settings.IlluminanceThresholdValues[1]))
                     {

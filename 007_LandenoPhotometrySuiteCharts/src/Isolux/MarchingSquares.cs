@@ -33,8 +33,7 @@ public class MarchingSquares(CalculationGrid calculationGrid) : IMarchingSquares
 
     for (var index = 0; index < values.Length; ++index)
     {
-      if (values[index] >= isolux)
-        BinaryGridValues[index] = true;
+      BinaryGridValues[index] = values[index] >= isolux;
     }
 
     for (var index1 = 0; index1 < CalculationGrid.YCount - 1; ++index1)

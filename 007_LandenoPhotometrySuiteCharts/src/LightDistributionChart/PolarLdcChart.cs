@@ -463,7 +463,7 @@ public class PolarLdcChart : LdcChart, IPolarLdcChart
         {
             foreach (var x in Data.GAngles)
             {
-                var iIntens = Data.Calculations.GetIntensity(InterpolationType.Slow, y, x, false);
+                var iIntens = Data.Calculations.GetIntensity(InterpolationType.Slow, y, x, false) * IntensityFactor;
                 var lenInPx = stepLengthInPx * steps * iIntens / scaledMaxIntensity;
                 var gangle = Std.G90Degree - x;
                 // cos(90° - g) is sin(g), so this is the sideways distance from the vertical axis,

@@ -244,8 +244,8 @@ public class LightDistributionDataTableDimensionsCalculator : DataTableDimension
         if (settings.GCount.Equals(0) && settings.GIncrement.Equals(0d))
         {
             // The row count uses the canvas height less one cell for the column-header row. Header
-            // and footer heights are not subtracted here.
-            settings.GCount = Convert.ToInt32(Math.Floor((double)((settings.Dimensions.Height - settings.CellHeight) / settings.CellHeight)));
+            // and footer heights are subtracted as well.
+            settings.GCount = Convert.ToInt32(Math.Floor((double)((settings.Dimensions.Height - settings.CellHeight - settings.HeaderHeight - settings.FooterHeight) / settings.CellHeight)));
             // GCount rows span GCount-1 gaps. For 10 rows over 90 that is 10 each.
             settings.GIncrement = gAngleMax / (settings.GCount - 1);
         }

@@ -114,7 +114,7 @@ namespace Landeno.PhotometrySuite.Charts.Utilization
                 BoxOrigin = BoxOrigin.TopCenter
             };
             this._labelTextStyle = settings.LabelTextStyle;
-            this._xTextStyle = this._indexTextStyle;
+            this._xTextStyle = new TextStyle(this._indexTextStyle);
             this._xTextStyle.FontSize = this._settings.FontSizeHugeInPt;
             double maxExtension = this.GetMaxExtension(room);
             double spaceForDimensioning = this.GetSpaceForDimensioning(this._settings);
@@ -293,7 +293,7 @@ namespace Landeno.PhotometrySuite.Charts.Utilization
                 this.InsertSpacingInLength(roomShape, offsetInPx);
                 this.InsertSpacingInHeight(roomShape);
             }
-            if ((this._settings.DrawAxisDescription && this._settings.DrawRoomDimensions) || this._settings.DrawSpacingDimensions)
+            if (this._settings.DrawAxisDescription && (this._settings.DrawRoomDimensions || this._settings.DrawSpacingDimensions))
             {
                 this.InsertVerticalAxisDescription(roomShape, (int) textSize.Width);
                 this.InsertHorizontalAxisDescription(roomShape, (int) textSize.Width - num );
@@ -325,7 +325,7 @@ namespace Landeno.PhotometrySuite.Charts.Utilization
             }
             if (this._sensorFieldArrangement != null)
             {
-                foreach (ProductPosition lp2 in this._sensorFieldArrangement.SensorPositions.Take(this._sensorFieldArrangement.SensorCountInWidth).ToList<ProductPosition>())
+                foreach (ProductPosition lp2 in this._sensorFieldArrangement.SensorPositions.Take(this._sensorFieldArrangement.SensorCountInLength).ToList<ProductPosition>())
                 {
                     this.InsertProductForSideView(lp2.Position, roomOriginInPx, sensorLength, sensorWidth, sensorHeight, bitmap);
                 }
@@ -354,7 +354,7 @@ namespace Landeno.PhotometrySuite.Charts.Utilization
                 this.InsertSpacingInLength(roomShape, offsetInPx);
                 this.InsertLphHeight(roomShape);
             }
-            if ((this._settings.DrawAxisDescription && this._settings.DrawRoomDimensions) || this._settings.DrawSpacingDimensions)
+            if (this._settings.DrawAxisDescription && (this._settings.DrawRoomDimensions || this._settings.DrawSpacingDimensions))
             {
                 this.InsertVerticalAxisDescription(roomShape, (int)textSize.Width);
                 this.InsertHorizontalAxisDescription(roomShape, (int)textSize.Width - num);
@@ -428,7 +428,7 @@ namespace Landeno.PhotometrySuite.Charts.Utilization
                 this.InsertSpacingInWidth(rect, offsetInPx);
                 this.InsertLphHeight(rect);
             }
-            if ((this._settings.DrawAxisDescription && this._settings.DrawRoomDimensions) || this._settings.DrawSpacingDimensions)
+            if (this._settings.DrawAxisDescription && (this._settings.DrawRoomDimensions || this._settings.DrawSpacingDimensions))
             {
                 this.InsertVerticalAxisDescription(rect, (int) textSize.Width);
                 this.InsertHorizontalAxisDescription(rect, (int) textSize.Width - num);

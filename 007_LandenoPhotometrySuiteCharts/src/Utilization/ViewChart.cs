@@ -282,7 +282,7 @@ public class ViewChart : UtilizationChart, IViewChart
 			InsertSpacingInHeight(area);
 		}
 
-		if ((_settings.DrawAxisDescription && _settings.DrawRoomDimensions) || _settings.DrawSpacingDimensions)
+		if (_settings.DrawAxisDescription && (_settings.DrawRoomDimensions || _settings.DrawSpacingDimensions))
 		{
 			var offset = _settings.ScaleFactorPerRank * rank;
 			InsertVerticalAxisDescription(area, (int)origin.Width);
@@ -314,7 +314,7 @@ public class ViewChart : UtilizationChart, IViewChart
 		if (_sensorFieldArrangement is not null)
 		{
 			//all sensor positions are in a single row in side view
-			foreach (var sp in _sensorFieldArrangement.SensorPositions.Take(_sensorFieldArrangement.SensorCountInWidth).ToList())
+			foreach (var sp in _sensorFieldArrangement.SensorPositions.Take(_sensorFieldArrangement.SensorCountInLength).ToList())
 			{
 				InsertProductForSideView(sp.Position, originInPx, sensorLength, sensorWidth, sensorHeight, bitmap);
 			}
@@ -349,7 +349,7 @@ public class ViewChart : UtilizationChart, IViewChart
 			InsertLphHeight(area);
 		}
 
-		if ((_settings.DrawAxisDescription && _settings.DrawRoomDimensions) || _settings.DrawSpacingDimensions)
+		if (_settings.DrawAxisDescription && (_settings.DrawRoomDimensions || _settings.DrawSpacingDimensions))
 		{
 			var offset = _settings.ScaleFactorPerRank * rank;
 			InsertVerticalAxisDescription(area, (int) origin.Width);
@@ -424,7 +424,7 @@ public class ViewChart : UtilizationChart, IViewChart
 			InsertLphHeight(area);
 		}
 
-		if ((_settings.DrawAxisDescription && _settings.DrawRoomDimensions) || _settings.DrawSpacingDimensions)
+		if (_settings.DrawAxisDescription && (_settings.DrawRoomDimensions || _settings.DrawSpacingDimensions))
 		{
 			var offset = _settings.ScaleFactorPerRank * rank;
 			InsertVerticalAxisDescription(area, (int) origin.Width);
@@ -547,6 +547,7 @@ public class ViewChart : UtilizationChart, IViewChart
 	{
 		// This needs at least two luminaires. The second position is taken as the neighbour along
 		// the length.
+		if (_arrangement.LuminairePositions.Count() < 2) return;
 		var p1 = _arrangement.LuminairePositions[0];
 		var p2 = _arrangement.LuminairePositions[1];
 		var lphA = new MutablePoint2D(roomShape.Left.ToInt(), (roomShape.Top + roomShape.Bottom).ToInt());
@@ -568,7 +569,7 @@ public class ViewChart : UtilizationChart, IViewChart
 		Dimensioning.Create(this, pos);
 		// The wall-to-first-luminaire span is labelled as half the spacing rather than measured
 		// from the first position.
-		pos.LabelContent = dx / 2.0;
+		pos.LabelContent = ConvertDistanceValue(_settings.SystemOfUnits, dx / 2.0);
 		pos.P2 = new MutablePoint2D(x1, lphA.Y);
 		pos.P1 = new MutablePoint2D(roomShape.Left.ToInt(), lphA.Y);
 		Dimensioning.Create(this, pos);
@@ -576,6 +577,7 @@ public class ViewChart : UtilizationChart, IViewChart
 
 	private void InsertSpacingInWidth(RectangleShape roomShape, MutableSize2D move)
 	{
+		if (_arrangement.LuminairePositions.Count() <= _arrangement.LuminaireCountInLength) return;
 		var p1 = _arrangement.LuminairePositions[0];
 		var p2 = _arrangement.LuminairePositions[1];
 		// The entry at index LuminaireCountInLength is the first luminaire of the second row, so
@@ -601,7 +603,7 @@ public class ViewChart : UtilizationChart, IViewChart
 		Dimensioning.Create(this, pos);
 		// The second label is twice the first luminaire's distance from the wall, not a measured
 		// spacing.
-		pos.LabelContent = dy * 2.0;
+		pos.LabelContent = ConvertDistanceValue(_settings.SystemOfUnits, dy * 2.0);
 		pos.P2 = new MutablePoint2D(y2, lphA.Y);
 		pos.P1 = new MutablePoint2D(y3, lphA.Y);
 		Dimensioning.Create(this, pos);
@@ -609,6 +611,7 @@ public class ViewChart : UtilizationChart, IViewChart
 
 	private void InsertSpacingInHeight(RectangleShape roomShape)
 	{
+		if (_arrangement.LuminairePositions.Count() <= _arrangement.LuminaireCountInLength) return;
 		var p1 = _arrangement.LuminairePositions[0];
 		var p2 = _arrangement.LuminairePositions[_arrangement.LuminaireCountInLength];
 		// This is the spacing between the first two rows in Y. Both dimensions are drawn upward

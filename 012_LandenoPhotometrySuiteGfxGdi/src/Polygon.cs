@@ -43,6 +43,8 @@ namespace Landeno.PhotometrySuite.Gfx.Gdi
 						position[i] = (steps[i].Item2/100.0f);
 						// GDI+ needs the last blend position to be 1, so the final step is forced
 						// to 1.0.
+						if (i == 0)
+							position[i] = 0.0f;
 						if (i == steps.Count-1)
 							position[i] = 1.0f;
 					}

@@ -58,7 +58,7 @@ namespace Landeno.Catalogues.UpdateDetection
 
         private void OnIsUpdateAvailable(bool? isUpdateAvailable)
         {
-            if (!_updateFound)
+            if (!_updateFound && _updateCheckCts?.IsCancellationRequested != true)
             {
                 if (!isUpdateAvailable.HasValue)
                 {
@@ -92,9 +92,11 @@ namespace Landeno.Catalogues.UpdateDetection
         {
             IDownloader updateInformationDownloader = null;
             IDownloader updateIndexDownloader = null;
+            var token = _updateCheckCts?.Token ?? CancellationToken.None;
 
             try
             {
+                _updateCheckFaulted = true;
                 var catalogUpdateFileUrl = _catalogueUpdateIndexUri + UrlRandomizer.RandomGetParam;
                 updateInformationDownloader = (IDownloader)Activator.CreateInstance(_downloaderType);
                 updateInformationDownloader.DownloadCompleted += OnCatalogueUpdateInformationFileCompleted;
@@ -105,7 +107,12 @@ namespace Landeno.Catalogues.UpdateDetection
                 updateIndexDownloader.DownloadCompleted += OnUpdateFileDownloadCompleted;
                 updateIndexDownloader.DownloadStreamAsync(databaseUpdateFileUrl);
 
-                Thread.Sleep(TimeSpan.FromSeconds(30));
+                if (token.WaitHandle.WaitOne(TimeSpan.FromSeconds(30)))
+                {
+                    updateIndexDownloader.CancelDownloadAsync();
+                    updateInformationDownloader.CancelDownloadAsync();
+                    return;
+                }
 
                 if (_updateCheckFaulted)
                 {
@@ -133,7 +140,7 @@ namespace Landeno.Catalogues.UpdateDetection
             }
             finally
             {
-                if (_updateCheckFaulted)
+                if (_updateCheckFaulted && !token.IsCancellationRequested)
                 {
                     OnIsUpdateAvailable(null);
                     updateIndexDownloader?.CancelDownloadAsync();

@@ -204,7 +204,16 @@ namespace PhotometryExport
                 int gAngleCount = Convert.ToInt32(_fileContent[5]);
                 int cAngleCount = Convert.ToInt32(_fileContent[3]);
 
-                if (Convert.ToInt32(_fileContent[1]) == 2)
+                int symmetry = Convert.ToInt32(_fileContent[2]);
+                if (symmetry == 1)
+                {
+                    cAngleCount = 1;
+                }
+                else if (symmetry == 2 || symmetry == 3)
+                {
+                    cAngleCount = cAngleCount / 2 + 1;
+                }
+                else if (symmetry == 4)
                 {
                     cAngleCount = cAngleCount / 4;
                     cAngleCount++;

@@ -175,12 +175,13 @@ namespace PhotometryExport
         #region Initialization
         public PhotometryExporter()
         {
-
+            _ldcRotation = null;
         }
 
         public PhotometryExporter(string dbPath)
         {
             DbPath = dbPath;
+            _ldcRotation = null;
 
             _databaseAccess = new DBA(dbPath);
             
@@ -1441,13 +1442,12 @@ namespace PhotometryExport
                 {
                     lines[(int) FixedLdtLines.NumberLamps] =
                         lampCount.ToString("0");
-                    // The old lamp sets go in front of the new ones, but NumberLamps is set to
-                    // only the new count.
-                    lines.InsertRange(26, leovalues);
+                    // Only the new lamp sets are written, and NumberLamps holds their count.
                 }
                 else
                 {
-                    lines[(int) FixedLdtLines.NumberLamps] = lampCount.ToString("0");
+                    lines[(int) FixedLdtLines.NumberLamps] = nrLampSets.ToString("0");
+                    lines.InsertRange(26, leovalues);
                 }
             }
 
@@ -2264,14 +2264,13 @@ namespace PhotometryExport
             }
             else //single lines
             {
-                // Single values one per line: i2 + n is the nth value after TILT. Some assignments
-                // here go to the values array instead, and those don't reach the file.
+                // Single values one per line: i2 + n is the nth value after TILT.
                 int i2 = valuesFirstLine - 1;
                 if (addToLampSection.Count > 0)//Lampeninformationen im Vorspann gesetzt?
                 {
                     lines[i2 + 1] = noLampsInFile.ToString("0", CultureInfo.InvariantCulture);
                     lines[i2 + 2] = multiplier;
-                    values[(int) MultipleUseLinePos.Wattage] =
+                    lines[i2 + 13] =
                         powerTotal.ToString("#0.###", CultureInfo.InvariantCulture);
                 }
 
@@ -2300,7 +2299,7 @@ namespace PhotometryExport
                             DoIesDimensions(ref l4, ref l3, ref l2, isRound, rotateIES);
                             var swap_l3 = l3;
                             var swap_l4 = l4;
-                            values[(int) MultipleUseLinePos.UnitsType] = "2";
+                            lines[i2 + 7] = "2";
                             if (l4.IsZero() || l3.IsZero())
                             {
                                 lines[i2 + 8] = leo_width.ToString("#0.###", CultureInfo.InvariantCulture);
@@ -2309,9 +2308,9 @@ namespace PhotometryExport
                             }
                             else
                             {
-                                values[(int) MultipleUseLinePos.Width] = swap_l4.ToString("#0.###", CultureInfo.InvariantCulture);
-                                values[(int) MultipleUseLinePos.Length] = swap_l3.ToString("#0.###", CultureInfo.InvariantCulture);
-                                values[(int) MultipleUseLinePos.Height] = cHeight.ToString("#0.###", CultureInfo.InvariantCulture);
+                                lines[i2 + 8] = swap_l4.ToString("#0.###", CultureInfo.InvariantCulture);
+                                lines[i2 + 9] = swap_l3.ToString("#0.###", CultureInfo.InvariantCulture);
+                                lines[i2 + 10] = cHeight.ToString("#0.###", CultureInfo.InvariantCulture);
                             }
                         }                        
                     }
@@ -2360,11 +2359,12 @@ namespace PhotometryExport
             double lampType = ifunc.GetLampLumen(ldcLines);
             int lampSets = ifunc.GetNumberOfLamps(ldcLines);
             double factor = 1;
-            if (lampType > 0)
+            if (lampType > 0 && lumenPerLamp > 0)
             {
                  // Intensities are scaled from the file's lumens per lamp to the new lamp data.
                  // For example, a file with 1000 lm and 1 set, a target of 2000 lm and 1 lamp
-                 // gives a factor of 2. If the file lumens are 0 or below, the factor stays 1.
+                 // gives a factor of 2. If the file lumens or the target lumens are 0 or below,
+                 // the factor stays 1.
                  factor = (1 / lampType) / lampSets * lumenPerLamp * noLamps;
             }
            

@@ -35,7 +35,6 @@ namespace Landeno.Graphics
         {
             var ms = new System.IO.MemoryStream(bytes);
             var image = Image.FromStream(ms);
-            ms.Close();
 
             return image;
         }
@@ -60,14 +59,17 @@ namespace Landeno.Graphics
         }
 
         /// <summary>
-        /// Re-encodes in the image's own RawFormat, so GetImageFormat and
-        /// GetImageFormatExtensionString report that format.
+        /// Re-encodes in the image's own RawFormat, or PNG when that format has no encoder, so
+        /// GetImageFormat and GetImageFormatExtensionString report that format.
         /// </summary>
         public static byte[] ImageToByte(Image image)
         {
             using (var ms = new System.IO.MemoryStream())
             {
-                image.Save(ms, image.RawFormat);
+                var format = image.RawFormat;
+                if (!System.Linq.Enumerable.Any(ImageCodecInfo.GetImageEncoders(), c => c.FormatID == format.Guid))
+                    format = ImageFormat.Png;
+                image.Save(ms, format);
                 return ms.ToArray();
             }
         }
@@ -517,7 +519,7 @@ namespace Landeno.Graphics
         public static bool IsCMYK(Image image)
         {
             var flags = (ImageFlags)Enum.Parse(typeof(ImageFlags), image.Flags.ToString());
-            return !(flags.ToString().ToLower(System.Globalization.CultureInfo.CurrentCulture).IndexOf("ycck", StringComparison.CurrentCulture) == -1);
+            return !(flags.ToString().ToLower(System.Globalization.CultureInfo.CurrentCulture).IndexOf("cmyk", StringComparison.CurrentCulture) == -1);
         }
 
         public static bool IsGray(Image image)

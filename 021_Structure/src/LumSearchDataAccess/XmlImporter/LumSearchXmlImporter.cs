@@ -214,6 +214,9 @@ namespace Structure.LumSearchDataAccess.XmlImporter
             XmlNode xnAttributes = this._document.GetElementsByTagName("ArticleAttributes")[0];
             foreach (XmlNode xmlNodeAttribute in xnAttributes.ChildNodes)
             {
+                if (xmlNodeAttribute.NodeType != XmlNodeType.Element)
+                    continue;
+
                 var attribute = new ArticleAttribute();
                 attribute.Type = GetAttributeType(xmlNodeAttribute);
                 // Starts as an empty list, so an attribute without a Details node still has a
@@ -277,6 +280,9 @@ namespace Structure.LumSearchDataAccess.XmlImporter
             var articleAttributes = new List<ArticleAttribute>();
             foreach (XmlNode xmlNodeAttribute in parentNode.ChildNodes)
             {
+                if (xmlNodeAttribute.NodeType != XmlNodeType.Element)
+                    continue;
+
                 var attribute = new ArticleAttribute();
                 attribute.Type = GetAttributeType(xmlNodeAttribute);
 

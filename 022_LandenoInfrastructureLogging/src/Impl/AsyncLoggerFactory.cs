@@ -20,7 +20,14 @@ namespace Landeno.Infrastructure.Logging.Impl
                 // one message at a time, in queue order.
                 foreach (var log in _pendingLogs.GetConsumingEnumerable())
                 {
-                    callback.Invoke(log);
+                    try
+                    {
+                        callback.Invoke(log);
+                    }
+                    catch (Exception)
+                    {
+                        // A failed write drops only this message; the consumer keeps draining the queue.
+                    }
                 }
             });
             t.Start();

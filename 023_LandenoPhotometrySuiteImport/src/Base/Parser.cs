@@ -34,6 +34,7 @@ internal abstract class Parser : IParser
 
     public IPhotometryData ParseStream(MemoryStream stream, IPhotometryData data) 
     {
+        Data = data;
         var ldtFile = new MemoryStream(stream.ToArray());
         using var sr = DataReader = new StreamReader(ldtFile, Encoding);
         return ReadData();

@@ -268,7 +268,7 @@ internal class CibseParser : Parser
                 heightEnd = sideArea / heightTop;
             }
             else {
-                heightBottom = endArea / heightBottom;
+                heightEnd = endArea / heightBottom;
             }
         }
 

@@ -114,10 +114,10 @@ internal class ElxParser(IPhotometryData data, char[] character, string filePath
 
 
         var languages = new Dictionary<CultureInfo, string>();
-        var filenameToFilter = Path.GetFileNameWithoutExtension(filename);
-        // Matching is by substring on the full path, so any file whose path contains both the type
-        // marker and the name stem is taken.
-        foreach (var file in filenames.Where(file => file.Contains(fileType) && file.Contains(filenameToFilter)))
+        var filenameToFilter = Path.GetFileNameWithoutExtension(filename.Split('/')[0]);
+        // The type marker is matched on the full path; the name must be the name stem, alone or
+        // followed by '_' and a language code.
+        foreach (var file in filenames.Where(file => file.Contains(fileType) && (Path.GetFileNameWithoutExtension(file).Equals(filenameToFilter) || Path.GetFileName(file).StartsWith(filenameToFilter + "_", StringComparison.Ordinal))))
         {
             var pureFilename = Path.GetFileName(file);
             var dashIndex = pureFilename.IndexOf('_');
@@ -152,13 +152,13 @@ internal class ElxParser(IPhotometryData data, char[] character, string filePath
         // with the code removed and trimmed, one per line.
         if (string.IsNullOrEmpty(luminaireCode))
         {
-            using var reader = new StreamReader(filename, Encoding.ASCII);
+            using var reader = new StreamReader(filename, Encoding.GetEncoding("ISO-8859-1"));
             return reader.ReadToEnd();
         }
 
 
         var output = new StringBuilder();
-        using var sr = new StreamReader(filename, Encoding.ASCII);
+        using var sr = new StreamReader(filename, Encoding.GetEncoding("ISO-8859-1"));
         while (sr.ReadLine() is { } line)
             if (line.Contains(luminaireCode))
                 output.AppendLine(line.Replace(luminaireCode, string.Empty).Trim());

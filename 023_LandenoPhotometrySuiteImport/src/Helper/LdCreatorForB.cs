@@ -194,7 +194,7 @@ internal class LdCreatorForB : LdCreatorBase
     private void GetHalfPlanesForBeta0(ILightDistributionImportExport ld)
     {
         var horizontalAngles = HorizontalAngles;
-        var valuesPerHalfPlane = VerticalAngles.Count;
+        var valuesPerHalfPlane = VerticalAngles.Count / 2 + 1;
         var offset = Values.Count / ValuesPerHalfPlane - 1;
         var count = Values.Count / ValuesPerHalfPlane * 2 - 1;
         for (var i = 0; i < count - offset; i++)

@@ -107,13 +107,13 @@ internal static class TypeBToTypeC
         var thetaIdx2 = 0;
 
         // Stops at the first entry not below theta, then steps back to the lower bracket unless it
-        // stopped at index 0 or 1.
+        // stopped at index 0.
         while (planes[thetaIdx1] < theta)
         {
             thetaIdx1++;
         }
 
-        if (thetaIdx1 > 1)
+        if (thetaIdx1 > 0)
         {
             thetaIdx1--;
         }
@@ -133,7 +133,7 @@ internal static class TypeBToTypeC
             gammaIdx1++;
         }
 
-        if (gammaIdx1 > 1)
+        if (gammaIdx1 > 0)
         {
             gammaIdx1--;
         }

@@ -308,7 +308,7 @@ internal class CibseParser : Parser
             // Width from the base area and the length/width ratio. For example, length 4, width 2
             // and base 8 give ratio 2 and w = √4 = 2.
             w = Math.Sqrt(baseArea / ratio);
-            l = w / ratio;
+            l = w * ratio;
 
             if (!sideArea.IsZero())
             {
@@ -316,7 +316,7 @@ internal class CibseParser : Parser
             }
             else
             {
-                l = endArea / l;
+                h = endArea / l;
             }
         }
 

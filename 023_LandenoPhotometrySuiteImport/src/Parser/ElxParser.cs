@@ -236,13 +236,13 @@ namespace Landeno.PhotometrySuite.Import.Parser
             }
             
             var texts = new Dictionary<CultureInfo, string>();
-            // GetFileNameWithoutExtension treats '/' as a separator, so for "texts/L12" only "L12"
-            // filters file names.
-            var filenameToFilter = Path.GetFileNameWithoutExtension(filename);
+            // The part before a '/' names the file; the part after it is the luminaire code.
+            var filenameToFilter = Path.GetFileNameWithoutExtension(filename.Split('/')[0]);
 
-            // Both tests run on the full path that GetFiles returns, so text in the directory part
-            // also counts as a match.
-            foreach (var file in files.Where(x => x.Contains(fileType) && x.Contains(filenameToFilter)))
+            // The type test runs on the full path that GetFiles returns, so text in the directory
+            // part also counts as a match. The name must be the tag's file name, alone or followed by '_'
+            // and a language code.
+            foreach (var file in files.Where(x => x.Contains(fileType) && (Path.GetFileNameWithoutExtension(x).Equals(filenameToFilter) || Path.GetFileName(x).StartsWith(filenameToFilter + "_", StringComparison.Ordinal))))
             {
                 var filenameShort = Path.GetFileName(file);
                 // The culture code is the text between the first '_' and the first '.', so
@@ -294,15 +294,14 @@ namespace Landeno.PhotometrySuite.Import.Parser
         {
             if (string.IsNullOrEmpty(luminaireCode))
             {
-                // ASCII decoding turns every byte above 0x7F into '?'.
-                using var stream = new StreamReader(filename, Encoding.ASCII);
+                using var stream = new StreamReader(filename, Encoding.GetEncoding("ISO-8859-1"));
                 return stream.ReadToEnd();
             }
             else
             {
                 var text = new StringBuilder();
 
-                using (var file = new StreamReader(filename, Encoding.ASCII))
+                using (var file = new StreamReader(filename, Encoding.GetEncoding("ISO-8859-1")))
                 {
                     string? line;
                     while ((line = file.ReadLine()) != null)

@@ -41,11 +41,12 @@ namespace Landeno.PhotometrySuite.Import.Parser
             if (TryParseText(ref LineIterator, DataReader.ReadLine(), out LineContent))
             {
                 metaDataAsStrings = GetMetaData(LineContent.ToCharArray());
-                if (metaDataAsStrings.Count < 9)
-                {
-                    Data.MsgHandler.SendMessage(this, new MessageEventArgs(MessageType.Error, $"Row {LineIterator}: No. of tags is incorrect!"));
-                    return Data;
-                }
+            }
+
+            if (metaDataAsStrings.Count < 9)
+            {
+                Data.MsgHandler.SendMessage(this, new MessageEventArgs(MessageType.Error, $"Row {LineIterator}: No. of tags is incorrect!"));
+                return Data;
             }
 
             TryParseInt(ref LineIterator, metaDataAsStrings[(int)TechnicalData.IC], out var cStartAngle, "ic start angle", logIssues: false);
@@ -155,7 +156,7 @@ namespace Landeno.PhotometrySuite.Import.Parser
 
         private List<string> GetAngles(int count, int step)
         {
-            var anglesCount = count / step + 1;
+            var anglesCount = count == 0 ? 1 : count / step + 1;
             var angles = new List<string>(anglesCount);
             for (var i = 0; i < anglesCount; i++)
                 angles.Add(string.Format(CultureInfo.InvariantCulture, "{0:F1}", step * i));

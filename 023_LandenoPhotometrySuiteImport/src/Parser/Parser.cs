@@ -40,6 +40,7 @@ internal abstract class Parser : IParser
 
     public IPhotometryData ParseStream(MemoryStream stream, IPhotometryData data)
     {
+        Data = data;
         // ToArray copies the whole buffer whatever its Position. Disposing the reader then closes
         // only this copy, so the caller's stream stays usable.
         var memoryStream = new MemoryStream(stream.ToArray());

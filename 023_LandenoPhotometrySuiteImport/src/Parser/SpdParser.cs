@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
@@ -50,13 +51,13 @@ internal class SpdParser : Parser
     /// list</param>
     private bool GetSpectralDataFromRow(string row, IList<double> wavelengths, IList<double> emissionValues)
     {
-        // Consecutive separators produce empty entries. For example, "500  1.2" has an empty
-        // second value and fails.
-        var values = row.Split(' ', '\t');
+        // Consecutive separators and leading whitespace produce no entries. For example, "500  1.2"
+        // reads two values.
+        var values = row.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
 
         // Uses the current culture, so the decimal separator depends on the machine, unlike the
         // invariant helpers in the base class.
-        if (!double.TryParse(values[0], NumberStyles.Float, CultureInfo.CurrentCulture, out var wavelength))
+        if (values.Length == 0 || !double.TryParse(values[0], NumberStyles.Float, CultureInfo.CurrentCulture, out var wavelength))
         {
             Data.MsgHandler.SendMessage(this, new MessageEventArgs(MessageType.Failure, "Couldn't parse wavelength!"));
             return false;

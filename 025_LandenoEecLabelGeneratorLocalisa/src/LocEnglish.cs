@@ -14,8 +14,8 @@ namespace Landeno.EecLabelGenerator.Localisation
         {
             // Builds the English text blocks and replaces any earlier set on each call. Strings
             // are broken into lines by hand, with two to four lines per block. LampCannotBeChanged
-            // and LedLampCannotBeChanged hold nearly identical wording and differ only in the
-            // final period. The factory registers this class under 2057, which matches LocaleId.
+            // and LedLampCannotBeChanged hold similar wording; only the latter names LED lamps and
+            // ends with a period. The factory registers this class under 2057, which matches LocaleId.
             Translations = new EecTranslations
             {
                 CompatibleWithBulbs = new EecTextBlock
@@ -39,7 +39,7 @@ namespace Landeno.EecLabelGenerator.Localisation
                 },
                 LampCannotBeChanged = new EecTextBlock
                 {
-                    Line1 = "The LED lamps cannot be",
+                    Line1 = "The lamps cannot be",
                     Line2 = "changed in the luminaire"
                 },
                 SoldWithBulb = new EecTextBlock

@@ -271,12 +271,17 @@ namespace NewDatabaseSupport
                 if (CategoryType == CategoryType.Numeric)
                 {
                     var tempList = new List<KeyValuePair<int, double>>();
+                    var unparsed = new List<KeyValuePair<int, string>>();
                     foreach (var kvp in _completeList)
                     {
                         // Numeric values are parsed with the current culture and written back with
                         // "G". The displayed text can therefore differ from the database text, for
                         // example "100.0" becomes "100".
-                        tempList.Add(new KeyValuePair<int, double>(kvp.Key, Convert.ToDouble(kvp.Value)));
+                        double number;
+                        if (double.TryParse(kvp.Value, out number))
+                            tempList.Add(new KeyValuePair<int, double>(kvp.Key, number));
+                        else
+                            unparsed.Add(kvp);
                     }
                     var sorted = tempList.OrderBy(x => x.Value);
                     _completeList.Clear();
@@ -284,6 +289,7 @@ namespace NewDatabaseSupport
                     {
                         _completeList.Add(new KeyValuePair<int, string>(kvp.Key, kvp.Value.ToString("G")));
                     }
+                    _completeList.AddRange(unparsed);
                 }
                 else //CategoryType == CategoryType.Id || CategoryType == CategoryType.Text)
                 {

@@ -247,7 +247,7 @@ namespace NewDatabaseSupport
                 }
                 // An empty sender result must come out as an empty list, not null, because null
                 // tells listeners that nothing is restricted.
-                if (senderAsSearchControl.FoundIds.Count == 0)
+                if (senderAsSearchControl.FoundIds != null && senderAsSearchControl.FoundIds.Count == 0)
                 { _foundIds = new List<int>(); }
                 OnSelectionChanged();
             }

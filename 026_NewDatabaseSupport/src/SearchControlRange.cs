@@ -149,7 +149,7 @@ namespace NewDatabaseSupport
                     txtUpper.Width = boxWidth / 2;
                 }
                 txtLower.Left = _leftBoxLeftPosition;
-                lblFrom.Left = txtLower.Left - _horizontalDistance;
+                lblFrom.Left = txtLower.Left - lblFrom.Width - _horizontalDistance;
                 txtUpper.Left = _rightBoxRightPosition - txtUpper.Width;
                 lblUnit.Left = txtUpper.Right + _horizontalDistance;
                 // Centres the "to" label in the gap between the two boxes.
@@ -418,6 +418,7 @@ namespace NewDatabaseSupport
             timer1.Enabled = false;
             _lastTextChangedTimeStamp = -1;
             _foundArticleIds = new List<int>(_allArticleIds);
+            _firstSearch = true;
             IsSelected = false;
             InitAutocomplete();
         }

@@ -91,8 +91,8 @@ namespace NewDatabaseSupport
                 if (row["Value"] is DBNull == false
                     && prod.Equals(row["ProductPart"]) && cat.Equals(row["Category"]) && value.Equals(row["Value"]))
                 {
-                    // Keys here are the raw cell values, while RemoveUnusedProducts compares them
-                    // with Equals, so their type must match ArticleNodeId exactly.
+                    // Keys here are the raw cell values, which RemoveUnusedProducts compares
+                    // with ArticleNodeId by their text form.
                     object key = row["ArticleNodeId"];
                     if (!hashTable.ContainsKey(key))
                         hashTable.Add(key, row["DbType"]);
@@ -133,9 +133,10 @@ namespace NewDatabaseSupport
             Hashtable hashTable = new Hashtable();
             foreach (System.Data.DataRow row in _searchTable.Rows)
             {
-                if (prod.Equals(row["ProductPart"]) && cat.Equals(row["Category"]))
+                if (row["ParentId"] is DBNull == false
+                    && prod.Equals(row["ProductPart"]) && cat.Equals(row["Category"]))
                 {
-                    // A DBNull ParentId throws here, as this filter has no null check.
+                    // Convert fails on a DBNull ParentId, so the check above must come first.
                     var value = Convert.ToInt32(row["ParentId"]);
                     if (id == value)
                     {
@@ -150,8 +151,8 @@ namespace NewDatabaseSupport
         }
 
         /// <summary>
-        /// Keeps every row whose ArticleNodeId and DbType equal an entry; the int keys from Convert
-        /// only equal cells that are stored as int, not as strings.
+        /// Keeps every row whose ArticleNodeId and DbType equal an entry; node ids are compared by
+        /// their text form, so int keys also match cells that are stored as strings.
         /// </summary>
         private void RemoveUnusedProducts(Hashtable used)
         {
@@ -161,7 +162,7 @@ namespace NewDatabaseSupport
             {
                 foreach (DictionaryEntry de in used)
                 {
-                    if (de.Value.Equals(row["DbType"]) && de.Key.Equals(row["ArticleNodeId"]))
+                    if (de.Value.Equals(row["DbType"]) && de.Key.ToString().Equals(row["ArticleNodeId"].ToString()))
                     {
                         System.Data.DataRow dr = replace.NewRow();
                         dr.ItemArray = row.ItemArray;

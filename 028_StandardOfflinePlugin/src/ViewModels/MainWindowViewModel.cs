@@ -421,6 +421,7 @@ namespace StandardOfflinePlugin.ViewModels
                 ManufacturerPictures.logo.Save(ms, ImageFormat.Bmp);
                 var img = new BitmapImage();
                 img.BeginInit();
+                img.CacheOption = BitmapCacheOption.OnLoad;
                 // The stream must be rewound after Save. Otherwise the decoder starts reading at
                 // the end of the stream and finds no image data.
                 ms.Seek(0, SeekOrigin.Begin);

@@ -378,6 +378,7 @@ namespace StandardOfflinePlugin.ViewModels
                 ManufacturerPictures.ManufPicture.Save(ms, ImageFormat.Bmp);
                 var img = new BitmapImage();
                 img.BeginInit();
+                img.CacheOption = BitmapCacheOption.OnLoad;
                 // The stream must be rewound after Save. Otherwise the decoder starts at the end
                 // of the stream and finds no image data.
                 ms.Seek(0, SeekOrigin.Begin);

@@ -988,6 +988,7 @@ namespace StandardOfflinePlugin.ViewModels
                 
                 if (defaultRegion != null)
                 {
+                    UnfilteredArticles = new ObservableCollection<Article>(defaultRegion.UsedInArticles);
                     Articles = new ObservableCollection<Article>(defaultRegion.UsedInArticles);
                     return;
                 }

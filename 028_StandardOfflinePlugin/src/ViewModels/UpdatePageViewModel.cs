@@ -437,7 +437,7 @@ namespace StandardOfflinePlugin.ViewModels
 
             var updateInformation = new UpdateInformation
                                         {
-                                            CatalogueExecutablePath = System.Reflection.Assembly.GetExecutingAssembly().Location,
+                                            CatalogueExecutablePath = System.Windows.Forms.Application.ExecutablePath,
                                             CatalogueStartupArguments = concatedCmdArgs,
                                             CatalogueUpdateInformationUrl = _dataAccess.CatalogueInfo.CatalogueUpdateInfo,
                                             DatabaseUpdateInformation = databaseInfos,
@@ -457,7 +457,7 @@ namespace StandardOfflinePlugin.ViewModels
             var updater = new Process
                 {
                     StartInfo =
-                        new ProcessStartInfo(_updaterPath, Path.Combine(new string[] {"-xml " + xmlFilename})),
+                        new ProcessStartInfo(_updaterPath, Path.Combine(new string[] {"-xml \"" + xmlFilename + "\""})),
                     EnableRaisingEvents = true
                 };
             updater.Exited += (sender, args) =>

@@ -76,7 +76,9 @@ namespace Landeno.PhotometrySuite.Charts.DataInterface
             _colors = new Dictionary<string, SKColor>();
             // Member names are paired with field values by position, so the two lists must stay in
             // step.
-            var names = typeof(SKColors).GetMembers().Select(x => x.Name).ToArray();
+            var names = typeof(SKColors)
+                .GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static)
+                .Select(x => x.Name).ToArray();
             var colors = typeof(SKColors)
                 .GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static)
                 .Select(fld => (SKColor)fld.GetValue(null)).ToArray();
@@ -84,8 +86,8 @@ namespace Landeno.PhotometrySuite.Charts.DataInterface
             _colors = new Dictionary<string, SKColor>();
             for (int i = 0; i < colors.Length; i++)
             {
-                // Names are read at an offset of six past the field index.
-                _colors[names[i+6]] = colors[i];
+                // Names are read at the same index as the field.
+                _colors[names[i]] = colors[i];
             }
         }
         
@@ -116,7 +118,7 @@ namespace Landeno.PhotometrySuite.Charts.DataInterface
                     var s = ss.Select(x => x.Trim(' ')).ToArray();
                     return new DialColorWrapper
                     {
-                        Alpha = Convert.ToByte(0),
+                        Alpha = Convert.ToByte(255),
                         Red = Convert.ToByte(s[0]),
                         Green = Convert.ToByte(s[1]),
                         Blue = Convert.ToByte(s[2])
@@ -135,8 +137,7 @@ namespace Landeno.PhotometrySuite.Charts.DataInterface
             // An empty string throws here, because Substring needs at least one character.
             if (g.Substring(0, 1) == "#")
             {
-                // Text that cannot be parsed returns the boxed value false rather than throwing.
-                if (!SKColor.TryParse(g, out var skcolor)) return false;
+                if (!SKColor.TryParse(g, out var skcolor)) return base.ConvertFrom(context, culture!, value!);
                 
                 return new DialColorWrapper
                 {
@@ -159,8 +160,7 @@ namespace Landeno.PhotometrySuite.Charts.DataInterface
                 };
             }
 
-            // Unrecognised text also returns false instead of a colour.
-            return false;
+            return base.ConvertFrom(context, culture!, value!);
         }
         
         public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)

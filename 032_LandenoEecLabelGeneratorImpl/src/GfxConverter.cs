@@ -88,6 +88,7 @@ namespace Landeno.EecLabelGenerator.Impl
             using (var memoryStream = new MemoryStream(source, 0, source.Length))
             {
                 memoryStream.Write(source, 0, source.Length);
+                memoryStream.Position = 0;
                 var adjustedImage = AdjustImage(Image.FromStream(memoryStream, true), longSide);
                 using (var ms = new MemoryStream())
                 {

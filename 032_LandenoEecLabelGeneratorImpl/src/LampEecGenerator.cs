@@ -188,7 +188,7 @@ namespace Landeno.EecLabelGenerator.Impl
                 ln1 = _label.ProductName.Substring(0, charsPerRow);
                 ln2 = _label.ProductName.Substring(charsPerRow, Math.Min(charsPerRow, length - charsPerRow)).Trim();
                 if (length > charsPerRow*2)
-                    ln3 = _label.ProductName.Substring(charsPerRow*2, Math.Min(charsPerRow*2, length - charsPerRow*2)).Trim();
+                    ln3 = _label.ProductName.Substring(charsPerRow*2, Math.Min(charsPerRow, length - charsPerRow*2)).Trim();
             }
             else
             {

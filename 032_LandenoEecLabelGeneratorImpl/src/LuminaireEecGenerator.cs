@@ -318,10 +318,10 @@ namespace Landeno.EecLabelGenerator.Impl
                     Convert.ToDouble(logoNode.Attributes["height"].Value.Replace("px", ""), CultureInfo.InvariantCulture);
                 var logoWidth =
                     Convert.ToDouble(logoNode.Attributes["width"].Value.Replace("px", ""), CultureInfo.InvariantCulture);
-                // ty is always smaller than tx, so scale = round(25/height, 2). For example,
-                // height 100 gives 0.25.
+                // The scale is the smaller of round(25/height, 2) and round(95/width, 2). For example,
+                // height 100 and width 100 give 0.25.
                 var tx = Math.Round(25f/logoHeight, 2);
-                var ty = Math.Round(95f/logoHeight, 2);
+                var ty = Math.Round(95f/logoWidth, 2);
 
                 // Don't use to much space for logo.
                 var transformX = Math.Min(tx, ty);

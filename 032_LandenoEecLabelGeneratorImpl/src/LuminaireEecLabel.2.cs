@@ -52,7 +52,7 @@ namespace Landeno.EecLabelGenerator.Impl
 
             // The label is accepted when at least one of the two ranges is valid; only both being
             // invalid is an error.
-            if (!RelativeEfficiency.IsValid() && !AbsoluteEfficiency.IsValid())
+            if ((RelativeEfficiency == null || !RelativeEfficiency.IsValid()) && (AbsoluteEfficiency == null || !AbsoluteEfficiency.IsValid()))
                 errorMsgList.Add("Invalid ranges are defined");
 
             if (errorMsgList.Any())

@@ -320,9 +320,16 @@ public sealed class OleDatabaseCommand : IDisposable
                         // connection and transaction. @@IDENTITY is scoped to the connection that
                         // performed the insert.
                         _oleDbCommand.CommandText = "SELECT @@IDENTITY";
-                        // The unboxing succeeds only for a boxed Int32. Any other type throws
-                        // InvalidCastException, which the catch below wraps.
-                        _insertedRecordId = (int)_oleDbCommand.ExecuteScalar()!;
+                        try
+                        {
+                            // The unboxing succeeds only for a boxed Int32. Any other type throws
+                            // InvalidCastException, which the catch below wraps.
+                            _insertedRecordId = (int)_oleDbCommand.ExecuteScalar()!;
+                        }
+                        finally
+                        {
+                            _oleDbCommand.CommandText = _commandString;
+                        }
                         break;
                     }
 

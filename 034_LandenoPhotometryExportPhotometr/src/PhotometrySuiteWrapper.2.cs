@@ -61,6 +61,10 @@ public class PhotometrySuiteWrapper : IPhotometrySuiteWrapper
     public IPhotometryData? ParseToSuiteModel(PhotometryFileModel parsingModel, bool useFastInterpolation=false, double ldcTypeThreshold=0.05)
     {
         var photometryData = ImportPhotometryFile(parsingModel, useFastInterpolation, ldcTypeThreshold);
+        if (photometryData == null)
+        {
+            return null;
+        }
 
         SetLeo(photometryData, parsingModel);
         SetCase(photometryData, parsingModel);
@@ -212,7 +216,12 @@ public class PhotometrySuiteWrapper : IPhotometrySuiteWrapper
         }
         var directoryExists = _fileSystem.Directory.Exists(_fileSystem.Path.GetDirectoryName(exportPath));
         var isPathAllAllowedChars = exportPath.All(c => !_fileSystem.Path.GetInvalidPathChars().Contains(c));
-        var drive = _fileSystem.DriveInfo.New(_fileSystem.Path.GetPathRoot(exportPath));
+        var root = _fileSystem.Path.GetPathRoot(exportPath);
+        if (string.IsNullOrEmpty(root))
+        {
+            return false;
+        }
+        var drive = _fileSystem.DriveInfo.New(root);
         var driveExists =  DriveInfo.GetDrives().Any(x => x.Name == drive.Name);
 
         return driveExists && isPathAllAllowedChars && directoryExists;

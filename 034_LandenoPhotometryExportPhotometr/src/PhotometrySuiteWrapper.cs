@@ -240,7 +240,13 @@ namespace Landeno.PhotometryExport.PhotometrySuiteWrapping
             var hasValidFolder = _fileSystem.Directory.Exists(_fileSystem.Path.GetDirectoryName(exportPath));
             // Each invalid character is tested separately with string.Contains.
             var hasValidFileName = !_fileSystem.Path.GetInvalidPathChars().Any(exportPath.Contains);
-            var drive = _fileSystem.DriveInfo.New(_fileSystem.Path.GetPathRoot(exportPath));
+            var pathRoot = _fileSystem.Path.GetPathRoot(exportPath);
+            if (string.IsNullOrEmpty(pathRoot))
+            {
+                return false;
+            }
+
+            var drive = _fileSystem.DriveInfo.New(pathRoot);
             var hasValidDrive = DriveInfo.GetDrives().Any(x => x.Name == drive.Name);
 
             return hasValidDrive && hasValidFileName && hasValidFolder;

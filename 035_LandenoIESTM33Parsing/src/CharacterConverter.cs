@@ -21,8 +21,9 @@ public class CharacterConverter
     /// </summary>
     public CharacterConverter()
     {
-        // Quote and angle brackets are escaped first, followed by the Latin-1 range 161 to 255,
-        // each mapped to its named entity.
+        // Ampersand, quote and angle brackets are escaped first, followed by the Latin-1 range
+        // 161 to 255, each mapped to its named entity.
+        _characterMapping.Add((char)0x26, "&amp;");
         _characterMapping.Add((char)0x22, "&quot;");
         _characterMapping.Add((char)0x3E, "&gt;");
         _characterMapping.Add((char)0x3C, "&lt;");

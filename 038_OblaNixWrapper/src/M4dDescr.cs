@@ -26,7 +26,7 @@ namespace OblaNixWrapper
             {
                 M4DDescr fileDescr = new M4DDescr();
                 fileDescr.LoadFile(pathToM4d);
-                DataItems = DataItemDescr.ReadM4dInformation(fileDescr);
+                DataItems = DataItemDescr.ReadM4dInformation(fileDescr) ?? new List<DataItemDescr>();
                 return true;
             }
             catch
@@ -45,7 +45,7 @@ namespace OblaNixWrapper
                 // LoadSafeArray takes a ref object, so the byte array is boxed into a local first.
                 object m4dFileContent2 = m4dFileContent;
                 m4DDescr.LoadSafeArray(ref m4dFileContent2);
-                DataItems = DataItemDescr.ReadM4dInformation(m4DDescr);
+                DataItems = DataItemDescr.ReadM4dInformation(m4DDescr) ?? new List<DataItemDescr>();
                 return true;
             }
             catch

@@ -83,7 +83,14 @@ namespace Landeno.ExcelLibrary.CellReading
                 ((excelLibraryModel.SpreadsheetDocument.WorkbookPart?.WorkbookStylesPart?.Stylesheet.CellFormats?.ChildElements[
                     int.Parse(cell.StyleIndex?.InnerText)] as CellFormat))?.NumberFormatId?.Value;
             if (!numberFormatId.HasValue) return false;
-            // Only formats 14, 165 and 166 count as dates; every other id falls to false.
+            var formatId = numberFormatId.Value;
+            // Built-in date and time formats (14-22 and 45-47) count as dates.
+            if ((formatId >= 14 && formatId <= 22) || (formatId >= 45 && formatId <= 47)) return true;
+            // A workbook-specific format counts as a date when its code holds date or time tokens.
+            var formatCode = excelLibraryModel.SpreadsheetDocument.WorkbookPart?.WorkbookStylesPart?.Stylesheet.NumberingFormats?
+                .Elements<NumberingFormat>().FirstOrDefault(f => f.NumberFormatId?.Value == formatId)?.FormatCode?.Value;
+            if (formatCode != null && IsDateFormatCode(formatCode)) return true;
+            // Of the remaining ids, formats 165 and 166 count as dates; every other id falls to false.
             switch ((CellFormats)numberFormatId.GetValueOrDefault())
             {
                 case CellFormats.Number:
@@ -111,6 +118,24 @@ namespace Landeno.ExcelLibrary.CellReading
                 default:
                     return false;
             }
+        }
+
+        private static bool IsDateFormatCode(string formatCode)
+        {
+            var inQuotes = false;
+            var inBrackets = false;
+            for (var i = 0; i < formatCode.Length; i++)
+            {
+                var c = formatCode[i];
+                if (c == '"') { inQuotes = !inQuotes; continue; }
+                if (inQuotes) continue;
+                if (c == '\\' || c == '_' || c == '*') { i++; continue; }
+                if (c == '[') { inBrackets = true; continue; }
+                if (c == ']') { inBrackets = false; continue; }
+                if (inBrackets) continue;
+                if ("dmyhsDMYHS".IndexOf(c) >= 0) return true;
+            }
+            return false;
         }
 
         public string GetCellValueForDate(string value)

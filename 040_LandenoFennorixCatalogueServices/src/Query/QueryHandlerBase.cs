@@ -72,9 +72,9 @@ namespace Landeno.Fennorix.Catalogue.Services.Query
       /// <returns>TResult value</returns>
       public TResult Get<TResult>(IQuery<TEntity> query)
       {
-         // Returns default when the query yields nothing; for a value type such as int that cast
-         // from null throws.
-         return (TResult)query.FindAll(DataContext).FirstOrDefault();
+         // Returns default when the query yields nothing, also for a value type such as int.
+         var first = query.FindAll(DataContext).FirstOrDefault();
+         return first == null ? default(TResult) : (TResult)first;
       }
 
       /// <summary>

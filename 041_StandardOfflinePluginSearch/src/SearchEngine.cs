@@ -333,7 +333,7 @@ namespace StandardOfflinePlugin.Search
         {
             if (articleApplications == null || values == null)
             {
-                return new HashSet<string>();
+                return values ?? new HashSet<string>();
             }
             foreach (var application in articleApplications)
             {
@@ -352,7 +352,7 @@ namespace StandardOfflinePlugin.Search
         {
             if (lamps == null || values == null || callback == null)
             {
-                return new HashSet<string>();
+                return values ?? new HashSet<string>();
             }
             foreach (var lamp in lamps)
             {
@@ -374,7 +374,7 @@ namespace StandardOfflinePlugin.Search
         {
             if (equipments == null || values == null || callback == null)
             {
-                return new HashSet<string>();
+                return values ?? new HashSet<string>();
             }
             foreach (var item in equipments)
             {
@@ -392,7 +392,7 @@ namespace StandardOfflinePlugin.Search
         {
             if (dataList == null || values == null)
             {
-                return new HashSet<string>();
+                return values ?? new HashSet<string>();
             }
             if (dataList.Any())
             {
@@ -657,10 +657,10 @@ namespace StandardOfflinePlugin.Search
                         articles = filter.ByEquipmentData("equipment_nrlampsandname", selectedSearchValues, articles, e => e.NrLampsAndName);
                         break;
                     case "equipment_nrlampsandpower":
-                        articles = filter.ByEquipmentData("equipment_nrlampsandpower", selectedSearchValues, articles, e => e.NrLampsAndPower.Item1.ToString(CultureInfo.CurrentCulture));
+                        articles = filter.ByEquipmentData("equipment_nrlampsandpower", selectedSearchValues, articles, e => e.NrLampsAndPower?.Item1.ToString(CultureInfo.CurrentCulture));
                         break;
                     case "equipment_nrlampsandnameandpower":
-                        articles = filter.ByEquipmentData("equipment_nrlampsandnameandpower", selectedSearchValues, articles, e => e.NrLampsAndNameAndPower.Item1.ToString(CultureInfo.CurrentCulture));
+                        articles = filter.ByEquipmentData("equipment_nrlampsandnameandpower", selectedSearchValues, articles, e => e.NrLampsAndNameAndPower?.Item1.ToString(CultureInfo.CurrentCulture));
                         break;
                     #endregion
                     case "article_firstdataitemwithleosizeinmeter":

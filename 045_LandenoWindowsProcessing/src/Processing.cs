@@ -68,17 +68,24 @@ public static class Processing
         for (int i = 0; i < procs.Length; i++)
         {
             // Detect another process here
-            if (
-                procs[i].Id != currentProc.Id
-                && System.IO.Path.GetFileName(procs[i].MainModule.FileName)
-                    == System.IO.Path.GetFileName(
-                        System.Diagnostics.Process.GetCurrentProcess()
-                                                  .MainModule
-                                                  .FileName
-                    )
-            )
+            try
             {
-                return true;
+                if (
+                    procs[i].Id != currentProc.Id
+                    && System.IO.Path.GetFileName(procs[i].MainModule.FileName)
+                        == System.IO.Path.GetFileName(
+                            System.Diagnostics.Process.GetCurrentProcess()
+                                                      .MainModule
+                                                      .FileName
+                        )
+                )
+                {
+                    return true;
+                }
+            }
+            catch (System.ComponentModel.Win32Exception)
+            {
+                // Module of this candidate cannot be read; skip it.
             }
         }
 
@@ -96,9 +103,15 @@ public static class Processing
         {
             if (exitImmediately)
             {
-                // After exit is requested, control still falls through to return false, so callers
-                // passing true get false even when another copy was found.
+                // After exit is requested, true is returned; when no message loop is running the
+                // process is ended directly.
                 System.Windows.Forms.Application.Exit();
+                if (!System.Windows.Forms.Application.MessageLoop)
+                {
+                    System.Environment.Exit(0);
+                }
+
+                return true;
             }
             else
             {

@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Globalization;
 using SearchTableWorksEnums;
 using Landeno.Data.OleDatabases;
 using System.Data.OleDb;
@@ -241,16 +242,26 @@ namespace SearchTableWorks
 
 
         /// <summary>
-        /// Lists the fields comma-separated with the literal text DBNULL for empty slots. The text
-        /// and category values are not quoted or escaped, and the double uses the current culture,
-        /// so "1,5" adds an extra comma.
+        /// Lists the fields comma-separated with the literal text DBNULL for empty slots. Text and
+        /// category values that contain a comma or a double quote are wrapped in double quotes, and
+        /// the double uses the invariant culture.
         /// </summary>
         public string ToDBInsertString()
         {
             return string.Format("{0}, {1}, {2}, {3}, {4}, {5}, {6}, {7}", m_ArticleNodeId, LangId,
-                Part, string.IsNullOrEmpty(CategoryString) ? Category.ToString() : CategoryString,
-                m_Value == null ? "DBNULL" : m_Value, !m_NumericValue.HasValue ? "DBNULL" : m_NumericValue.ToString(),
+                Part, QuoteIfNeeded(string.IsNullOrEmpty(CategoryString) ? Category.ToString() : CategoryString),
+                m_Value == null ? "DBNULL" : QuoteIfNeeded(m_Value), !m_NumericValue.HasValue ? "DBNULL" : m_NumericValue.Value.ToString(CultureInfo.InvariantCulture),
                 !m_IdValue.HasValue ? "DBNULL" : m_IdValue.ToString(), ParentId);
+        }
+
+        private static string QuoteIfNeeded(string text)
+        {
+            if (text.IndexOf(',') < 0 && text.IndexOf('"') < 0)
+            {
+                return text;
+            }
+
+            return "\"" + text.Replace("\"", "\"\"") + "\"";
         }
 
         /// <summary>

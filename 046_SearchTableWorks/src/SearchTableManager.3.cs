@@ -373,12 +373,13 @@ namespace SearchTableWorks
                     foreach (var kvp in _langDepAccesses)
                     {
                         // Each per-language database always has its structure recreated, whatever
-                        // the overwrite flag; this result replaces the main database result, so a
-                        // failure there stops the background run below.
-                        result = CreateSearchTableStructure(kvp.Value, true);
-                        if (result != NonQueryResult.Success)
+                        // the overwrite flag; a failure there ends the build without starting the
+                        // background run.
+                        var langResult = CreateSearchTableStructure(kvp.Value, true);
+                        if (langResult != NonQueryResult.Success)
                         {
-                            m_BW_RunWorkerCompleted(this, new RunWorkerCompletedEventArgs(result, null, false));
+                            m_BW_RunWorkerCompleted(this, new RunWorkerCompletedEventArgs(langResult, null, false));
+                            return langResult;
                         }
                     }
                 }
@@ -503,15 +504,15 @@ namespace SearchTableWorks
                 databaseConnection.Open();
                 if (databaseConnection.State == ConnectionState.Open)
                 {
-                    using (var command = new OleDatabaseCommand(databaseConnection.Reference, "SELECT COUNT(ArticleNodeID) FROM SearchTable;"))
+                    using (var command = new OleDatabaseCommand(databaseConnection.Reference, $"SELECT COUNT(*) FROM [{tableName}];"))
                     {
                         var result = command.Execute();
                         if (result is DataTable)
                         {
-                            // The result counts rows of the COUNT query, not the count value, and
-                            // the query always targets SearchTable whatever table name is passed
-                            // in; any failure is treated as empty.
-                            isEmpty = ((DataTable)result).Rows.Count == 0;
+                            // The count value of the given table decides; any failure is treated
+                            // as empty.
+                            var countRows = ((DataTable)result).Rows;
+                            isEmpty = countRows.Count == 0 || Convert.ToInt32(countRows[0][0]) == 0;
                         }
                     }
                 }
@@ -742,8 +743,11 @@ namespace SearchTableWorks
                             {
                                 currentTableRow = table.NewRow();
                                 // The ArticleNodeId column is only added for the Article table
-                                // type, so writing it here relies on that type being set.
-                                currentTableRow["ArticleNodeId"] = articleNodeId;
+                                // type, so it is only written for that type.
+                                if (_searchTableType == SearchTableType.Article)
+                                {
+                                    currentTableRow["ArticleNodeId"] = articleNodeId;
+                                }
                                 table.Rows.Add(currentTableRow);
                                 tableCache.Add(articleNodeId, currentTableRow);
                             }
@@ -799,14 +803,13 @@ namespace SearchTableWorks
 
         public QueryResult GetSearchTableFromDb(int langId, out DataTable table)
         {
-            var queryResult = QueryResult.Error;
+            var queryResult = QueryResult.Success;
             if (_table == null || this.LangId != langId)
             {
                 queryResult = PreFilterDbTable(langId);
             }
-            // The copy is made even when the pre-filter step was skipped, in which case Error is
-            // still returned alongside a valid cached table.
-            table = _table.Copy();
+            // The copy is made from the cached table when one exists; otherwise null is returned.
+            table = _table?.Copy();
             return queryResult;
         }
 

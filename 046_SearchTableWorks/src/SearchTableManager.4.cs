@@ -168,7 +168,7 @@ namespace SearchTableWorks
 			{
 				case "System.Double":
 					strBuilder.Append("NumericValue").Append(" = ");
-					strBuilder.Append(entry.Value.ToString());
+					strBuilder.Append(Convert.ToString(entry.Value, System.Globalization.CultureInfo.InvariantCulture));
 					sort = "NumericValue ASC";
 					break;
 				case "System.String":

@@ -189,7 +189,7 @@ namespace SearchTableWorks
             // When both search tables are requested and the first pass succeeded, the second build
             // is started here and this handler returns early; connections stay open, compaction is
             // skipped and OnFinished is not raised until that second build completes.
-            if (_buildBothSearchTables && e.Result is NonQueryResult && (NonQueryResult) e.Result == NonQueryResult.Success)
+            if (_buildBothSearchTables && e.Error == null && !e.Cancelled && e.Result is NonQueryResult && (NonQueryResult) e.Result == NonQueryResult.Success)
             {
                 BuildSearchTableInDb(_langIds, _infosToUse, _settings, _overwrite, _alwaysRefill, _nagMode);
                 return;
@@ -212,7 +212,7 @@ namespace SearchTableWorks
             else
             {
                 string message = "Error during SearchTable update";
-                if (e.Result is NonQueryResult && (NonQueryResult)e.Result == NonQueryResult.Success)
+                if (e.Error == null && !e.Cancelled && e.Result is NonQueryResult && (NonQueryResult)e.Result == NonQueryResult.Success)
                 {
                     message = "SearchTable updated";
                 }

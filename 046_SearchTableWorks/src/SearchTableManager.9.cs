@@ -78,7 +78,7 @@ namespace SearchTableWorks
                 get
                 {
                     return
-                        "SELECT LanguageDependentInfo.LangId FROM LanguageDependentInfo GROUP BY LanguageDependentInfo.LanguageDependentInfoTypeID, LanguageDependentInfo.LanguageID HAVING (((LanguageDependentInfo.LanguageDependentInfoTypeID)=1) AND ((LanguageDependentInfo.LanguageID)=[langId]));";
+                        "SELECT LanguageDependentInfo.LanguageID FROM LanguageDependentInfo GROUP BY LanguageDependentInfo.LanguageDependentInfoTypeID, LanguageDependentInfo.LanguageID HAVING (((LanguageDependentInfo.LanguageDependentInfoTypeID)=1));";
                 }
             }
         }

@@ -153,13 +153,16 @@ namespace SearchTableWorks
                     #region AudioFileId
 
                     // The description's ID is the content here, the same value for every language.
-                    var audioFileId = (group.Description as Information).ID;
-                    foreach (var id in langIds)
+                    if (group.Description is Information audioInfo)
                     {
-                        newEntry = new SearchTableEntry(articleId, id, part, searchCategory, audioFileId, group.ID);
-                        if (!entries.Contains(newEntry))
+                        var audioFileId = audioInfo.ID;
+                        foreach (var id in langIds)
                         {
-                            entries.Add(newEntry);
+                            newEntry = new SearchTableEntry(articleId, id, part, searchCategory, audioFileId, group.ID);
+                            if (!entries.Contains(newEntry))
+                            {
+                                entries.Add(newEntry);
+                            }
                         }
                     }
                     break;

@@ -260,9 +260,9 @@ namespace SearchTableWorks.StructureReaders
             {
                 foreach (var leo in dataItem.LEOList)
                 {
-                    // Unlike AddLampId, the main lamp data is read without a null check, so every
-                    // LEO is expected to carry it here; optional lamps are not looked at.
-                    if (leo.LampData.Module != null)
+                    // Unlike AddLampId, only the main lamp data is read, and a LEO without it is
+                    // skipped; optional lamps are not looked at.
+                    if (leo.LampData != null && leo.LampData.Module != null)
                     {
                         foreach (var langId in langIds)
                         {

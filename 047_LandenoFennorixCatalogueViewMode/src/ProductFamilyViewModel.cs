@@ -151,10 +151,10 @@ namespace Landeno.Fennorix.Catalogue.ViewModels
         }
 
         /// <summary>
-        /// Flux is rounded first, so an article below 0.5 lm cannot export photometry; throws if no
+        /// Flux is rounded first, so an article below 0.5 lm cannot export photometry; false if no
         /// article is selected.
         /// </summary>
-        public bool CanExportPhotometry => Math.Round(_selectedArticle.RxArticle.TotalFlux) > 0;
+        public bool CanExportPhotometry => _selectedArticle != null && Math.Round(_selectedArticle.RxArticle.TotalFlux) > 0;
 
         public ProductFamilyViewModel(IDatabaseAccessService databaseAccessService, INotificationFactory notificationFactory, RalnerenService ralnerenService, ILoggerFactory loggerFactory)
         {
@@ -275,12 +275,22 @@ namespace Landeno.Fennorix.Catalogue.ViewModels
             {
                 _logger.Error(Translation.CouldNotLoadArticleErrorText);
                 _notificationFactory.Error(Translation.CouldNotLoadArticleErrorText);
+                _queries = null;
             }
 
             // Runs even when no article is selected; LoadTechnicalDetails then fails on the null
             // article and only logs the error.
             LoadTechnicalDetails();
-            LoadAdditionalPictures();
+            if (SelectedArticle != null)
+            {
+                LoadAdditionalPictures();
+            }
+            else
+            {
+                AdditionalPictures = new List<int>();
+            }
+
+            NotifyOfPropertyChange(() => CanOpenPdfDatasheet);
         }
 
         private void LoadTechnicalDetails()
@@ -358,9 +368,10 @@ namespace Landeno.Fennorix.Catalogue.ViewModels
 
         public void ExportUld()
         {
-            // The article may be null if _articleId is not in the current list, and then reading
-            // Number throws.
+            // The article may be null if _articleId is not in the current list; then nothing is
+            // exported.
             var article = Articles.FirstOrDefault(a => a.Id == _articleId);
+            if (article == null) return;
 
             var saveFileDialog = new Microsoft.Win32.SaveFileDialog();
             saveFileDialog.FileName = article.Number ?? "";
@@ -459,7 +470,7 @@ namespace Landeno.Fennorix.Catalogue.ViewModels
         {
             get
             {
-                string linkUrl = _queries.Get(new GetDatasheetDeeplink());
+                string linkUrl = _queries?.Get(new GetDatasheetDeeplink());
 
                 if (string.IsNullOrWhiteSpace(linkUrl))
                 {

@@ -771,12 +771,14 @@ namespace Landeno.Fennorix.Catalogue.ViewModels
         public void ShowOnArticlePage()
         {
             // The family sent is the value of the first element of the article's "Group1" group;
-            // SelectedArticle must be set, so this fails when the result list is empty.
+            // nothing is sent when the result list is empty and no article is selected.
+            if (SelectedArticle == null) { return; }
             _eventAggregator.Publish(new ProductAndFamilySelectedEvent(this, SelectedArticle.Name, SelectedArticle.RxArticle.Groups["Group1"].Elements.First().Value, SelectedArticle.Id));
         }
 
         public void SendToRalneren()
         {
+            if (SelectedArticle == null) { return; }
             using (var s = new DbaConnectionScope(_databaseAccessService.Dba))
             {
                 // The luminaire is fetched within a connection scope so the connection is released
@@ -795,6 +797,7 @@ namespace Landeno.Fennorix.Catalogue.ViewModels
 
         public void ExportUld()
         {
+            if (SelectedArticle == null) { return; }
             var saveFileDialog = new SaveFileDialog
             {
                 FileName = SelectedArticle.Number ?? string.Empty,

@@ -34,9 +34,9 @@ namespace Landeno.EecLabelGenerator.Impl.Pdf
 
                 engine.Render(dataSource, outputStream, parameters);
 
-                // GetBuffer returns the whole internal buffer, which can be longer than the
-                // written PDF.
-                return outputStream.GetBuffer();
+                // ToArray returns only the written PDF, not the whole internal buffer, which
+                // can be longer.
+                return outputStream.ToArray();
             }
         }
 

@@ -128,7 +128,7 @@ namespace ZipDeCompressor
                     while (zipEntry != null)
                     {
                         byte[] bytes = new byte[zipEntry.Size];
-                        zipInputStream.Read(bytes, 0, bytes.Length);
+                        StreamUtils.ReadFully(zipInputStream, bytes);
                         listBytes.Add(bytes);
                         zipEntry = zipInputStream.GetNextEntry();
                     }
@@ -157,6 +157,13 @@ namespace ZipDeCompressor
                         {
                             throw new IOException("Entry path lies outside the target directory.");
                         }
+                        if (zipEntry.IsDirectory)
+                        {
+                            Directory.CreateDirectory(fileName);
+                            zipEntry = zipInputStream.GetNextEntry();
+                            continue;
+                        }
+                        Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(fileName)));
                         listFileNames.Add(fileName);
                         byte[] buffer = new byte[4 * 1024];
                         using (FileStream fsTarget = File.Create(fileName))

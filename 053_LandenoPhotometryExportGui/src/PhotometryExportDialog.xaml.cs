@@ -20,6 +20,7 @@ public partial class PhotometryExportDialog : Window
     {
         InitializeComponent();
         _rotationAngle = 0;
+        ExportFileTypes &= ~(FileType.Ldt | FileType.Ies);
         // Setting IsChecked to true here raises Checked, so the Ldt and Ies handlers rebuild the
         // static ExportFileTypes flags to match the remembered choices.
         ExportLdtCheckBox.IsChecked = ExportLdtCheckBoxIsChecked;

@@ -62,6 +62,8 @@ namespace OblaNix.Impl
         private void LoadFile()
         {
             _isNew = false;
+            DataItems.Clear();
+            _dataItemAttributes.Clear();
             _file = new CompoundFile.CompoundFile(_memoryStream, CFSUpdateMode.Update, CFSConfiguration.SectorRecycle | CFSConfiguration.EraseFreeSectors);
             _file.RootStorage.VisitEntriesSafe(LoadArticle);
             // The flag is only set by the shared load logic, so a file with no recognised content
@@ -164,6 +166,8 @@ namespace OblaNix.Impl
             {
                 _file.Commit();
                 global::OpenMcdf.CompoundFile.ShrinkCompoundFile(_memoryStream);
+                File.WriteAllBytes(FileName, _memoryStream.ToArray());
+                return;
             }
 
             _file.Save(FileName);
@@ -183,9 +187,16 @@ namespace OblaNix.Impl
                 _file.Commit();
                 global::OpenMcdf.CompoundFile.ShrinkCompoundFile(_memoryStream);
             }
+            else
+            {
+                using (var ms = new MemoryStream())
+                {
+                    _file.Save(ms);
+                    return ms.ToArray();
+                }
+            }
 
-            // The returned bytes come from the memory stream, which holds only what was committed
-            // for a loaded file.
+            // A loaded file returns what the memory stream holds after the commit and shrink.
             return _memoryStream.ToArray();
         }
 

@@ -69,8 +69,10 @@ namespace OblaNix.Impl
             }
 
             // The size is written with the invariant culture so the name round-trips through
-            // int.Parse; two previews of the same size share one stream.
-            using (var dataItemStream = root.GetOrAddStream(preview.Size.ToString(CultureInfo.InvariantCulture)))
+            // int.Parse; a later preview of the same size replaces the stream of an earlier one.
+            var streamName = preview.Size.ToString(CultureInfo.InvariantCulture);
+            root.DeleteSafely(streamName);
+            using (var dataItemStream = root.GetOrAddStream(streamName))
             using (IBinaryWriter dataItemWriter = new Impl.System.BinaryWriter(dataItemStream))
             {
                 preview.Write(dataItemWriter);

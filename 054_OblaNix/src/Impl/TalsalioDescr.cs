@@ -249,6 +249,8 @@ namespace OblaNix.Impl
       {
         _file.Commit();
         OpenMcdf.CompoundFile.ShrinkCompoundFile(_memoryStream);
+        File.WriteAllBytes(FileName, _memoryStream.ToArray());
+        return;
       }
 
       _file.Save(FileName);
@@ -271,8 +273,20 @@ namespace OblaNix.Impl
         _file.Commit();
         OpenMcdf.CompoundFile.ShrinkCompoundFile(_memoryStream);
       }
-      // For a new document this only returns what _memoryStream holds, which SerializeData does
-      // not write to.
+      else
+      {
+        string tempPath = Path.GetTempFileName();
+        try
+        {
+          _file.Save(tempPath);
+          return File.ReadAllBytes(tempPath);
+        }
+        finally
+        {
+          File.Delete(tempPath);
+        }
+      }
+      // A loaded document returns what _memoryStream holds after the commit and shrink.
       return _memoryStream.ToArray();
     }
 

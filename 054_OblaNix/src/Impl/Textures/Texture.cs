@@ -108,7 +108,7 @@ namespace OblaNix.Impl.Textures
             VersionMinor = reader.ReadUInt16();
             // Parameters are parsed according to the minor version, which chooses which optional
             // blocks exist.
-            Params.Read(reader, VersionMinor);
+            Params.Read(reader, _versionMinor);
         }
 
         public void Save(ICFStorage storage)
@@ -141,6 +141,7 @@ namespace OblaNix.Impl.Textures
         private void WriteParams(IBinaryWriter writer)
         {
             writer.Write(VersionMajor);
+            VersionMinor = 3;
             writer.Write(VersionMinor);
             Params.Write(writer);
         }

@@ -41,7 +41,8 @@ namespace PdfDocument.StructureArticle
 
         public string GetLdcAsBase64String(File file, int flux)
         {
-            return Convert.ToBase64String(GetPolarLdc(file, flux), Base64FormattingOptions.InsertLineBreaks);
+            var ldc = GetPolarLdc(file, flux);
+            return ldc == null ? null : Convert.ToBase64String(ldc, Base64FormattingOptions.InsertLineBreaks);
         }
 
         /// <summary>

@@ -458,11 +458,24 @@ internal class IesParser : Parser
             return;
         }
 
-        for (var i = 0; i < 4; i++)
+        var tiltValues = new List<string>();
+        var tiltValueCount = 2;
+        while (tiltValues.Count < tiltValueCount)
         {
             if (!TryParseText(ref iterator, reader.ReadLine(), out LineContent))
             {
                 break;
+            }
+
+            var tiltArray = LineContent.Trim(ImportConstants.TrimCharacter).Split(ImportConstants.SplitCharacter);
+            tiltValues.AddRange(tiltArray.Where(str => !string.IsNullOrEmpty(str)));
+            if (tiltValues.Count >= 2)
+            {
+                TryParseInt(tiltValues[1], out var tiltPairs);
+                if (tiltPairs > 0)
+                {
+                    tiltValueCount = 2 + 2 * tiltPairs;
+                }
             }
         }
     }

@@ -30,13 +30,13 @@ internal class LtliParser : Parser
             // dropped, so a 38-character line yields 9 fields. Fields up to H (index 8) are read
             // below, hence at least 9.
             lineContents = GetMetaData(LineContent!.ToCharArray());
-            if (lineContents.Count < 9)
-            {
-                Data.MsgHandler.SendMessage(this,
-                    new ErrorHandling.Public.MessageEventArgs(ErrorHandling.Public.MessageType.Error,
-                        $"Row {LineIterator}: No. of tags is incorrect!"));
-                return Data;
-            }
+        }
+        if (lineContents.Count < 9)
+        {
+            Data.MsgHandler.SendMessage(this,
+                new ErrorHandling.Public.MessageEventArgs(ErrorHandling.Public.MessageType.Error,
+                    $"Row {LineIterator}: No. of tags is incorrect!"));
+            return Data;
         }
 
         // Field positions follow the order of TechnicalData, so reordering that enum shifts every

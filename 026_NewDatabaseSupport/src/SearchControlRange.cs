@@ -557,6 +557,8 @@ namespace NewDatabaseSupport
                     { continue; }
                 }
 
+                if (row["NumericValue"] is DBNull)
+                { continue; }
                 value = Convert.ToDouble(row["NumericValue"]);
                 test = Convert.ToString(row["NumericValue"]);
                 if (!strings.Contains(test))
@@ -594,6 +596,8 @@ namespace NewDatabaseSupport
                     { continue; }
                 }
 
+                if (row["NumericValue"] is DBNull)
+                { continue; }
                 value = Convert.ToDouble(row["NumericValue"]);
                 test = Convert.ToString(row["NumericValue"]);
                 if (!strings.Contains(test))

@@ -183,7 +183,7 @@ internal class EmergencySpacingTable : DataTableChart, IEmergencySpacingTable
                 _settings!.LuminaireMountingHeights.ToArray(),
                 _settings.SpacingTableInputParams.EMinCenterLine,
                 _settings.SpacingTableInputParams.MaxDiversity)
-            .OrderBy(t => t.LightPointHeight)
+            .OrderBy(t => _settings.LuminaireMountingHeights.IndexOf(t.LightPointHeight))
             .Select(t =>
                 new EmergencySpacingValues(t.DistanceBorderTransverse,
                     t.DistanceTransverseTransverse,

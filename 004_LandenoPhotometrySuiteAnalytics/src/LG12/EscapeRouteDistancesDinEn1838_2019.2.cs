@@ -122,8 +122,8 @@ internal static class EscapeRouteDistancesDinEn1838_2019 {
         var negativeIndex = originIndex;
         var eminHalfWidthDistanceFromCenter = escapeRouteWidth / 2;
 
-        while (CheckThresholdBetweenLuminaires(calculationGrid, positiveIndex, negativeIndex, resolution, 0.0, maxDiversity, eminCenterLine)
-               && CheckThresholdBetweenLuminaires(calculationGrid, positiveIndex, negativeIndex, resolution, eminHalfWidthDistanceFromCenter, maxDiversity, eminHalfWidth)
+        while (CheckThresholdBetweenLuminaires(calculationGrid, positiveIndex, negativeIndex, 1, 0.0, maxDiversity, eminCenterLine)
+               && CheckThresholdBetweenLuminaires(calculationGrid, positiveIndex, negativeIndex, 1, eminHalfWidthDistanceFromCenter, maxDiversity, eminHalfWidth)
                && CheckMaxDiversityOnCenterLine(calculationGrid, maxDiversity, negativeIndex, positiveIndex, resolution)) {
             // A step of resolution moves one grid row along Y.
             positiveIndex += resolution;
@@ -141,8 +141,8 @@ internal static class EscapeRouteDistancesDinEn1838_2019 {
         var negativeIndex = originIndex;
         var eminHalfWidthDistanceFromCenter = escapeRouteWidth / 2;
 
-        while (CheckThresholdToWall(calculationGrid, positiveIndex, negativeIndex, resolution, 0.0, maxDiversity, eminCenterLine)
-               && CheckThresholdToWall(calculationGrid, positiveIndex, negativeIndex, resolution, eminHalfWidthDistanceFromCenter, maxDiversity, eminHalfWidth)
+        while (CheckThresholdToWall(calculationGrid, positiveIndex, negativeIndex, 1, 0.0, maxDiversity, eminCenterLine)
+               && CheckThresholdToWall(calculationGrid, positiveIndex, negativeIndex, 1, eminHalfWidthDistanceFromCenter, maxDiversity, eminHalfWidth)
                && CheckMaxDiversityOnCenterLine(calculationGrid, maxDiversity, negativeIndex, positiveIndex, resolution)) {
             positiveIndex += resolution;
             negativeIndex -= resolution;

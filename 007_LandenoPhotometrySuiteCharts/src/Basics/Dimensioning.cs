@@ -167,7 +167,7 @@ public class Dimensioning
         // Width and height are swapped compared with the horizontal case, so the box is
         // textSize.Height wide, centered on startX.
         _canvas.Childrens.Add (
-            GfxFactory.Rectangle (startX - textSize.Height / 2f, halfY - textSize.Width / 2f, textSize.Height, boundaryWidth, _textBoundaryPen));
+            GfxFactory.Rectangle (startX - textSize.Height / 2f, halfY - boundaryWidth / 2f, textSize.Height, boundaryWidth, _textBoundaryPen));
 
         _canvas.Childrens.Add (GfxFactory.Text (labelText, x, y, boundaryWidth, style, true, null, textSize.Height));
 

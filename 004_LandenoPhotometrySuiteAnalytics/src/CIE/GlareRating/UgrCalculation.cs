@@ -972,10 +972,10 @@ namespace Landeno.PhotometrySuite.Analytics.CIE.GlareRating
             double correction;
             for (int yholeIdx = 0; yholeIdx < 6; yholeIdx++)
             {
-                double   langSideMeasure         = Dimensions[yholeIdx, 1] * space;
+                double   langSideMeasure         = Math.Min(Dimensions[yholeIdx, 1] * space, lang);
                 for (int xholeIdx = 0; xholeIdx < 6; xholeIdx++)
                 {
-                    double   languageSideMeasure = Dimensions[xholeIdx, 1] * language;
+                    double   languageSideMeasure = Math.Min(Dimensions[xholeIdx, 1] * language, _luminaireCount);
                     luminanceSumForEndwiseView   = 0.0;
                     luminanceSumForCrosswiseView = 0.0;
                     for (int xPosIdx = 0; xPosIdx < langSideMeasure; xPosIdx++)
@@ -1254,7 +1254,7 @@ namespace Landeno.PhotometrySuite.Analytics.CIE.GlareRating
                 // 12 room covers 24 columns per side and 48 rows, exactly the 48 × 48 grid of that
                 // setting.
                 int langSideMeasurements = (int) (Dimensions[dimension, 0] * langSideMea);
-                int langaugeSideMeasurements       = (int) (Dimensions[dimension, 1] * langaugeSideMea);
+                int langaugeSideMeasurements       = Math.Min((int) (Dimensions[dimension, 1] * langaugeSideMea), _luminaireCount);
                 luminanceSumForEndwiseView   = 0.0;
                 luminanceSumForCrosswiseView = 0.0;
                 for (int qu = 0; qu < langSideMeasurements; qu++)

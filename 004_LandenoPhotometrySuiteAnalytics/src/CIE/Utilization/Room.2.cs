@@ -160,7 +160,7 @@ internal class Room : IRoom
   {
     // k = L·W / (h·(L + W)), where h runs from the workplane to the luminaire. For a 5.4 × 3.6
     // room with h 1.7, 19.44 / 15.3 ≈ 1.27. The value h is zero until SetSuspensionHeight runs.
-    return Area / (HeightBetweenWpAndSuspension * (Length + Width));
+    return (Length * Width) / (HeightBetweenWpAndSuspension * (Length + Width));
   }
 
   /// <inheritdoc/>

@@ -8,7 +8,7 @@ internal static class StyleExtensions
 {
     internal static string TransformStrokeAndFill(this StrokeAndFillStyle style)
     {
-        var dashArray = style.DashArray != null ? $"StrokeDashArray='{style.DashArray.Solid},{style.DashArray.Gap}'" : null;
+        var dashArray = style.DashArray != null ? FormattableString.Invariant($"StrokeDashArray='{style.DashArray.Solid},{style.DashArray.Gap}'") : null;
         // DashArray Without Gradient 
         if (style.DashArray != null && style.Gradient is null)
             return string.Format(CultureInfo.InvariantCulture, "StrokeThickness='{0}' Stroke='{1}' {2} Fill='{3}'", style.Width, style.StrokeColor.Color2Hex(), dashArray, style.FillColor.Color2Hex());
@@ -31,7 +31,7 @@ internal static class StyleExtensions
     internal static string TransformStroke(this IStrokeStyle style)
     {
         return style.DashArray != null
-            ? string.Format(CultureInfo.InvariantCulture, "StrokeThickness='{0}' Stroke='{1}' {2}", style.Width, style.StrokeColor.Color2Hex(), $"StrokeDashArray='{style.DashArray.Solid},{style.DashArray.Gap}'")
+            ? string.Format(CultureInfo.InvariantCulture, "StrokeThickness='{0}' Stroke='{1}' {2}", style.Width, style.StrokeColor.Color2Hex(), FormattableString.Invariant($"StrokeDashArray='{style.DashArray.Solid},{style.DashArray.Gap}'"))
             : string.Format(CultureInfo.InvariantCulture, "StrokeThickness='{0}' Stroke='{1}'", style.Width, style.StrokeColor.Color2Hex());
     }
 

@@ -106,6 +106,7 @@ namespace Landeno.Catalogues.UpdateDetection
 
             try
             {
+                _updateCheckFaulted = true;
                 var catalogUpdateFileUrl = UpdateServerUri + _manufName +
                                            "/CatalogueUpdateInformation.bin";
                 catalogUpdateFileUrl += UrlRandomizer.RandomGetParam;
@@ -144,7 +145,7 @@ namespace Landeno.Catalogues.UpdateDetection
             }
             finally
             {
-                if (_updateCheckFaulted)
+                if (_updateCheckFaulted && _updateCheckCts?.IsCancellationRequested != true)
                 {
                     OnIsUpdateAvailable(null);
                     updateIndexDownloader?.CancelDownloadAsync();

@@ -129,7 +129,7 @@ internal static class TypeBToTypeC
         {
             lower_1++;
         }
-        if (lower_1 > 1)
+        if (lower_1 > 0)
         {
             lower_1--;
         }

@@ -392,9 +392,8 @@ namespace SearchTableWorks
             {
                 case "System.Double":
                     sb.Append("NumericValue = ");
-                    // The double uses the current culture's ToString. With a comma decimal
-                    // separator, 1.5 becomes "1,5" and the filter expression breaks.
-                    sb.Append(value.ToString());
+                    // The filter expression takes an invariant decimal point.
+                    sb.Append(Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
                     direction = "NumericValue ASC";
                     break;
 

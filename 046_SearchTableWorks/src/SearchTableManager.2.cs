@@ -2298,7 +2298,7 @@ namespace SearchTableWorks
                                                         }
                                                     }
                                                 }
-                                                else if (leo.LampData.Module != null)
+                                                else if (leo.LampData?.Module != null)
                                                 {
                                                     if (leo.LampData.Module.TotalLoad > 0)
                                                         power = leo.LampData.Module.TotalLoad;

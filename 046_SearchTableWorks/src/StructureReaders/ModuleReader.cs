@@ -82,7 +82,7 @@ namespace SearchTableWorks.StructureReaders
         {
             // Each channel of the module gives one entry per language. The module id, not an
             // equipment id, goes into the entry's last field.
-            if (leo.LampData.Module != null) {
+            if (leo.LampData != null && leo.LampData.Module != null) {
                 foreach (var channel in leo.LampData.Module.Channels) {
                     foreach (var langId in langIds)
                     {

@@ -229,6 +229,29 @@ public class AnalyticsJobTests
 	}
 
 	[Fact]
+	public void J20_EmergencySpacing2019TransverseChecksTheHalfWidthAcrossTheRoute()
+	{
+		// A rotationally symmetric luminaire lights the route the same way along and across:
+		// 1 m off the line (half of a 2 m route) a single cosine gives 0.5 lx at d = 2.8 m both ways.
+		var data = Luminaires.Lambertian(100, true, 100);
+		var d = AnalyticsModule.CreateEmergencySpacingTableMethodV2().CalculateEmergencyDistancesDinEn1838_2019(data, new[] { 2.5 }, 1, 0.5, 40, 2)[0];
+		Assert.Equal(d.DistanceBorderAxial, d.DistanceBorderTransverse, 6);
+		Assert.Equal(d.DistanceAxialAxial, d.DistanceTransverseTransverse, 6);
+	}
+
+	[Fact]
+	public void J20_LegacyTableSplitsALongLuminaireAroundItsOwnPosition()
+	{
+		// 600 mm at 2.5 m is longer than 0.2·h, so each luminaire becomes two 50 lm sources 0.3 m
+		// apart; both sit within 0.15 m of their luminaire, so the spacing stays that of a point (7.4 m).
+		var data = Luminaires.Lambertian(100, true, 600);
+		var v1 = new EmergencySpacingTableMethod(new SpacingTableInputParams { EMinCenterLine = 1, EMinHalfWidth = 0.5, EscapeRouteWidth = 2, MaxDiversity = 40 }, data);
+		var entry = v1.CalculateEntry(2.5);
+		Assert.Equal(7.4, entry.DistanceAxialAxial, 1);
+		Assert.Equal(7.4, entry.DistanceTransverseAxial, 1);
+	}
+
+	[Fact]
 	public void J21_ModuleAsTheOldCallersUseIt()
 	{
 		var data = Luminaires.Lambertian();
@@ -237,5 +260,19 @@ public class AnalyticsJobTests
 		Assert.Equal(direct.GetUgrValue(Reflection.Rho705020, RoomSizeX.H4, RoomSizeY.H4, ViewDirection.AcrossToLuminaire),
 			table.GetUgrValue(Reflection.Rho705020, RoomSizeX.H4, RoomSizeY.H4, ViewDirection.AcrossToLuminaire), 9);
 		Assert.Equal(0.75, AnalyticsModule.CreateCieCalculator().GetFluxCode(data, 0).Fc2, 2);
+	}
+
+	[Fact]
+	public void J14_UgrTableEveryRoomScalesWithTheLuminance()
+	{
+		// Half the luminous area doubles every luminance, so every room of the table gains exactly
+		// 8·log10(2): no room may carry a sum over from the room before it.
+		var data = Luminaires.Lambertian(1000, false, 600);
+		var full = new UgrCalculation(data, UgrShr.Shr025, 0).GetUgrTableResults();
+		var half = new UgrCalculation(Luminaires.Make(new[] { 0d }, data.Intensities, Landeno.PhotometrySuite.Core.Enums.LdtSymmetry.Symmetry1, 1000, false, 600, 300), UgrShr.Shr025, 0).GetUgrTableResults();
+		foreach (var (x, y) in new[] { (RoomSizeX.H2, RoomSizeY.H3), (RoomSizeX.H4, RoomSizeY.H4), (RoomSizeX.H8, RoomSizeY.H12) })
+			Assert.Equal(full.GetUgrValue(Reflection.Rho705020, x, y, ViewDirection.Crosswise) + 8 * Math.Log10(2),
+				half.GetUgrValue(Reflection.Rho705020, x, y, ViewDirection.Crosswise), 6);
+		Assert.Equal(full.CorrectionSummands[ViewDirection.Crosswise] + 8 * Math.Log10(2), half.CorrectionSummands[ViewDirection.Crosswise], 6);
 	}
 }

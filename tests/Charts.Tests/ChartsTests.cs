@@ -157,6 +157,8 @@ public class ChartsTests
 		Assert.StartsWith("%!PS-Adobe-3.0 EPSF-3.0", eps);
 		Assert.Contains("%%BoundingBox: 0 0 300 280", eps);
 		Assert.EndsWith("gr sp", eps);
+		// The dashed C90/C270 plane: dash 8 and gap 4 in the array, phase 0.
+		Assert.Contains("[8 4] 0 setdash", eps);
 		var tokens = eps.Split([' ', '\n', '\r'], StringSplitOptions.RemoveEmptyEntries);
 		Assert.Equal(tokens.Count(t => t == "gs"), tokens.Count(t => t == "gr"));
 

@@ -195,6 +195,29 @@ public class Charts2Tests
 	}
 
 	[Fact]
+	public void J28_AntiPanicTableRowsKeepTheOrderOfTheGivenHeights()
+	{
+		// Heights given high to low: each row shows the distances computed for its own height.
+		var heights = new List<double> { 4, 2.5 };
+		var method = AnalyticsModule.CreateEmergencySpacingTableMethodV2();
+		foreach (var isV2 in new[] { false, true })
+		{
+			var settings = new EmergencySpacingTableSettings { Dimensions = new CanvasSize(600, 500), LuminaireMountingHeights = heights, IsEscapeRoute = false };
+			var p = settings.SpacingTableInputParams;
+			var expected = method.CalculateAntiPanicDistancesDinEn1838(Panel(), heights.ToArray(), p.EMinCenterLine, p.MaxDiversity);
+			Assert.NotEqual(expected[0].DistanceAxialAxial, expected[1].DistanceAxialAxial);
+			IChart chart = isV2 ? new EmergencySpacingTableV2(Panel(), settings, method) : new EmergencySpacingTable(Panel(), settings, method);
+			Png(chart);
+			var texts = Texts(chart);
+			var labels = heights.Select(h => h.ToString(System.Globalization.CultureInfo.CurrentCulture)).ToArray();
+			// Each row is five texts: the height, then the wall and the luminaire distance along the route, ...
+			var first = Enumerable.Range(0, texts.Length - 5).Single(j => texts[j] == labels[0] && texts[j + 5] == labels[1]);
+			for (var i = 0; i < heights.Count; i++)
+				Assert.Equal(Math.Round(expected[i].DistanceAxialAxial, 2).ToString(System.Globalization.CultureInfo.CurrentCulture), texts[first + 5 * i + 2]);
+		}
+	}
+
+	[Fact]
 	public void J29_LightDistributionDataTableListsTheIntensities()
 	{
 		var settings = new LightDistributionDataTableSettings { CIncrement = 45, GIncrement = 15 };
@@ -311,6 +334,25 @@ public class Charts2Tests
 			var error = Assert.Throws<EmergencySpacingTableRenderingException>(() => table.ValidateAndThrow());
 			Assert.Equal(Landeno.PhotometrySuite.Charts.Abstractions.Defaults.EmergencySpacingTableRenderIssue, error.Message);
 			Assert.IsType<LuminaireFluxIsZeroException>(error.InnerException);
+		}
+	}
+
+	[Fact]
+	public void J35_RoomViewsOfASingleRowAndOfASingleLuminaire()
+	{
+		var data = Panel();
+		var room = Room.Create(new RoomParams { Length = 6, Width = 3, Height = 2.8, WorkplaneHeight = 0.8, RhoCeiling = 0.7, RhoWalls = 0.5, RhoFloor = 0.2, Origin = new Point3D(0, 0, 0) }).Value;
+		foreach (var (inLength, inWidth) in new[] { (3, 1), (1, 1) })
+		{
+			var field = FieldArrangement.Create(new FieldArrangementParams { Length = 6, Width = 3, LumLength = 0.6, LumWidth = 0.6, LumHeight = 0.06, Suspension = 0, Origin = new Point3D(0, 0, 0) }, inLength, inWidth).Value;
+			var result = new UtilizationCalculator(room, field, data).GetIlluminanceForExistingArrangement(0.8).Value;
+			foreach (var view in new[] { ViewType.Top, ViewType.Side, ViewType.Front })
+			{
+				// No second row (or no neighbour) to dimension a spacing: the view is drawn all the same.
+				var chart = new ViewChart(room, result, data, new ViewSettings { View = view, Dimensions = new CanvasSize(600, 450) });
+				Assert.True(Count(Png(chart), IsDark) > 200);
+				Assert.Contains(view == ViewType.Front ? "3 m" : "6 m", Texts(chart));
+			}
 		}
 	}
 }

@@ -15,12 +15,12 @@ public class StyleTests
 		var argb = (DialColorWrapper)converter.ConvertFrom("128, 255,0,16");
 		Assert.Equal((128, 255, 0, 16), (argb.Alpha, argb.Red, argb.Green, argb.Blue));
 		var rgb = (DialColorWrapper)converter.ConvertFrom("10,20,30");
-		Assert.Equal((10, 20, 30), (rgb.Red, rgb.Green, rgb.Blue));
+		Assert.Equal((255, 10, 20, 30), (rgb.Alpha, rgb.Red, rgb.Green, rgb.Blue));
 		var hex = (DialColorWrapper)converter.ConvertFrom("#FF102030");
 		Assert.Equal("#FF102030", converter.ConvertTo(hex, typeof(string)));
 		var named = (DialColorWrapper)converter.ConvertFrom("Orange");
 		Assert.Equal(DialColors.Orange.ColorValue, named.ColorValue);
-		Assert.Equal(false, converter.ConvertFrom("NoColour"));
+		Assert.Throws<NotSupportedException>(() => converter.ConvertFrom("NoColour"));
 
 		DialColorWrapper fromHex = "#FF8000";
 		Assert.Equal(0xFFFF8000u, fromHex.ColorValue);

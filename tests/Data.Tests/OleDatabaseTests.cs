@@ -98,4 +98,22 @@ public class OleDatabaseTests
 		Assert.Contains("Thumbnail", access.GetColumnNames("FileContent", false));
 		Assert.Contains("LampSearchTable", access.GetTables());
 	}
+
+	[Fact]
+	public void J50_InsertCommandExecutedAgainInsertsAgain()
+	{
+		using var connection = new OleDatabaseConnection(NewCatalogue(), "");
+		connection.Open();
+		const string insert = "INSERT INTO FileName (Label, FileContentID) VALUES ([Label:], [FileContentID:])";
+		using var command = new OleDatabaseCommand(connection.Reference, insert, Parameters((OleDbType.VarChar, "a.ldt"), (OleDbType.Integer, 1)));
+		Assert.Equal(1, command.Execute());
+		var firstId = command.InsertedRecordId;
+
+		command.ParameterCollection = Parameters((OleDbType.VarChar, "b.ldt"), (OleDbType.Integer, 2));
+		Assert.Equal(1, command.Execute());
+		Assert.NotEqual(firstId, command.InsertedRecordId);
+
+		using var select = new OleDatabaseCommand(connection.Reference, "SELECT Label FROM FileName ORDER BY ID");
+		Assert.Equal(new[] { "a.ldt", "b.ldt" }, ((DataTable)select.Execute()).Rows.Cast<DataRow>().Select(r => (string)r[0]));
+	}
 }

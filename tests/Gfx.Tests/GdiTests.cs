@@ -40,4 +40,20 @@ public class GdiTests
 		Assert.Contains(text, c => c.ToArgb() == Color.White.ToArgb());
 		Assert.Contains(text, c => c.A == 255 && c.R < 100 && c.G < 100 && c.B < 100);
 	}
+
+	[Fact]
+	public void J39_GdiFillsAGradientWhoseFirstStepIsNotAtTheStart()
+	{
+		var styles = new GfxFactory(GfxFormat.Png);
+		var canvas = new Gdi.Viewport(0, 0, 200, 100, 200, 100, RenderingUnit.Pixel);
+		var gradient = new Gdi.LinearGradient("grad", new List<Tuple<DialColorWrapper, int>> { Tuple.Create(DialColors.Red, 20), Tuple.Create(DialColors.Blue, 100) });
+		canvas.Childrens.Add(new Gdi.Polygon(new[] { new Point2D(0, 0), new Point2D(200, 0), new Point2D(200, 100), new Point2D(0, 100) }, styles.StrokeAndFillStyle(0, DialColors.Black, gradient)));
+
+		using var bitmap = (Bitmap)canvas.Transform();
+
+		var left = bitmap.GetPixel(3, 50);
+		var right = bitmap.GetPixel(196, 50);
+		Assert.True(left.R > 200 && left.B < 60, left.ToString());
+		Assert.True(right.B > 200 && right.R < 60, right.ToString());
+	}
 }

@@ -242,4 +242,41 @@ public class ImportTests
 		Assert.Null(parser.Parse(PathOf("missing.ldt")));
 		Assert.Contains(parser.Data.MsgHandler.Messages, m => m.MessageType == MessageType.Error);
 	}
+
+	[Fact]
+	public void J03_SkipsTiltDataSpreadOverSeveralLines()
+	{
+		// TILT=INCLUDE: geometry 1, 7 pairs, the angles and the factors each wrapped over two lines.
+		var lines = File.ReadAllLines(PathOf("typec.ies")).ToList();
+		var tilt = lines.IndexOf("TILT=NONE");
+		lines[tilt] = "TILT=INCLUDE";
+		lines.InsertRange(tilt + 1, new[] { "1", "7", "0 15 30 45", "60 75 90", "1 1 1 1", "1 1 1" });
+		var data = Module.CreatePhotometryParser(LorReturnMode.Lor).Parse(new MemoryStream(Encoding.ASCII.GetBytes(string.Join("\r\n", lines) + "\r\n")));
+
+		Assert.Equal(-1, data.Equipments[0].Count);
+		Assert.Equal(new double[] { 0, 45, 90 }, data.GAngles);
+		Assert.Equal(400 * Math.PI, data.Calculations.IntegratedFluxes.Sum, 6);
+	}
+
+	[Fact]
+	public void J06_ReadsTheLuminairesLinesOfASharedLatin1TextFile()
+	{
+		var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+		try
+		{
+			// "NAME/CODE": the text file is NAME_<language>.DTX, and only the lines holding CODE belong to this luminaire.
+			var lines = File.ReadAllLines(PathOf("panel.elx"));
+			lines[7] = "LDTX=RANGE.DTX/P600";
+			File.WriteAllLines(Path.Combine(folder, "panel.elx"), lines);
+			File.WriteAllText(Path.Combine(folder, "RANGE_D.DTX"), "P300 Anbauleuchte\r\nP600 Einbauleuchte für Decken\r\n", Encoding.GetEncoding("ISO-8859-1"));
+
+			var data = Module.CreatePhotometryParser(LorReturnMode.Lor).Parse(Path.Combine(folder, "panel.elx"));
+
+			Assert.Equal("Einbauleuchte für Decken", data.ChangeModel.DescriptionText[new CultureInfo("de-DE")].TrimEnd());
+		}
+		finally
+		{
+			Directory.Delete(folder, true);
+		}
+	}
 }

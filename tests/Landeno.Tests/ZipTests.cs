@@ -65,4 +65,23 @@ public class ZipTests
 		Assert.Empty(files);
 		Assert.False(File.Exists(Path.Combine(dir, "outside.txt")));
 	}
+
+	[Fact]
+	public void J48_DecompressAnArchiveWithAFolder()
+	{
+		var dir = TempDir();
+		var zip = Path.Combine(dir, "folders.zip");
+		using (var stream = new ZipOutputStream(File.Create(zip)))
+		{
+			stream.PutNextEntry(new ZipEntry("images/"));
+			stream.PutNextEntry(new ZipEntry("images/a.txt"));
+			stream.Write(new byte[] { 65, 66 }, 0, 2);
+		}
+		var target = Path.Combine(dir, "target");
+		Directory.CreateDirectory(target);
+
+		Assert.True(DeCompressor.DecompressToDirectory(zip, target, out var files));
+		Assert.Equal("a.txt", Path.GetFileName(Assert.Single(files)));
+		Assert.Equal("AB", File.ReadAllText(Path.Combine(target, "images", "a.txt")));
+	}
 }

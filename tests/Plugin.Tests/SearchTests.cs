@@ -71,4 +71,17 @@ public class SearchTests
 		Assert.Equal("Downlight DL-1", table.Rows[0]["Name"]);
 		Assert.Contains(logged, line => line.Contains("Could not determine the region for the given catagory Article_Colour"));
 	}
+
+	[Fact]
+	public void J58_ArticleWithoutLampsKeepsTheValuesOfTheOthers()
+	{
+		var articles = SampleArticles.Create();
+		articles[2].Lamps = null;
+		articles[2].DCControlable = null;
+
+		var values = new SearchEngine(logging: false).GetSearchValues(articles, ["Lamp_Power", "Article_DCControlable"]);
+
+		Assert.Equal(["*", "7.5", "25"], values["Lamp_Power"]);
+		Assert.Equal(["*", "DALI", "Switch"], values["Article_DCControlable"]);
+	}
 }

@@ -126,4 +126,24 @@ public class SearchTableTests
 		// 102 complete luminaires: the work stops before the last one.
 		Assert.InRange(Values(path, 1031, SearchCategories.CategoryMasterLight).Length, 0, 101);
 	}
+
+	[Fact]
+	public void J54_QueriesANumericValueInACommaDecimalCulture()
+	{
+		var path = SampleCatalogue.Create();
+		Build(path, Profile(Path.GetDirectoryName(path)));
+		SampleCatalogue.Sql(path, "INSERT INTO SearchTable (ArticleNodeId, LanguageId, ProductPart, Category, NumericValue, Id, ParentId) VALUES (2, 1031, 'Luminaire', 'Flux', 1.5, 0, 0)");
+		var culture = Thread.CurrentThread.CurrentCulture;
+		Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			Assert.Equal(QueryResult.Success, new SearchTableManager(path, "").GetArticleNodeIdList(1031,
+				new SearchTableEntry(0, 1031, ProductParts.Luminaire, SearchCategories.Flux, (double?)1.5, 0), out var ids));
+			Assert.Equal(new[] { 2 }, ids);
+		}
+		finally
+		{
+			Thread.CurrentThread.CurrentCulture = culture;
+		}
+	}
 }

@@ -165,4 +165,17 @@ public class OblaNixFileTests
 		Assert.Throws<OblaNixLegacy.Impl.Exceptions.WrappedCOMException>(() => legacy.LoadFile(path));
 		File.Delete(path);
 	}
+
+	[Fact]
+	public void J45_NewTalsalioIsSavedToBytesAndReadBack()
+	{
+		var item = new TalsalioDescr { Name = "Arm", DataItem = new DataItem { Size = new Vector3D(0.5, 0.4, 0.3) } };
+		item.Previews.Add(new Preview(item) { Size = 64, Picture = TestData.Png(4, 4, new Rgba32(0, 0, 255)) });
+		item.CreateNewTALSALIO();
+
+		var again = new TalsalioDescr();
+		again.LoadFile(item.SaveToArray());
+		Assert.Equal(0.4, again.DataItem.Size.Y);
+		Assert.Equal(64, Assert.Single(again.Previews).Size);
+	}
 }

@@ -86,7 +86,7 @@ public class UldFileTests
 		Assert.Equal(SpectrumGenerator.CreateBlackBodySpectrum(4000).Data.Intensities, lamp.SpectrumData.Intensities);
 		Assert.Equal(81, lamp.SpectrumData.WaveLengths.Length);
 		var picture = Assert.Single(lamp.Pictures);
-		Assert.Equal((8, PictureFormat.PNG), (picture.Size, picture.Format));
+		Assert.Equal((TestData.Png(8, 6, new Rgba32(200, 10, 10)).Length, PictureFormat.PNG), (picture.Size, picture.Format));
 		var photometry = leo.PhotometricObject;
 		Assert.Same(leo, photometry.UldLightEmittingObject);
 		Assert.Equal(("LDT", 65d), (photometry.Name, photometry.GLuminanceMax));
@@ -224,5 +224,19 @@ public class UldFileTests
 		{
 			Assert.Equal(written.length, written.position);
 		}
+	}
+
+	[Fact]
+	public void J44_NewValuesReplaceTheMaximaAndCutoffsOfTheOldOnes()
+	{
+		var photometry = new UldPhotometricObject { CAngles = [0, 180], GAngles = [0, 45, 90] };
+		photometry.IntensityValues = [500, 300, 100, 500, 300, 100];
+		photometry.LuminanceValues = [9000, 10, 10, 9000, 10, 10];
+		// A weaker luminaire with nothing at 90°: maxima and the upper cutoff come from it alone.
+		photometry.IntensityValues = [100, 200, 0, 100, 200, 0];
+		photometry.LuminanceValues = [10, 20, 30, 10, 20, 30];
+		Assert.Equal((200d, 0d, 45d), (photometry.IMax, photometry.CIMax, photometry.GIMax));
+		Assert.Equal((90d, 180d), (photometry.CutoffBelow, photometry.CutoffAbove));
+		Assert.Equal((30d, 180d, 90d), (photometry.LuminanceMax, photometry.CLuminanceMax, photometry.GLuminanceMax));
 	}
 }

@@ -1,5 +1,5 @@
 // Stands in for Caliburn.Micro 3's IEventAggregator: the synchronous Subscribe and
-// Publish(message, marshal) that 047 calls.
+// Publish(message, marshal) that Landeno.Fennorix.Catalogue.ViewModels calls.
 using System;
 
 namespace Caliburn.Micro

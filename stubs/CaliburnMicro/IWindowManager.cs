@@ -1,4 +1,4 @@
-// Stands in for Caliburn.Micro 3's IWindowManager: ShowWindow as 029's bootstrapper calls it.
+// Stands in for Caliburn.Micro 3's IWindowManager: ShowWindow as Landeno.Fennorix.Catalogue's bootstrapper calls it.
 namespace Caliburn.Micro
 {
     public interface IWindowManager

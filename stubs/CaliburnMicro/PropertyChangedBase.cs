@@ -1,5 +1,5 @@
 // Stands in for Caliburn.Micro 3's PropertyChangedBase: INotifyPropertyChanged with the string and
-// expression forms of NotifyOfPropertyChange that 047 calls. Raised on the calling thread.
+// expression forms of NotifyOfPropertyChange that Landeno.Fennorix.Catalogue.ViewModels calls. Raised on the calling thread.
 using System;
 using System.ComponentModel;
 using System.Linq.Expressions;

@@ -1,4 +1,4 @@
-// Stands in for Caliburn.Micro 3's Screen as 029 and 047 use it: DisplayName and TryClose, which
+// Stands in for Caliburn.Micro 3's Screen as Landeno.Fennorix.Catalogue and Landeno.Fennorix.Catalogue.ViewModels use it: DisplayName and TryClose, which
 // closes the window the WindowManager showed for it.
 using System;
 

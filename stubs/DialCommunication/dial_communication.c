@@ -1,6 +1,6 @@
 /* Stands in for Dial.Communication.dll, the native library through which clients reach the local
  * communication service DialComService, and for the OLE Automation SAFEARRAY calls
- * (SafeArrayCreateVector, SafeArrayDestroy) that 019's SafeArrayMarshaler makes.
+ * (SafeArrayCreateVector, SafeArrayDestroy) that Landeno.Communication.Net's SafeArrayMarshaler makes.
  * Messages and their parts are kept for real. The service runs inside this library: clients of one
  * process find each other by id, and the service answers licence queries (ManufFeaturesRequest,
  * ValidManufsRequest) with no flags granted and no countries: it refuses every licence.
@@ -86,7 +86,7 @@ EXPORT int32_t SafeArrayDestroy(SAFEARRAY *sa)
 }
 
 /* ---- messages and parts ---- */
-/* data types as 019's DataType enum numbers them */
+/* data types as Landeno.Communication.Net's DataType enum numbers them */
 enum { DT_NONE = 0, DT_BOOLEAN = 1, DT_BYTEARRAY = 4, DT_INT32 = 5, DT_UINT32 = 7, DT_LONG = 9, DT_ULONG = 11,
 	DT_DOUBLE = 15, DT_DOUBLEARRAY = 16, DT_STRING = 17 };
 
@@ -268,7 +268,7 @@ EXPORT wchr *messageTypeName(int32_t id)
 }
 
 /* ---- clients and the service ---- */
-/* The callback table in the field order of 019's NativeCommunicationHandler. */
+/* The callback table in the field order of Landeno.Communication.Net's NativeCommunicationHandler. */
 typedef struct {
 	wchr *(*getName)(int32_t langId);
 	wchr *(*getDescription)(int32_t langId);

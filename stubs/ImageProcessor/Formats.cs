@@ -1,5 +1,5 @@
 // Stands in for the output formats of the ImageProcessor package (not served); only what the
-// search tables (046) call. ImageFactory.Save encodes by them.
+// search tables (SearchTableWorks) call. ImageFactory.Save encodes by them.
 namespace ImageProcessor.Imaging.Formats
 {
     public interface ISupportedImageFormat
@@ -18,7 +18,7 @@ namespace ImageProcessor.Imaging.Formats
     }
 }
 
-// Named by a using in 046; nothing of it is called.
+// Named by a using in SearchTableWorks; nothing of it is called.
 namespace ImageProcessor.Common.Exceptions
 {
 }

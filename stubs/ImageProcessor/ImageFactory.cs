@@ -1,5 +1,5 @@
 // Stands in for ImageFactory of the ImageProcessor package (not served), over SixLabors.ImageSharp;
-// only the members the search tables (046) call to shrink catalogue pictures.
+// only the members the search tables (SearchTableWorks) call to shrink catalogue pictures.
 using System;
 using System.IO;
 using ImageProcessor.Imaging;

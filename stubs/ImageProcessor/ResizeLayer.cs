@@ -1,5 +1,5 @@
 // Stands in for ResizeLayer and ResizeMode of the ImageProcessor package (not served); only what
-// the search tables (046) call.
+// the search tables (SearchTableWorks) call.
 using System.Drawing;
 
 namespace ImageProcessor.Imaging

@@ -1,4 +1,4 @@
-// Stands in for Ninject 3's IKernel as 029 uses it (Get, GetAll, Inject, Dispose).
+// Stands in for Ninject 3's IKernel as Landeno.Fennorix.Catalogue uses it (Get, GetAll, Inject, Dispose).
 using System;
 using System.Collections.Generic;
 

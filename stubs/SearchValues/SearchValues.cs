@@ -1,6 +1,6 @@
 // Stands in for System.Buffers.SearchValues<T> and the span helpers MemoryExtensions.SplitAny(span,
 // SearchValues<char>) and MemoryExtensions.AsSpan(string, Range) of newer .NET, which net48 lacks.
-// Compiled into the projects that call them (023), so Range is the polyfilled one of that assembly.
+// Compiled into the projects that call them (Landeno.PhotometrySuite.Import), so Range is the polyfilled one of that assembly.
 using System.Collections.Generic;
 
 namespace System.Buffers

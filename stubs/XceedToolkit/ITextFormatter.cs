@@ -1,4 +1,4 @@
-// Stands in for Xceed.Wpf.Toolkit's ITextFormatter, which 028's Utf8XamlFormatter implements:
+// Stands in for Xceed.Wpf.Toolkit's ITextFormatter, which StandardOfflinePlugin's Utf8XamlFormatter implements:
 // converts between a FlowDocument and its text.
 using System.Windows.Documents;
 

@@ -1,4 +1,4 @@
-// Stands in for Xceed.Wpf.Toolkit's IntegerUpDown as 053 uses it (xmlns
+// Stands in for Xceed.Wpf.Toolkit's IntegerUpDown as Landeno.PhotometryExport.Gui uses it (xmlns
 // http://schemas.xceed.com/wpf/xaml/toolkit, nullable Value): a plain WPF text box with up and
 // down buttons; a cleared or unreadable text gives a null Value.
 using System.Globalization;

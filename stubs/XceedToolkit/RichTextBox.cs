@@ -1,5 +1,5 @@
-// Stands in for Xceed.Wpf.Toolkit's RichTextBox as 028's views use it: a WPF rich text box whose
-// document is bound as text (Text), converted by its TextFormatter (028's Utf8XamlFormatter for RTF).
+// Stands in for Xceed.Wpf.Toolkit's RichTextBox as StandardOfflinePlugin's views use it: a WPF rich text box whose
+// document is bound as text (Text), converted by its TextFormatter (StandardOfflinePlugin's Utf8XamlFormatter for RTF).
 using System.Windows;
 
 namespace Xceed.Wpf.Toolkit

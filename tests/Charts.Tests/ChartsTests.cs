@@ -200,7 +200,7 @@ public class ChartsTests
 		SKBitmap Render(IPolarLdcSettings settings) =>
 			SKBitmap.Decode(png.SaveToByteArray(ChartsModule.Charts.CreatePolarLdcChart(Downlight(), settings).Create(OldGfxFormat.Png)));
 
-		// 017: light grey cross lines, no frame, 13 pt fonts.
+		// PdfStandardDocument: light grey cross lines, no frame, 13 pt fonts.
 		var pdf = ChartsModule.ChartSettings.CreateForPolarLdc();
 		pdf.CrossLineColor = (SKColorWrapper)new SKColor(211, 211, 211);
 		pdf.DrawFrame = false;
@@ -213,14 +213,14 @@ public class ChartsTests
 		Assert.True(LightGrey(pdfChart) > 100);
 		Assert.True(LightGrey(Render(ChartsModule.ChartSettings.CreateForPolarLdc())) < 10);
 
-		// 040: a square of the asked size, no border, only the curves.
+		// Landeno.Fennorix.Catalogue.Services: a square of the asked size, no border, only the curves.
 		var service = ChartsModule.ChartSettings.CreateForPolarLdc();
 		service.Dimensions = new CanvasSize(128, 128);
 		service.FrameWidth = 0;
 		service.ShowPlanesLegend = service.ShowLegend = service.ShowAngles = service.ShowIntensities = false;
 		Assert.Equal((128, 128), (Render(service).Width, Render(service).Height));
 
-		// 056: a large chart with its own flux.
+		// PdfDocument.StructureArticle: a large chart with its own flux.
 		var sheet = ChartsModule.ChartSettings.CreateForPolarLdc();
 		sheet.DrawFrame = false;
 		sheet.Dimensions = new CanvasSize(1500, 1500);

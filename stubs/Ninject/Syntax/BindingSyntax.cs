@@ -1,4 +1,4 @@
-// Stands in for Ninject 3's fluent binding syntax as 029's modules use it:
+// Stands in for Ninject 3's fluent binding syntax as Landeno.Fennorix.Catalogue's modules use it:
 // Bind<T>().To<U>()/ToSelf() then InSingletonScope()/InTransientScope() (transient by default).
 using System;
 

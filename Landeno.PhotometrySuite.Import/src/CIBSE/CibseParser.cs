@@ -98,8 +98,8 @@ internal class CibseParser : Parser
         Data.ChangeModel.Equipments.First().LuminousFlux = Std.ReferenceFlux;
         Data.ChangeModel.Equipments.First().LampName = lampName; 
 
-        var cAngles = ReadValues(gAnglesCount);
-        var gAngles = ReadValues(cAnglesCount);
+        var gAngles = ReadValues(gAnglesCount);
+        var cAngles = ReadValues(cAnglesCount);
         var intensities = ReadValues(gAnglesCount * cAnglesCount);
 
         Data.ChangeModel.Geometry = ReadGeometry(length, width, height);
@@ -113,14 +113,14 @@ internal class CibseParser : Parser
         if (photometryType == 1) 
         {
             var creator =
-                new LdCreatorForC(ref LineIterator, 1, 1.0, cAngles, gAngles, intensities, impExport);
+                new LdCreatorForC(ref LineIterator, 1, 1.0, gAngles, cAngles, intensities, impExport);
             creator.Create();
         }
 
         if (photometryType == 2) 
         {
             var creator =
-                new LdCreatorForB(ref LineIterator, 1, 1.0, cAngles, gAngles, intensities, impExport);
+                new LdCreatorForB(ref LineIterator, 1, 1.0, gAngles, cAngles, intensities, impExport);
 
             creator.Create();
         }

@@ -110,7 +110,7 @@ namespace Landeno.PhotometrySuite.Analytics.LG12
             double escapeRouteWidth, double maxDiversity, double eminCenterLine, double eminHalfWidth)
         {
             double totalDistance = 0.0;
-            int distositiveAxis = centralIndex;
+            int positiveAxis = centralIndex;
             int negativeAxis = centralIndex;
             double offsetThresholdWall = escapeRouteWidth / 2.0;
 
@@ -118,11 +118,11 @@ namespace Landeno.PhotometrySuite.Analytics.LG12
             // things hold. Centre-line values reach eminCenterLine, values half a route width off
             // the line reach eminHalfWidth, and the max/min ratio across the window stays below
             // maxDiversity. The loop ends when a check fails.
-            while (CheckThresholdToWall(calculationGrid, distositiveAxis, negativeAxis, resolution, 0, maxDiversity, eminCenterLine) &&
-                   CheckThresholdToWall(calculationGrid, distositiveAxis, negativeAxis, resolution, offsetThresholdWall, maxDiversity, eminHalfWidth) &&
-                   CheckMaxDiversityOnCenterLine(calculationGrid, maxDiversity, negativeAxis, distositiveAxis, 1))
+            while (CheckThresholdToWall(calculationGrid, positiveAxis, negativeAxis, resolution, 0, maxDiversity, eminCenterLine) &&
+                   CheckThresholdToWall(calculationGrid, positiveAxis, negativeAxis, resolution, offsetThresholdWall, maxDiversity, eminHalfWidth) &&
+                   CheckMaxDiversityOnCenterLine(calculationGrid, maxDiversity, negativeAxis, positiveAxis, 1))
             {
-                distositiveAxis++;
+                positiveAxis++;
                 negativeAxis--;
                 // Adds one step per widening because the result is the luminaire-to-wall distance:
                 // 30 widenings at 0.1 m give 3.0 m.
@@ -149,17 +149,17 @@ namespace Landeno.PhotometrySuite.Analytics.LG12
             double escapeRouteWidth, double maxDiversity, double eminCenterLine, double eminHalfWidth)
         {
             double totalDistance = 0.0;
-            int distositiveAxis = centralIndex;
+            int positiveAxis = centralIndex;
             int negativeAxis = centralIndex;
             double offsetThreshold = escapeRouteWidth / 2.0;
 
             // Same three checks as the wall search, but the threshold checks add the values at the
             // two window ends. That sum stands for the point midway between two luminaires.
-            while (CheckThresholdBetweenLuminaires(calculationGrid, distositiveAxis, negativeAxis, resolution, 0, maxDiversity, eminCenterLine) &&
-                   CheckThresholdBetweenLuminaires(calculationGrid, distositiveAxis, negativeAxis, resolution, offsetThreshold, maxDiversity, eminHalfWidth) &&
-                   CheckMaxDiversityOnCenterLine(calculationGrid, maxDiversity, negativeAxis, distositiveAxis, 1))
+            while (CheckThresholdBetweenLuminaires(calculationGrid, positiveAxis, negativeAxis, resolution, 0, maxDiversity, eminCenterLine) &&
+                   CheckThresholdBetweenLuminaires(calculationGrid, positiveAxis, negativeAxis, resolution, offsetThreshold, maxDiversity, eminHalfWidth) &&
+                   CheckMaxDiversityOnCenterLine(calculationGrid, maxDiversity, negativeAxis, positiveAxis, 1))
             {
-                distositiveAxis++;
+                positiveAxis++;
                 negativeAxis--;
                 // Each widening moves both ends one step further from the luminaire, and the
                 // spacing to the next luminaire is twice that: 30 widenings at 0.1 m give 6.0 m.
@@ -185,18 +185,18 @@ namespace Landeno.PhotometrySuite.Analytics.LG12
             double escapeRouteWidth, double maxDiversity, double eminCenterLine, double eminHalfWidth)
         {
             double totalDistance = 0.0;
-            var distositiveAxis = originIndex;
+            var positiveAxis = originIndex;
             var negativeAxis = originIndex;
             var offsetThreshold = escapeRouteWidth / 2.0;
 
             // Transverse version of the luminaire-to-luminaire search. Indices move by whole rows,
             // so the window widens along Y, and the step argument makes the diversity check sample
             // row by row.
-            while (CheckThresholdBetweenLuminaires(calculationGrid, distositiveAxis, negativeAxis, 1, 0, maxDiversity, eminCenterLine) &&
-                   CheckThresholdBetweenLuminaires(calculationGrid, distositiveAxis, negativeAxis, 1, offsetThreshold, maxDiversity, eminHalfWidth) &&
-                   CheckMaxDiversityOnCenterLine(calculationGrid, maxDiversity, negativeAxis, distositiveAxis, resolution))
+            while (CheckThresholdBetweenLuminaires(calculationGrid, positiveAxis, negativeAxis, 1, 0, maxDiversity, eminCenterLine) &&
+                   CheckThresholdBetweenLuminaires(calculationGrid, positiveAxis, negativeAxis, 1, offsetThreshold, maxDiversity, eminHalfWidth) &&
+                   CheckMaxDiversityOnCenterLine(calculationGrid, maxDiversity, negativeAxis, positiveAxis, resolution))
             {
-                distositiveAxis += resolution;
+                positiveAxis += resolution;
                 negativeAxis -= resolution;
                 // Two Y steps per widening, as for the axial spacing.
                 totalDistance += 2 * calculationGrid.DistanceInY;
@@ -222,16 +222,16 @@ namespace Landeno.PhotometrySuite.Analytics.LG12
             double escapeRouteWidth, double maxDiversity, double eminCenterLine, double eminHalfWidth)
         {
             var totalDistance = 0.0;
-            var distositiveAxis = originIndex;
+            var positiveAxis = originIndex;
             var negativeAxis = originIndex;
             var offsetThresholdWall = escapeRouteWidth / 2.0;
 
             // Transverse version of the wall search, moving by whole rows along Y.
-            while (CheckThresholdToWall(calculationGrid, distositiveAxis, negativeAxis, 1, 0, maxDiversity, eminCenterLine) &&
-                   CheckThresholdToWall(calculationGrid, distositiveAxis, negativeAxis, 1, offsetThresholdWall, maxDiversity, eminHalfWidth) &&
-                   CheckMaxDiversityOnCenterLine(calculationGrid, maxDiversity, negativeAxis, distositiveAxis, resolution))
+            while (CheckThresholdToWall(calculationGrid, positiveAxis, negativeAxis, 1, 0, maxDiversity, eminCenterLine) &&
+                   CheckThresholdToWall(calculationGrid, positiveAxis, negativeAxis, 1, offsetThresholdWall, maxDiversity, eminHalfWidth) &&
+                   CheckMaxDiversityOnCenterLine(calculationGrid, maxDiversity, negativeAxis, positiveAxis, resolution))
             {
-                distositiveAxis += resolution;
+                positiveAxis += resolution;
                 negativeAxis -= resolution;
                 // One Y step per widening, because the result is a luminaire-to-wall distance.
                 totalDistance += calculationGrid.DistanceInY;

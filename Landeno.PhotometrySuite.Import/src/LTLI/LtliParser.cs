@@ -184,10 +184,10 @@ internal class LtliParser : Parser
     {
         // Without a colon the whole line is kept. Otherwise only the text after the first colon
         // is kept, trimmed by TrimCharacter.
-        var doppingIndex = lineContent.IndexOf(":", StringComparison.Ordinal);
-        if (doppingIndex == -1) return lineContent.Trim(ImportConstants.TrimCharacter);
+        var colonIndex = lineContent.IndexOf(":", StringComparison.Ordinal);
+        if (colonIndex == -1) return lineContent.Trim(ImportConstants.TrimCharacter);
 
-        return lineContent.Substring(doppingIndex + 1).Trim(ImportConstants.TrimCharacter);
+        return lineContent.Substring(colonIndex + 1).Trim(ImportConstants.TrimCharacter);
     }
 
     /// <summary>

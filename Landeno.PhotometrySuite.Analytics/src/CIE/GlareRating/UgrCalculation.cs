@@ -909,8 +909,8 @@ namespace Landeno.PhotometrySuite.Analytics.CIE.GlareRating
                     double y                      = _shr + yj * space;
                     // Row-major index yj * count + column. With 12 columns, xi = 0 maps to columns
                     // 6 and 5, and xi = 5 maps to columns 11 and 0.
-                    int    positiveLanguageSideId = (int)(_luminaireCount * yj + (luminaires + xi));
-                    int    negativeLanguageSideId = (int)(_luminaireCount * yj + (luminaires - 1 - xi));
+                    int    positiveSideId = (int)(_luminaireCount * yj + (luminaires + xi));
+                    int    negativeSideId = (int)(_luminaireCount * yj + (luminaires - 1 - xi));
                     bool   hasValidIndex          = true;
                     // When the lookup reports no valid index, all four mirrored cells are set to 0
                     // below and add nothing to any later sum.
@@ -930,22 +930,22 @@ namespace Landeno.PhotometrySuite.Analytics.CIE.GlareRating
                         // and the endwise grid uses angles around 90°.
                         double lightangle     = 360.0 - langSideAngle1;
                         double luminance      = GetDirectLuminance(lightangle, verticalAngle1,       distXYSqr, positionIndex);
-                        _luminancesForCrosswise[positiveLanguageSideId] = luminance;
+                        _luminancesForCrosswise[positiveSideId] = luminance;
                         luminance                                       = GetDirectLuminance(langSideAngle1, verticalAngle1,       distXYSqr, positionIndex);
-                        _luminancesForCrosswise[negativeLanguageSideId] = luminance;
+                        _luminancesForCrosswise[negativeSideId] = luminance;
                         lightangle                                      = 90.0 - langSideAngle1;
                         luminance                                       = GetDirectLuminance(lightangle, verticalAngle1, distXYSqr, positionIndex);
-                        _luminancesForEndwise[positiveLanguageSideId]   = luminance;
+                        _luminancesForEndwise[positiveSideId]   = luminance;
                         lightangle                                      = 90.0 + langSideAngle1;
                         luminance                                       = GetDirectLuminance(lightangle, verticalAngle1, distXYSqr, positionIndex);
-                        _luminancesForEndwise[negativeLanguageSideId]   = luminance;
+                        _luminancesForEndwise[negativeSideId]   = luminance;
                     }
                     else
                     {
-                        _luminancesForEndwise[negativeLanguageSideId]   = 0.0;
-                        _luminancesForEndwise[positiveLanguageSideId]   = 0.0;
-                        _luminancesForCrosswise[negativeLanguageSideId] = 0.0;
-                        _luminancesForCrosswise[positiveLanguageSideId] = 0.0;
+                        _luminancesForEndwise[negativeSideId]   = 0.0;
+                        _luminancesForEndwise[positiveSideId]   = 0.0;
+                        _luminancesForCrosswise[negativeSideId] = 0.0;
+                        _luminancesForCrosswise[positiveSideId] = 0.0;
                     }
                 }
             }
@@ -962,9 +962,9 @@ namespace Landeno.PhotometrySuite.Analytics.CIE.GlareRating
             double[] tableEndwise                             = new double[36];
             // Same background term as in CalculateUncorrectedUgrResults, 1 / (_shr * _height)² *
             // 1000 / (10π). That is about 127.3 for a spacing of 0.5 m.
-            double   eye                                      = 1.0 / Math.Pow(_shr * _height,  2) * 1000 / (10.0 * Math.PI);
+            double   eye                                      = 1.0 / Math.Pow(_shr * _height,  2) * Std.ReferenceFlux / (10.0 * Math.PI);
             double   space                                    = 1.0 / (_shr * _height);
-            double   language                                 = space * 2.0;
+            double   rowsPerUnit                                 = space * 2.0;
             int      lang                                     = _luminaireCount / 2;
             double   luminanceSumForEndwiseView               = 0.0;
             double   luminanceSumForCrosswiseView             = 0.0;
@@ -975,17 +975,17 @@ namespace Landeno.PhotometrySuite.Analytics.CIE.GlareRating
                 double   langSideMeasure         = Math.Min(Dimensions[yholeIdx, 1] * space, lang);
                 for (int xholeIdx = 0; xholeIdx < 6; xholeIdx++)
                 {
-                    double   languageSideMeasure = Math.Min(Dimensions[xholeIdx, 1] * language, _luminaireCount);
+                    double   rowCount = Math.Min(Dimensions[xholeIdx, 1] * rowsPerUnit, _luminaireCount);
                     luminanceSumForEndwiseView   = 0.0;
                     luminanceSumForCrosswiseView = 0.0;
                     for (int xPosIdx = 0; xPosIdx < langSideMeasure; xPosIdx++)
                     {
-                        for (int yPosIdx = 0; yPosIdx < languageSideMeasure; yPosIdx++)
+                        for (int yPosIdx = 0; yPosIdx < rowCount; yPosIdx++)
                         {
-                            int positiveLanguageSideId = _luminaireCount * yPosIdx + lang + xPosIdx;
-                            int negativeLanguageSideId = _luminaireCount * yPosIdx + (lang - 1 - xPosIdx);
-                            luminanceSumForEndwiseView   += _luminancesForEndwise[negativeLanguageSideId] + _luminancesForEndwise[positiveLanguageSideId];
-                            luminanceSumForCrosswiseView += _luminancesForCrosswise[negativeLanguageSideId] + _luminancesForCrosswise[positiveLanguageSideId];
+                            int positiveSideId = _luminaireCount * yPosIdx + lang + xPosIdx;
+                            int negativeSideId = _luminaireCount * yPosIdx + (lang - 1 - xPosIdx);
+                            luminanceSumForEndwiseView   += _luminancesForEndwise[negativeSideId] + _luminancesForEndwise[positiveSideId];
+                            luminanceSumForCrosswiseView += _luminancesForCrosswise[negativeSideId] + _luminancesForCrosswise[positiveSideId];
                         }
                     }
                     // Log10 of zero would give negative infinity, so a zero sum is kept as 0.
@@ -1183,20 +1183,20 @@ namespace Landeno.PhotometrySuite.Analytics.CIE.GlareRating
             int dimension = 0;
             while (dimension < UgrTableSize.CountOfDimensions)
             {
-                double untenesRaummass = Dimensions[dimension,  0] * _height;
-                double obenesRaummass                 = Dimensions[dimension,  1] * _height;
+                double roomX = Dimensions[dimension,  0] * _height;
+                double roomY                 = Dimensions[dimension,  1] * _height;
                 // Room index X·Y / ((X + Y)·H) with X and Y in m. For the 2H × 4H room at H = 2 m
                 // this is 4 · 8 / 12 / 2 ≈ 1.33.
-                double mittlererZimmerAbstand= (untenesRaummass * obenesRaummass / (untenesRaummass + obenesRaummass)) / _height;
+                double roomIndex= (roomX * roomY / (roomX + roomY)) / _height;
                 int n = 0;
                 while (n < UgrTableSize.CountOfReflections)
                 {
-                    const double ideellPlanareFarbe     = 0.0,
-                                 ideellPlanareLichtstaerke    = 0.0,
-                                 ideellPlanareHelligkeit = 0.0;
+                    const double zeroCeilingReflectance     = 0.0,
+                                 zeroWallReflectance    = 0.0,
+                                 zeroWorkplaneReflectance = 0.0;
                     // Factor for the reflectances of row n.
                     utilizationFactor.CalculateUtilizationFactors(0,
-                                                                  mittlererZimmerAbstand,
+                                                                  roomIndex,
                                                                   Reflections[n, 0],
                                                                   Reflections[n, 1],
                                                                   Reflections[n, 2],
@@ -1206,10 +1206,10 @@ namespace Landeno.PhotometrySuite.Analytics.CIE.GlareRating
                     // The same room with all three reflectances 0. Its factor is subtracted in the
                     // correction below.
                     utilizationFactor.CalculateUtilizationFactors(0,
-                                                                  mittlererZimmerAbstand,
-                                                                  ideellPlanareFarbe,
-                                                                  ideellPlanareLichtstaerke,
-                                                                  ideellPlanareHelligkeit,
+                                                                  roomIndex,
+                                                                  zeroCeilingReflectance,
+                                                                  zeroWallReflectance,
+                                                                  zeroWorkplaneReflectance,
                                                                   out ceilingfactorSum,
                                                                   out _,
                                                                   out double utilizationFactorZK);
@@ -1240,9 +1240,9 @@ namespace Landeno.PhotometrySuite.Analytics.CIE.GlareRating
         {
             // Background term 1 / (_shr·_height)² · 1000 / (10π), about 127.3 for spacing 0.25 at
             // height 2.
-            double lum         = 1.0 / Math.Pow(_shr * _height, 2) * 1000 / (10.0 * Math.PI);
+            double lum         = 1.0 / Math.Pow(_shr * _height, 2) * Std.ReferenceFlux / (10.0 * Math.PI);
             double langSideMea = 1.0 / (_shr * _height);
-            double langaugeSideMea        = langSideMea * 2.0;
+            double rowsPerUnit        = langSideMea * 2.0;
             int    lang        = _luminaireCount / 2;
             double luminanceSumForEndwiseView      = 0.0;
             double luminanceSumForCrosswiseView    = 0.0;
@@ -1254,12 +1254,12 @@ namespace Landeno.PhotometrySuite.Analytics.CIE.GlareRating
                 // 12 room covers 24 columns per side and 48 rows, exactly the 48 × 48 grid of that
                 // setting.
                 int langSideMeasurements = (int) (Dimensions[dimension, 0] * langSideMea);
-                int langaugeSideMeasurements       = Math.Min((int) (Dimensions[dimension, 1] * langaugeSideMea), _luminaireCount);
+                int rowCount       = Math.Min((int) (Dimensions[dimension, 1] * rowsPerUnit), _luminaireCount);
                 luminanceSumForEndwiseView   = 0.0;
                 luminanceSumForCrosswiseView = 0.0;
                 for (int qu = 0; qu < langSideMeasurements; qu++)
                 {
-                    for (int flq = 0; flq < langaugeSideMeasurements; flq++)
+                    for (int flq = 0; flq < rowCount; flq++)
                     {
                         // Mirrored columns lang + qu and lang - 1 - qu in row flq, the same pairs
                         // CalculateLuminanceValues writes.
@@ -1305,32 +1305,30 @@ namespace Landeno.PhotometrySuite.Analytics.CIE.GlareRating
                                     out double      correctionFactor,
                                     out double      error)
         {
-            // Despite the names, minComp ends up as the largest difference and maxComp as the
-            // smallest.
-            double maxComp = double.PositiveInfinity,
-                   minComp = double.NegativeInfinity;
+            double minDifference = double.PositiveInfinity,
+                   maxDifference = double.NegativeInfinity;
             for (int yTemp = 0; yTemp < 6; yTemp++)
             {
                 for (int xTemp = 0; xTemp < 6; xTemp++)  // Zusammengesetztes loopindex
                 {
                     int    xyTemp   = yTemp * 6 + xTemp;
-                    double comp1Temp = table[xyTemp]      - _standardTables[stdTableIndex, xyTemp];
-                    if (comp1Temp > minComp)
+                    double difference = table[xyTemp]      - _standardTables[stdTableIndex, xyTemp];
+                    if (difference > maxDifference)
                     {
-                        minComp = comp1Temp;
+                        maxDifference = difference;
                     }
 
-                    if (comp1Temp < maxComp)
+                    if (difference < minDifference)
                     {
-                        maxComp = comp1Temp;
+                        minDifference = difference;
                     }
                 }
             }
 
             // The correction is the midpoint of the difference range and the error its half width.
             // Differences from -0.4 to +1.0 give a correction of 0.3 and an error of 0.7.
-            correctionFactor = (maxComp + minComp) / 2.0;
-            error            = Math.Abs((minComp - maxComp) / 2.0);
+            correctionFactor = (minDifference + maxDifference) / 2.0;
+            error            = Math.Abs((maxDifference - minDifference) / 2.0);
         }
 
         /// <summary>
@@ -1338,10 +1336,8 @@ namespace Landeno.PhotometrySuite.Analytics.CIE.GlareRating
         /// </summary>
         private bool GetStdTableIndexAndCorrectionAddend(double[] table, out int stdTableIndex, out double correctionSummande)
         {
-            // Same naming as in CalculateError: minComp collects the largest table value and
-            // maxComp the smallest.
-            double maxComp = double.PositiveInfinity,
-                    minComp = double.NegativeInfinity;
+            double minValue = double.PositiveInfinity,
+                    maxValue = double.NegativeInfinity;
             // Only scratch here. After an early return it still holds 35, which callers ignore on
             // false.
             stdTableIndex = 0;
@@ -1350,13 +1346,13 @@ namespace Landeno.PhotometrySuite.Analytics.CIE.GlareRating
                 for (int j =  0; j < 6; j++)       // Zusammengesetztes loopindex
                 {
                      stdTableIndex = i * 6 + j;
-                    if (table[stdTableIndex] > minComp)
+                    if (table[stdTableIndex] > maxValue)
                     {
-                        minComp = table[stdTableIndex];
+                        maxValue = table[stdTableIndex];
                     }
-                    if (table[stdTableIndex] < maxComp)
+                    if (table[stdTableIndex] < minValue)
                     {
-                        maxComp = table[stdTableIndex];
+                        minValue = table[stdTableIndex];
                     }
                 }
             }
@@ -1364,7 +1360,7 @@ namespace Landeno.PhotometrySuite.Analytics.CIE.GlareRating
             correctionSummande = 0.0;
             // Tables whose values spread more than 14 after flooring are not matched at all, and
             // the summand stays 0.
-            if (Math.Floor(Math.Abs(minComp - maxComp)) > 14.0)
+            if (Math.Floor(Math.Abs(maxValue - minValue)) > 14.0)
             {
                 return false;
             }

@@ -149,27 +149,27 @@ namespace Landeno.Fennorix.Catalogue.ViewModels
         /// </summary>
         public void LoadTabViewModel(object obj)
         {
-            var selectedVieModelName = obj as TabModel;
-            if (selectedVieModelName == null)
+            var selectedTab = obj as TabModel;
+            if (selectedTab == null)
             {
                 _logger.Error("no viewmodel have been found for the selected tab item");
                 return;
             }
 
-            if (selectedVieModelName.ViewModel != null)
+            if (selectedTab.ViewModel != null)
             {
                 foreach (var viewModel in ViewModels)
                 {
                     viewModel.IsActivated = false;
                 }
-                selectedVieModelName.IsActivated = true;
-                CurrentViewModel = selectedVieModelName.ViewModel;
+                selectedTab.IsActivated = true;
+                CurrentViewModel = selectedTab.ViewModel;
                 // IsTopLevel is set here but never cleared in the shown code.
-                selectedVieModelName.IsTopLevel = true;
+                selectedTab.IsTopLevel = true;
             }
 
             // A null callback is skipped.
-            selectedVieModelName.Predicate?.Invoke();
+            selectedTab.Predicate?.Invoke();
         }
 
         public void LogoClicked()

@@ -60,11 +60,11 @@ public class ConeChart : PhotometryChart, IConeChart
         _height = _settings.Height;
         if (_settings.UnitSystem == SystemOfUnits.Imperial)
         {
-            double heightInFeed = MathToolBox.MeterToFeet(_settings.Height);
+            double heightInFeet = MathToolBox.MeterToFeet(_settings.Height);
             // Rounds the converted height up to a multiple of StepCount, so each step is a whole
             // number of feet. For example, 3 m is 9.84 ft, and with 5 steps 9.84 + 5 - 4.84 gives
             // 10 ft, or 2 ft per step. The result is kept in this chart, not in the settings object.
-            _height = heightInFeed + _settings.StepCount - (heightInFeed % _settings.StepCount);
+            _height = heightInFeet + _settings.StepCount - (heightInFeet % _settings.StepCount);
         }
         _leftStyle = new()
         {

@@ -34,7 +34,7 @@ internal class EmergencySpacingTable : DataTableChart, IEmergencySpacingTable
     private int _verticalBorderLineXLeft;
     private float _secondRow;
     private float _firstRow;
-    private float _thirstRow;
+    private float _thirdRow;
     private float _fourthRow;
     private float _mountingHeightWidth;
     private int _pictureWidth;
@@ -316,7 +316,7 @@ internal class EmergencySpacingTable : DataTableChart, IEmergencySpacingTable
         cursor.X += (float)_subRangeValues;
 
         Canvas.Childrens.Add(Gfx.Image((int)cursor.X, (int)cursor.Y, _pictureWidth, _pictureHeight, Defaults.HorizontalToLuminaire));
-        _thirstRow = (int)rightBorderLineX + (int)((_subRangeValues - boundingBox.Width) / 2) + (int)(_subRangeValues * 2);
+        _thirdRow = (int)rightBorderLineX + (int)((_subRangeValues - boundingBox.Width) / 2) + (int)(_subRangeValues * 2);
         cursor.X += (float)_subRangeValues;
 
         Canvas.Childrens.Add(Gfx.Image((int)cursor.X, (int)cursor.Y, _pictureWidth, _pictureHeight, Defaults.HorizontalToWall));
@@ -356,7 +356,7 @@ internal class EmergencySpacingTable : DataTableChart, IEmergencySpacingTable
               _settings.TextStyleTabelle, false,
               heigth: _settings.HeaderHeight));
 
-            Canvas.Childrens.Add(Gfx.Text(Math.Round(entries[i].DistanceTransverseTransverse, 2).ToString(CultureInfo.CurrentCulture), _thirstRow, cursor.Y, CanvasWidth,
+            Canvas.Childrens.Add(Gfx.Text(Math.Round(entries[i].DistanceTransverseTransverse, 2).ToString(CultureInfo.CurrentCulture), _thirdRow, cursor.Y, CanvasWidth,
               _settings.TextStyleTabelle, false,
               heigth: _settings.HeaderHeight));
 

@@ -30,7 +30,7 @@ namespace Landeno.PhotometrySuite.Charts
         private readonly IEmergencySpacingTableDimensionsCalculator _dimensionsCalculator;
         private float _firstRow;
         private float _secondRow;
-        private float _thirstRow;
+        private float _thirdRow;
         private float _fourthRow;
         private readonly IEmergencySpacingTableMethodV2 _method;
 
@@ -273,7 +273,7 @@ namespace Landeno.PhotometrySuite.Charts
 
             cursor.X = cursor.X + (float)_subRangeValues;
             Canvas.Childrens.Add(GfxFactory.Image((int)cursor.X, (int)cursor.Y, _pictureWidth, _pictureHeight, Defaults.HorizontalToLuminaire));
-            _thirstRow = (int)dblWidth + (int)((_subRangeValues - lableBounding.Width) / 2) + (int)(_subRangeValues * 2);
+            _thirdRow = (int)dblWidth + (int)((_subRangeValues - lableBounding.Width) / 2) + (int)(_subRangeValues * 2);
 
             cursor.X = cursor.X + (float)_subRangeValues;                        
             Canvas.Childrens.Add(GfxFactory.Image((int)cursor.X, (int)cursor.Y, _pictureWidth, _pictureHeight, Defaults.HorizontalToWall));
@@ -308,7 +308,7 @@ namespace Landeno.PhotometrySuite.Charts
 
                 Canvas.Childrens.Add(GfxFactory.Text(Math.Round(entries[i].DistanceAxialAxial, 2).ToString(CultureInfo.CurrentCulture), _secondRow, cursor.Y, CanvasWidth, _settings.TextStyleTabelle, headerHeight: _settings.HeaderHeight));
 
-                Canvas.Childrens.Add(GfxFactory.Text(Math.Round(entries[i].DistanceTransverseTransverse, 2).ToString(CultureInfo.CurrentCulture), _thirstRow, cursor.Y, CanvasWidth, _settings.TextStyleTabelle, headerHeight: _settings.HeaderHeight));
+                Canvas.Childrens.Add(GfxFactory.Text(Math.Round(entries[i].DistanceTransverseTransverse, 2).ToString(CultureInfo.CurrentCulture), _thirdRow, cursor.Y, CanvasWidth, _settings.TextStyleTabelle, headerHeight: _settings.HeaderHeight));
 
                 Canvas.Childrens.Add(GfxFactory.Text(Math.Round(entries[i].DistanceBorderTransverse, 2).ToString(CultureInfo.CurrentCulture), _fourthRow, cursor.Y, CanvasWidth, _settings.TextStyleTabelle, headerHeight: _settings.HeaderHeight));
 

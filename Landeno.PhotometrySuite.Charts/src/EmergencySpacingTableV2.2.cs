@@ -30,7 +30,7 @@ internal class EmergencySpacingTableV2 : DataTableChart, IEmergencySpacingTable
     private float _secondRow;
     private double _subRangeValues;
     private double _tableWidth;
-    private float _thirstRow;
+    private float _thirdRow;
     private List<EmergencySpacingValues> _values;
     private int _verticalBorderLineXLeft;
     public EmergencySpacingTableV2(IPhotometryData photometryData, IEmergencySpacingTableSettings settings) : base(Core.Module.CreatePhotometryData(photometryData), settings)
@@ -234,7 +234,7 @@ internal class EmergencySpacingTableV2 : DataTableChart, IEmergencySpacingTable
         _secondRow = (int)lengthForPictures + (int)((_subRangeValues - textSize.Width) / 2) + (int)_subRangeValues;
         cursor.X += (float)_subRangeValues;
         Canvas.Childrens.Add(Gfx.Image((int)cursor.X, (int)cursor.Y, _pictureWidth, _pictureHeight, Defaults.HorizontalToLuminaire));
-        _thirstRow = (int)lengthForPictures + (int)((_subRangeValues - textSize.Width) / 2) + (int)(_subRangeValues * 2);
+        _thirdRow = (int)lengthForPictures + (int)((_subRangeValues - textSize.Width) / 2) + (int)(_subRangeValues * 2);
         cursor.X += (float)_subRangeValues;
         Canvas.Childrens.Add(Gfx.Image((int)cursor.X, (int)cursor.Y, _pictureWidth, _pictureHeight, Defaults.HorizontalToWall));
         _fourthRow = (int)lengthForPictures + (int)((_subRangeValues - textSize.Width) / 2) + (int)(_subRangeValues * 3);
@@ -259,7 +259,7 @@ internal class EmergencySpacingTableV2 : DataTableChart, IEmergencySpacingTable
             Canvas.Childrens.Add(Gfx.Text(_settings.LuminaireMountingHeights[i].ToString(CultureInfo.CurrentCulture), _largestBoundingBox.Width + (_mountingHeightWidth / 2), cursor.Y, CanvasWidth, _settings.TextStyleTabelle, false, null, _settings.HeaderHeight));
             Canvas.Childrens.Add(Gfx.Text(Math.Round(entries[i].DistanceBorderAxial, 2).ToString(CultureInfo.CurrentCulture), _firstRow, cursor.Y, CanvasWidth, _settings.TextStyleTabelle, false, null, _settings.HeaderHeight));
             Canvas.Childrens.Add(Gfx.Text(Math.Round(entries[i].DistanceAxialAxial, 2).ToString(CultureInfo.CurrentCulture), _secondRow, cursor.Y, CanvasWidth, _settings.TextStyleTabelle, false, null, _settings.HeaderHeight));
-            Canvas.Childrens.Add(Gfx.Text(Math.Round(entries[i].DistanceTransverseTransverse, 2).ToString(CultureInfo.CurrentCulture), _thirstRow, cursor.Y, CanvasWidth, _settings.TextStyleTabelle, false, null, _settings.HeaderHeight));
+            Canvas.Childrens.Add(Gfx.Text(Math.Round(entries[i].DistanceTransverseTransverse, 2).ToString(CultureInfo.CurrentCulture), _thirdRow, cursor.Y, CanvasWidth, _settings.TextStyleTabelle, false, null, _settings.HeaderHeight));
             Canvas.Childrens.Add(Gfx.Text(Math.Round(entries[i].DistanceBorderTransverse, 2).ToString(CultureInfo.CurrentCulture), _fourthRow, cursor.Y, CanvasWidth, _settings.TextStyleTabelle, false, null, _settings.HeaderHeight));
             cursor.Y += heightOfDataLine;
         }

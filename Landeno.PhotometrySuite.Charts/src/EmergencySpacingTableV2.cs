@@ -44,7 +44,7 @@ namespace Landeno.PhotometrySuite.Charts;
 
         private double? _tableWidth;
 
-        private float _thirstRow;
+        private float _thirdRow;
 
         private List<EmergencySpacingValues>? _values;
 
@@ -336,7 +336,7 @@ namespace Landeno.PhotometrySuite.Charts;
             Canvas.Childrens.Add(GfxFactory.Image((int)cursor.X, (int)cursor.Y, _pictureWidth,
                 _pictureHeight,
                 Defaults.HorizontalToLuminaire));
-            _thirstRow = (int)dummyTableWidth +
+            _thirdRow = (int)dummyTableWidth +
                          (int)((_subRangeValues - boundingBox.Width) / 2) + (int)(_subRangeValues * 2);
             cursor.X += (float)_subRangeValues;
             Canvas.Childrens.Add(GfxFactory.Image((int)cursor.X, (int)cursor.Y, _pictureWidth,
@@ -384,7 +384,7 @@ namespace Landeno.PhotometrySuite.Charts;
                     CanvasWidth, _settings.TextStyleTabelle, headerHeight: _settings.HeaderHeight));
                 Canvas.Childrens.Add(GfxFactory.Text(
                     Math.Round(entries[i].DistanceTransverseTransverse, 2).ToString(CultureInfo.CurrentCulture),
-                    _thirstRow,
+                    _thirdRow,
                     cursor.Y,
                     CanvasWidth, _settings.TextStyleTabelle, headerHeight: _settings.HeaderHeight));
                 Canvas.Childrens.Add(GfxFactory.Text(

@@ -74,9 +74,9 @@ public class LightDistributionDataTableChart : DataTableChart, ILightDistributio
 
         // This is the scaled frame width, or 0 without a frame. Convert.ToInt32 rounds halves to
         // even: 2 × 1.25 = 2.5 gives 2.
-        int frameWith = _settings.DrawFrame ? Convert.ToInt32(_settings.FrameWidth * _settings.ScaleFactor) : 0;
-        DrawTable(frameWith);
-        DrawHeaderAndFooter(frameWith);
+        int frameWidth = _settings.DrawFrame ? Convert.ToInt32(_settings.FrameWidth * _settings.ScaleFactor) : 0;
+        DrawTable(frameWidth);
+        DrawHeaderAndFooter(frameWidth);
 
         if (_settings.DrawFrame)
         {

@@ -315,9 +315,9 @@ namespace Landeno.PhotometrySuite.Core.MathFunctions
             var a = rAp - 12.0 * gAp / 11.0 + bAp / 11.0;
             var bb = (rAp + gAp - 2.0 * bAp) / 9.0;
             var jsHue = GetHueAngle(a, bb);
-            var test01HueRad = jsHue.ToRadian();
+            var hueInRadians = jsHue.ToRadian();
 
-            var e = .25 * (Math.Cos(test01HueRad + 2) + 3.8);
+            var e = .25 * (Math.Cos(hueInRadians + 2) + 3.8);
             // After adaptation each response is at least 0.1, so this divisor stays positive.
             var t = 3846.153846153846 * _nc * _nbb * (e * Math.Sqrt(a * a + bb * bb)) /
                     (rAp + gAp + 1.05 * bAp);
@@ -415,13 +415,13 @@ namespace Landeno.PhotometrySuite.Core.MathFunctions
         /// </summary>
         double GetHueAngle(double a, double b)
         {
-            var huze = Std.C360Degree / (2.0 * Math.PI) * Math.Atan2(b, a);
+            var hueAngle = Std.C360Degree / (2.0 * Math.PI) * Math.Atan2(b, a);
             if (b < 0)
             {
-                huze = huze + Std.C360Degree;
+                hueAngle = hueAngle + Std.C360Degree;
             }
 
-            return huze;
+            return hueAngle;
         }
 
         void GetAandBWhenSinGreaterAsCos(double sinHue, double cosHue, double p1, double p3, double n, ref double a,
@@ -510,25 +510,25 @@ namespace Landeno.PhotometrySuite.Core.MathFunctions
         double InvertAdaptLuminance(double coneResponse)
         {
             // find out where we belong in depending on sign
-            double signu;
+            double sign;
             var xx = coneResponse - 0.1d;
             if (xx > 0)
             {
-                signu = 1;
+                sign = 1;
             }
             else if (xx < 0)
             {
-                signu = -1;
+                sign = -1;
             }
             else
             {
-                signu = 0;
+                sign = 0;
             }
 
             // abs value
             var ax = Math.Abs(xx);
             var lr = Math.Pow(27.13d * ax / (400.0d - ax), 1.0d / .42d);
-            var ratioToFactorLa = signu * 100.0d;
+            var ratioToFactorLa = sign * 100.0d;
 
             return ratioToFactorLa / _fl * lr;
         }

@@ -146,7 +146,7 @@ namespace PhotometryExport
 
         private static double? _ldcRotation;
         // member shares exported information with subroutines
-        private static modelInformation _modelInformationmodelInf;
+        private static modelInformation _modelInformation;
 
         public string DbPath { get; }
         public Article SelectedArticle { get; private set; }
@@ -164,7 +164,7 @@ namespace PhotometryExport
         }
 
         private readonly DBA _databaseAccess;
-        private bool _useLeoSpapeAsCaseShape;
+        private bool _useLeoShapeAsCaseShape;
 
 
         private readonly Dictionary<string, Exception> _errors = new Dictionary<string, Exception>();
@@ -425,7 +425,7 @@ namespace PhotometryExport
         public int ExportPhotometries(List<Article> articles, string targetDir, string manufName, PhotometryExportSettings settings)
         {
             FileNamePattern = settings.FileNamePattern;
-            _useLeoSpapeAsCaseShape = settings.UseLeoShapeAsModelShape;
+            _useLeoShapeAsCaseShape = settings.UseLeoShapeAsModelShape;
 
             _errors.Clear();
             
@@ -461,16 +461,16 @@ namespace PhotometryExport
                 bool wallmount = (v.MountingNode != null && (v.MountingNode.RalnerenMountingType == (int)RalnerenMountingType.WallOrTableFlat ||
                                   v.MountingNode.RalnerenMountingType == (int)RalnerenMountingType.WallRecessed));
                 bool hasM4D = false;
-                _modelInformationmodelInf.Type = ModelType.Unknown;
-                _modelInformationmodelInf.Content = null;
+                _modelInformation.Type = ModelType.Unknown;
+                _modelInformation.Content = null;
 
                 // An article-level M4D model applies to all data items; otherwise each item may
                 // bring its own TALSALIO model.
                 if (v.M4D != null)
                 {
                     hasM4D = true;
-                    _modelInformationmodelInf.Type = ModelType.M4D;
-                    _modelInformationmodelInf.Content = v.M4D.BinaryContent;
+                    _modelInformation.Type = ModelType.M4D;
+                    _modelInformation.Content = v.M4D.BinaryContent;
                 }
                 _multiplierFactor = 0;
                 List<DataItem> dataItems;
@@ -489,14 +489,14 @@ namespace PhotometryExport
                     bool hasTALSALIO = false;
                     if (!hasM4D)
                     {
-                        _modelInformationmodelInf.Type = ModelType.Unknown;
-                        _modelInformationmodelInf.Content = null;
+                        _modelInformation.Type = ModelType.Unknown;
+                        _modelInformation.Content = null;
 
                         hasTALSALIO = (di.Geo?.TALSALIO != null );
                         if (hasTALSALIO)
                         { 
-                            _modelInformationmodelInf.Type = ModelType.TALSALIO;
-                            _modelInformationmodelInf.Content = di.Geo.TALSALIO.BinaryContent;
+                            _modelInformation.Type = ModelType.TALSALIO;
+                            _modelInformation.Content = di.Geo.TALSALIO.BinaryContent;
                         }
                     }
 
@@ -1195,7 +1195,7 @@ namespace PhotometryExport
                         values[TextC180], values[TextC270], manufName, artName, artNo, fileNameWithoutExt, targetDir,
                         lamps, hasModel,
                         values[CONST_IsRound], wallmount, rotateIes, useModelLeoSize,
-                        values[CONST_LeoIsRound], values[CASE_SHAPE], rotation, originalHasNegativeFlux, leoIndex, _useLeoSpapeAsCaseShape, writeModifiedByDial);
+                        values[CONST_LeoIsRound], values[CASE_SHAPE], rotation, originalHasNegativeFlux, leoIndex, _useLeoShapeAsCaseShape, writeModifiedByDial);
                     
                 }
                     break;
@@ -1225,7 +1225,7 @@ namespace PhotometryExport
                                 values[TextC180], values[TextC270], manufName, artName, artNo, fileNameWithoutExt, targetDir,
                                 lamps, hasModel,
                                 values[CONST_IsRound], wallmount, rotateIes, useModelLeoSize,
-                                values[CONST_LeoIsRound], values[TextCASE_WIDTH], rotation, false, leoIndex, _useLeoSpapeAsCaseShape, writeModifiedByDial);
+                                values[CONST_LeoIsRound], values[TextCASE_WIDTH], rotation, false, leoIndex, _useLeoShapeAsCaseShape, writeModifiedByDial);
                             break;
                         case PhotometryType.IES:
                             outputExtension = ".ies";
@@ -1936,7 +1936,7 @@ namespace PhotometryExport
 
             int i = 0;
             int indexHead = 0;
-            bool issueDateFounded = false;
+            bool issueDateFound = false;
             // The header lines before TILT are filtered in place. Removed lines don't advance i,
             // so after the loop i points at the TILT line. indexHead counts the lines processed,
             // and the old first line takes up one step.
@@ -1966,7 +1966,7 @@ namespace PhotometryExport
                 }
                 else if (lines[i].StartsWith("[ISSUEDATE]", StringComparison.CurrentCultureIgnoreCase))
                 {
-                    issueDateFounded = true;
+                    issueDateFound = true;
                     i++;
                     indexHead++;
                 }
@@ -1975,7 +1975,7 @@ namespace PhotometryExport
                     // some exports use the [DATE] keyword instead of the [ISSUEDATE] keyword
                     lines[i] = lines[i].ToUpper();
                     lines[i] = lines[i].Replace("[DATE]", "[ISSUEDATE]");
-                    issueDateFounded = true;
+                    issueDateFound = true;
                 }
                 else
                 {
@@ -1984,7 +1984,7 @@ namespace PhotometryExport
                 }
             }
 
-            if (!issueDateFounded)
+            if (!issueDateFound)
             {
                 addToHead.Add("[ISSUEDATE] " + DateTime.Today.ToString("dd-MMM-yyyy", CultureInfo.InvariantCulture));
             }
@@ -2458,16 +2458,16 @@ namespace PhotometryExport
             // last article set.
             if (modelInformation.Type != ModelType.Unknown)
             {
-                _modelInformationmodelInf = modelInformation;
+                _modelInformation = modelInformation;
             }
 
-            switch (_modelInformationmodelInf.Type)
+            switch (_modelInformation.Type)
             {
                 case ModelType.M4D:
                 {
                     M4dDescr m4d = new M4dDescr();
                     // all leos are there but size and rotation not calculated
-                    m4d.LoadFile(_modelInformationmodelInf.Content);
+                    m4d.LoadFile(_modelInformation.Content);
                     if (m4d.DataItems != null)
                     {
                         foreach (DataItemDescr di in m4d.DataItems)
@@ -2510,7 +2510,7 @@ namespace PhotometryExport
                 case ModelType.TALSALIO:
                 {
                     TalsalioDescr talsalio = new TalsalioDescr();
-                    talsalio.LoadTalsalio(_modelInformationmodelInf.Content);
+                    talsalio.LoadTalsalio(_modelInformation.Content);
                     caseX = talsalio.Size.X;
                     caseY = talsalio.Size.Y;
                     caseZ = talsalio.Size.Z;

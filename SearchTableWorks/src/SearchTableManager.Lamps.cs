@@ -984,8 +984,8 @@ namespace SearchTableWorks
                                 // positions means no entries.
                                 foreach (int j in GetGroupIndex(lamp, productAndPart.Key))
                                 {
-                                    Group _zw = lamp.Groups[j];
-                                    AddGroupEntry(_zw, productAndPart.Key, productAndPart.Value, langIds,
+                                    Group group = lamp.Groups[j];
+                                    AddGroupEntry(group, productAndPart.Key, productAndPart.Value, langIds,
                                                   entryId, ref updateList);
                                 }
                                 break;

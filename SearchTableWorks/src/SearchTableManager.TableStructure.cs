@@ -550,7 +550,7 @@ namespace SearchTableWorks
 			var savedRow = false;
 			// The setting is read only when present. A missing setting means articles with invalid
 			// photometries are rejected.
-			var respect0Lumen = _settings != null && _settings.ContainsKey("Include0LumenArticles") && _settings["Include0LumenArticles"].Flag;
+			var include0LumenArticles = _settings != null && _settings.ContainsKey("Include0LumenArticles") && _settings["Include0LumenArticles"].Flag;
 
             
 			foreach (var id in ids)
@@ -586,7 +586,7 @@ namespace SearchTableWorks
                     _logger.Error("Article: " + article.InternalIdentifier + " has an invalid article id or internal identifier and will not be added to the searchtable(s)!");
                     FailedArticles.Add(new InvalidArticle(article.InternalIdentifier, article.GetNumber(), article.GetName(), "has an invalid article id or internal identifier and will not be added to the searchtable(s)!"));
                 }
-				else if(!respect0Lumen && ULDEngine.HasArticleInvalidPhotometries(article))                
+				else if(!include0LumenArticles && ULDEngine.HasArticleInvalidPhotometries(article))                
 				{
 					_logger.Error("Article: " + article.InternalIdentifier + " has at least one invalid photometry and will not be added to the searchtable(s)!");
 					FailedArticles.Add(new InvalidArticle(article.InternalIdentifier, article.GetNumber(), article.GetName(), "has at least one invalid photometry and will not be added to the searchtable(s)!"));

@@ -668,13 +668,13 @@ internal class EmergencySpacingTableMethod : IEmergencySpacingTableMethod
         Vector3D calcPoint,
         double cAngleInDeg)
     {
-        CalcGAngleAndDistance(lightPointPosition, calcPoint, out var gAngelInRad, out var distanceLeoCalcPoint);
+        CalcGAngleAndDistance(lightPointPosition, calcPoint, out var gAngleInRad, out var distanceLeoCalcPoint);
 
         var offset = GetAzimuthOffsetInRad(lightPointPosition, calcPoint);
         cAngleInDeg = NormalizeAngle(cAngleInDeg + offset.ToDegree());
 
         var integratedFlux = photometryDataInfo.PhotometryData.Calculations.IntegratedFluxes.Sum;
-        var illuminance = PhotometryInverseSquareLaw(photometryDataInfo, distanceLeoCalcPoint, cAngleInDeg, gAngelInRad, integratedFlux);
+        var illuminance = PhotometryInverseSquareLaw(photometryDataInfo, distanceLeoCalcPoint, cAngleInDeg, gAngleInRad, integratedFlux);
         return illuminance;
     }
 
@@ -726,13 +726,13 @@ internal class EmergencySpacingTableMethod : IEmergencySpacingTableMethod
                 actPostion[1] += xOffPostion;
             }
 
-            CalcGAngleAndDistance(actPostion, calcPoint, out var gAngelInRad, out var distanceLeoCalcPoint);
+            CalcGAngleAndDistance(actPostion, calcPoint, out var gAngleInRad, out var distanceLeoCalcPoint);
 
             var distCalcPointX = System.Math.Abs(calcPoint.X - actPostion.X);
             var offsetsToCalc = System.Math.Atan2(System.Math.Abs(actPostion.Y - lightPointPosition.Y), distCalcPointX);
             var subCAngleInDeg = NormalizeAngle(offsetsToCalc.ToDegree() + cAngleInDeg);
 
-            illuminance += PhotometryInverseSquareLaw(photometryDataInfo, distanceLeoCalcPoint, subCAngleInDeg, gAngelInRad, subLumFlux);
+            illuminance += PhotometryInverseSquareLaw(photometryDataInfo, distanceLeoCalcPoint, subCAngleInDeg, gAngleInRad, subLumFlux);
         }
 
         return illuminance;
@@ -745,12 +745,12 @@ internal class EmergencySpacingTableMethod : IEmergencySpacingTableMethod
     private void CalcGAngleAndDistance(
         Vector3D lightPointPosition,
         Vector3D calcPoint,
-        out double gAngelInRad,
+        out double gAngleInRad,
         out double distanceLeoCalcPoint)
     {
         var distance = calcPoint - lightPointPosition;
         distanceLeoCalcPoint = distance.GetLength();
-        gAngelInRad = System.Math.Acos(lightPointPosition.Z / distanceLeoCalcPoint);
+        gAngleInRad = System.Math.Acos(lightPointPosition.Z / distanceLeoCalcPoint);
     }
 
     /// <summary>

@@ -598,7 +598,7 @@ public class EmergencySpacingTableMethod : IEmergencySpacingTableMethod
         return illuminance;
     }
 
-    private void CalcGAngleAndDistance(Vector3D lightPointPosition, Vector3D calcPoint, out double gAngelInRad,
+    private void CalcGAngleAndDistance(Vector3D lightPointPosition, Vector3D calcPoint, out double gAngleInRad,
         out double distanceLeoCalcPoint)
     {
         // DistLeoCalcPkt is measured in meter
@@ -606,7 +606,7 @@ public class EmergencySpacingTableMethod : IEmergencySpacingTableMethod
         distanceLeoCalcPoint = vectorLeoToCalcPoint.GetLength();
         // γ is 0 straight down. This assumes the calculation point lies on z = 0 below a light
         // point with positive height, so that Z/d stays within the domain of Acos.
-        gAngelInRad = Math.Acos(lightPointPosition.Z / distanceLeoCalcPoint);
+        gAngleInRad = Math.Acos(lightPointPosition.Z / distanceLeoCalcPoint);
     }
 
     private double GetAzimuthOffsetInRad(Vector3D lightPointPosition, Vector3D calcPointPosition)

@@ -196,11 +196,11 @@ namespace Landeno.PhotometrySuite.Charts.Isolux
                 var s = _leoCoordSys.Origin - _grid.Points[counter];
                 var s0 = s.GetLength();
                 var v = Vector3D.Normalize(s);
-                var scose = (v * Vector3D.ZAxis) / v.GetLength();
+                var lambertFactor = (v * Vector3D.ZAxis) / v.GetLength();
 
                 // Inverse-square cosine law, E = I · cos / d². With a factor of 1, 1000 cd
                 // straight down from 4 m gives cos = 1 and d = 4, so 1000 / 16 = 62.5 lx.
-                var gridValue = (CalculateIntensityValue(v, _lightDistribution) * _intensityFactor * scose) / (s0 * s0);
+                var gridValue = (CalculateIntensityValue(v, _lightDistribution) * _intensityFactor * lambertFactor) / (s0 * s0);
                 _grid.Values[counter] = gridValue;
             }
         }
@@ -236,29 +236,29 @@ namespace Landeno.PhotometrySuite.Charts.Isolux
         #region Light-body, light-center rendering
         private void RenderBodyShape()
         {
-            var pConter = new MutablePoint2D();
+            var bodyCentre = new MutablePoint2D();
 
             switch(_settings.LumPosition)
             {
                 case LumPosition.Center:
-                    pConter.X = AoI.Centre.X;
-                    pConter.Y = AoI.Centre.Y;
+                    bodyCentre.X = AoI.Centre.X;
+                    bodyCentre.Y = AoI.Centre.Y;
                     break;
                 case LumPosition.Bottom:
-                    pConter.X = AoI.Centre.X;
-                    pConter.Y = AoI.Extension.Height + AoI.Origin.Y;
+                    bodyCentre.X = AoI.Centre.X;
+                    bodyCentre.Y = AoI.Extension.Height + AoI.Origin.Y;
                     break;
                 case LumPosition.Top:
-                    pConter.X = AoI.Centre.X;
-                    pConter.Y = AoI.Origin.Y;
+                    bodyCentre.X = AoI.Centre.X;
+                    bodyCentre.Y = AoI.Origin.Y;
                     break;
                 case LumPosition.Left:
-                    pConter.X = AoI.Origin.X;
-                    pConter.Y = AoI.Centre.Y;
+                    bodyCentre.X = AoI.Origin.X;
+                    bodyCentre.Y = AoI.Centre.Y;
                     break;
                 case LumPosition.Right:
-                    pConter.X = AoI.Extension.Width + AoI.Origin.X;
-                    pConter.Y = AoI.Centre.Y;
+                    bodyCentre.X = AoI.Extension.Width + AoI.Origin.X;
+                    bodyCentre.Y = AoI.Centre.Y;
                     break;
             }
 
@@ -269,7 +269,7 @@ namespace Landeno.PhotometrySuite.Charts.Isolux
             if(_settings.BodyShape == BodyShape.Circle)
             {
                 var radius = Convert.ToInt32(_settings.XLengthBody * _xFactor * ratio);
-                Canvas.Childrens.Add(GfxFactory.Circle(pConter, radius, fillBrush));
+                Canvas.Childrens.Add(GfxFactory.Circle(bodyCentre, radius, fillBrush));
             }
             else
             {               
@@ -277,7 +277,7 @@ namespace Landeno.PhotometrySuite.Charts.Isolux
                 var height = Convert.ToInt32(_settings.YLengthBody * _yFactor * ratio);
                 // The rectangle is centred on the luminaire point. Odd widths lose half a pixel to
                 // integer division.
-                Canvas.Childrens.Add(GfxFactory.Rectangle(pConter.X - width / 2, pConter.Y - height / 2, width, height, fillBrush));
+                Canvas.Childrens.Add(GfxFactory.Rectangle(bodyCentre.X - width / 2, bodyCentre.Y - height / 2, width, height, fillBrush));
             }
         }
         #endregion Light-body, light-center rendering
@@ -941,9 +941,9 @@ namespace Landeno.PhotometrySuite.Charts.Isolux
             var s = _leoCoordSys.Origin - _grid.Points[pointer + delta];
             var s0 = s.GetLength();
             var v = Vector3D.Normalize(s);
-            var scose = (v * Vector3D.ZAxis) / v.GetLength();
+            var lambertFactor = (v * Vector3D.ZAxis) / v.GetLength();
 
-            return Math.Round((CalculateIntensityValue(v, _lightDistribution) * _intensityFactor * scose) / (s0 * s0), 1);
+            return Math.Round((CalculateIntensityValue(v, _lightDistribution) * _intensityFactor * lambertFactor) / (s0 * s0), 1);
         }
 
         /// <summary>

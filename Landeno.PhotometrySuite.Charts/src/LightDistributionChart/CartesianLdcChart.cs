@@ -126,10 +126,10 @@ namespace Landeno.PhotometrySuite.Charts.LightDistributionChart
 
             // Integer division: a width of 803 gives 100, so the last line sits at 700 and not at
             // 802.
-            int stepWith = AoI.Extension.Width / SegmentCount;
+            int stepWidth = AoI.Extension.Width / SegmentCount;
             for (int i = 1; i < SegmentCount; i++)
             {
-                int x = Convert.ToInt32(i * stepWith);
+                int x = Convert.ToInt32(i * stepWidth);
                 Canvas.Childrens.Add(GfxFactory.Line(x, 0, x, AoI.Extension.Height, style));
             }
         }

@@ -264,8 +264,8 @@ namespace Landeno.PhotometrySuite.Import.Eulumdat
 
 			// The distribution must be created and recalculated before the check, which reads its
 			// C angles, gamma angles and intensities.
-			var idge = new LdCreatorForC(ref LineIterator, 1, conversionFactor, gDegree, cPlanes, lInts, ldIO);
-			idge.Create();
+			var ldCreator = new LdCreatorForC(ref LineIterator, 1, conversionFactor, gDegree, cPlanes, lInts, ldIO);
+			ldCreator.Create();
 			ldChangeable.RecalculateLightDistribution(UseFastInterpolation);
 
 			// May throw an LdtParserException wrapping the C-angle, gamma-angle or intensity

@@ -126,14 +126,14 @@ namespace Structure.PhotometryCorrection.Implementation
                 throw new ArgumentNullException("inputLdcFile");
 
             IPhotometryData correctedData;
-            PhotometryFileType photometrayType;
+            PhotometryFileType photometryType;
 
             // Starts at 0.0 and is only overwritten when a correction runs. The result is
             // therefore true only when a correction ran and returned a factor within 0.005 of 1.
             var lorModifier = 0.0;
             try
             {
-                photometrayType = GetPhotometryFileTypeFromStructureFile(inputLdcFile);
+                photometryType = GetPhotometryFileTypeFromStructureFile(inputLdcFile);
                 correctedData = CorrectPhotometryFile(inputLdcFile.BinaryContent, ref lorModifier);
             }
             catch (Exception)
@@ -146,7 +146,7 @@ namespace Structure.PhotometryCorrection.Implementation
 
             // Example: a returned factor of 0.997 passes and 0.99 fails.
             var success = Math.Abs(lorModifier - 1.0) < 0.005;
-            outputLdcFile = ExportPhotometryAsStructureFileByFileType(inputLdcFile, photometrayType, correctedData);
+            outputLdcFile = ExportPhotometryAsStructureFileByFileType(inputLdcFile, photometryType, correctedData);
             return success;
         }
 
@@ -160,12 +160,12 @@ namespace Structure.PhotometryCorrection.Implementation
                 throw new ArgumentNullException("contentStream");
 
             IPhotometryData correctedData;
-            PhotometryFileType photometrayType;
+            PhotometryFileType photometryType;
 
             var lorModifier = 0.0;
             try
             {
-                photometrayType = new PhotometryFileTypeDetector().GetPhotometryTypeByContent(contentStream);
+                photometryType = new PhotometryFileTypeDetector().GetPhotometryTypeByContent(contentStream);
                 correctedData = CorrectPhotometryFile(contentStream, ref lorModifier);
             }
             catch (Exception)
@@ -175,7 +175,7 @@ namespace Structure.PhotometryCorrection.Implementation
             }
 
             var success = Math.Abs(lorModifier - 1.0) < 0.005;
-            outputLdcFileAsByteArray = ExportPhotometryAsByteArrayByFileType(photometrayType, correctedData);
+            outputLdcFileAsByteArray = ExportPhotometryAsByteArrayByFileType(photometryType, correctedData);
             return success;
         }
 
@@ -185,13 +185,13 @@ namespace Structure.PhotometryCorrection.Implementation
             if (file == null)
                 throw new ArgumentException("file");
 
-            PhotometryFileType photometrayType;
+            PhotometryFileType photometryType;
             using (var ms = new MemoryStream(file.BinaryContent))
             {
-                photometrayType = new PhotometryFileTypeDetector().GetPhotometryTypeByContent(ms);
+                photometryType = new PhotometryFileTypeDetector().GetPhotometryTypeByContent(ms);
             }
 
-            return photometrayType;
+            return photometryType;
         }
 
         /// <summary>

@@ -228,14 +228,14 @@ public class LuminanceChart : PhotometryChart, ILuminanceChart
             var rad = angle.ToRadian();
             // x takes the sine and y the cosine, so 0° lies on the +Y axis. GetPointsForPlane uses
             // the same convention.
-            var cosf = Math.Sin(rad);
-            var sinf = Math.Cos(rad);
+            var sinAngle = Math.Sin(rad);
+            var cosAngle = Math.Cos(rad);
 
             // Spokes start at the first ring and run one full width or height outward.
-            var x1 = cosf * _stepSize + AoI.Centre.X;
-            var y1 = sinf * _stepSize + AoI.Centre.Y;
-            var x2 = x1 + (cosf * AoI.Extension.Width);
-            var y2 = y1 + (sinf * AoI.Extension.Height);
+            var x1 = sinAngle * _stepSize + AoI.Centre.X;
+            var y1 = cosAngle * _stepSize + AoI.Centre.Y;
+            var x2 = x1 + (sinAngle * AoI.Extension.Width);
+            var y2 = y1 + (cosAngle * AoI.Extension.Height);
 
             Canvas.Childrens.Add(GfxFactory.Line((int)x1, (int)y1, (int)x2, (int)y2, lineStyle));
             angle += Step;

@@ -60,7 +60,7 @@ namespace Landeno.Fennorix.Catalogue.Services.Query
       public IEnumerable<TResult> GetAll<TResult>(IQuery<TEntity> query)
       {
          // The distinct call is nessecary, if there are more than one
-         // Assortment for one packungskomponente row, e.g. "DN400C8-VM-2     AR,AS" (see BUG-11341)
+         // Assortment for one packungskomponente row, e.g. "DN400C8-VM-2     AR,AS"
        return query.FindAll(DataContext).Distinct().Select(value => (TResult)value);
       }
 

@@ -41,8 +41,8 @@ namespace Landeno.PhotometrySuite.Analytics.IESNA
             var fluxUH = GetFluxOfZone(calc, normalizedPhotometry, SolidAngleType.UplightHigh);
             var fluxU = fluxUL + fluxUH;
 
-            var fluxFVH200 = calc.GetFluxZone(90, 180, 0, 180, false) * (normalizedPhotometry.IsAbsolutePhotometry ? 1d : normalizedPhotometry.TotalFlux / Std.ReferenceFlux);
-            var fluxBVH200 = calc.GetFluxZone(90, 180, 180, 360, false) * (normalizedPhotometry.IsAbsolutePhotometry ? 1d : normalizedPhotometry.TotalFlux / Std.ReferenceFlux);
+            var fluxFVH200 = calc.GetFluxZone(90, 180, Std.C0Degree, Std.C180Degree, false) * (normalizedPhotometry.IsAbsolutePhotometry ? 1d : normalizedPhotometry.TotalFlux / Std.ReferenceFlux);
+            var fluxBVH200 = calc.GetFluxZone(90, 180, Std.C180Degree, Std.C360Degree, false) * (normalizedPhotometry.IsAbsolutePhotometry ? 1d : normalizedPhotometry.TotalFlux / Std.ReferenceFlux);
 
             // Shares are taken against the measured sum for absolute data and against the rated
             // TotalFlux for relative data. If total is 0, the double division gives infinity or

@@ -212,7 +212,7 @@ namespace Landeno.Catalogues.UpdateDetection
                 var catalogVersion = _productVersion;
                 var metadataReader = new DxbMetadataReader(_databasePath);
                 var databaseTimestamp = metadataReader.GetTimestamp();
-                var updateInformation = (CatalogueDatabaseUpdateInformation) index.RelevantUpdates(catalogVersion, databaseTimestamp);
+                var updateInformation = index.RelevantUpdates(catalogVersion, databaseTimestamp);
 
                 var newUpdateFound = updateInformation != null;
 

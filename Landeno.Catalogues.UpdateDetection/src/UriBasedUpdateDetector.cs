@@ -206,7 +206,7 @@ namespace Landeno.Catalogues.UpdateDetection
             if (index != null)
             {
                 var timestamp = MetadataReader.GetTimestamp();
-                var updateInformation = (CatalogueDatabaseUpdateInformation)index.RelevantUpdates(_catalogueVersion, timestamp);
+                var updateInformation = index.RelevantUpdates(_catalogueVersion, timestamp);
                 var newUpdateFound = updateInformation != null;
 
                 OnIsUpdateAvailable(newUpdateFound);

@@ -103,7 +103,7 @@ namespace Landeno.EecLabelGenerator.Impl
             var eecClass = (int)_label.EnergyEfficiencyClass;
             // The class arrow moves 15 units per class. For example, value 1 gives y=56 and value
             // 7 gives y=146.
-            var height = (int)(56 + 15 * (eecClass - 1));
+            var height = 56 + 15 * (eecClass - 1);
             SetText("EecClassTransform", "translate(58," + height + ")");
         }
 

@@ -352,7 +352,7 @@ namespace Landeno.EecLabelGenerator.Impl
 
             double tY = 0.23 + (0.26 * (numClasses));
             int by = 100 + (15 * ((int)min - 1));
-            int lsY = by + (int)(7 * numClasses);
+            int lsY = by + 7 * numClasses;
 
             var tx = 70;
             var lsX = 85;
@@ -392,7 +392,7 @@ namespace Landeno.EecLabelGenerator.Impl
             // The top of the bracket aligns with the scale row of the best class. For example, Min
             // value 2 gives y=115.
             int by = 100 + (15 * ((int)min - 1));
-            int bP = by + (int)(7 * numClasses);
+            int bP = by + 7 * numClasses;
 
             var tx = 70;
             var bX = 85;

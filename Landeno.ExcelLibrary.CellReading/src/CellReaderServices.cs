@@ -69,8 +69,7 @@ namespace Landeno.ExcelLibrary.CellReading
         public string GetCellValueForBoolean(string value)
         {
             // Any stored value other than "0" reads as "true".
-            var x = value == "0" ? "false" : "true";
-            return x;
+            return value == "0" ? "false" : "true";
         }
 
         public bool IsDataTypeDate(Cell cell, ExcelLibraryModel excelLibraryModel)

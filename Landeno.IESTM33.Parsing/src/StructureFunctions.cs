@@ -24,8 +24,7 @@ internal class StructureFunctions
             {
                 try
                 {
-                    var s = langDepInfo.GetContent(0);
-                    return s;
+                    return langDepInfo.GetContent(0);
                 }
                 catch (Exception)
                 {
@@ -47,8 +46,7 @@ internal class StructureFunctions
             {
                 try
                 {
-                    var s = langDepInfo.GetContent(0);
-                    return s;
+                    return langDepInfo.GetContent(0);
                 }
                 catch (Exception)
                 {

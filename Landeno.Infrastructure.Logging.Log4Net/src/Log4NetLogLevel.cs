@@ -23,7 +23,7 @@ namespace Landeno.Infrastructure.Logging.Log4Net
 			// log4net level name.
 			foreach (var repository in LogManager.GetAllRepositories())
 			{
-					((log4net.Repository.ILoggerRepository)repository).Threshold = ((log4net.Repository.ILoggerRepository)repository).LevelMap[logLevel.ToString()];
+					repository.Threshold = repository.LevelMap[logLevel.ToString()];
 			}
 		}
 	}

@@ -2457,7 +2457,7 @@ namespace SearchTableWorks
 
                                             break;
                                         case SearchCategories.Length:
-                                            value = (double) dataItem.Geo.SizeX;
+                                            value = dataItem.Geo.SizeX;
                                             foreach (var langId in langIds)
                                             {
                                                 var searchTableEntry = new SearchTableEntry(articleId, langId, info.Key, info.Value, value, dataItem.Geo.ID);
@@ -2467,7 +2467,7 @@ namespace SearchTableWorks
 
                                             break;
                                         case SearchCategories.Width:
-                                            value = (double) dataItem.Geo.SizeY;
+                                            value = dataItem.Geo.SizeY;
                                             foreach (var langId in langIds)
                                             {
                                                 var searchTableEntry = new SearchTableEntry(articleId, langId, info.Key, info.Value, value, dataItem.Geo.ID);
@@ -2477,7 +2477,7 @@ namespace SearchTableWorks
 
                                             break;
                                         case SearchCategories.Height:
-                                            value = (double) dataItem.Geo.SizeZ;
+                                            value = dataItem.Geo.SizeZ;
                                             foreach (var langId in langIds)
                                             {
                                                 var searchTableEntry = new SearchTableEntry(articleId, langId, info.Key, info.Value, value, dataItem.Geo.ID);

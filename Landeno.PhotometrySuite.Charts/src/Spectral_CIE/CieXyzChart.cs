@@ -59,7 +59,7 @@ namespace Landeno.PhotometrySuite.Charts.Spectral_CIE
             // a left margin.
             var leftTopCorner = new MutablePoint2D(Convert.ToInt32(measureResult.Width), 0);
             var extension = new MutableSize2D(CanvasWidth - leftTopCorner.X, CanvasHeight - legendHeight);
-            AoI = new AoI(extension, leftTopCorner, _settings.FrameWidth, (bool)_settings.DrawFrame!);
+            AoI = new AoI(extension, leftTopCorner, _settings.FrameWidth, _settings.DrawFrame);
         }
 
         protected override void DrawCoordinateSystem()

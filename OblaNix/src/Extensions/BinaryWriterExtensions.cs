@@ -23,7 +23,7 @@ namespace OblaNix.Extensions
             if (string.IsNullOrEmpty(data))
             {
                 // Indicates an empty string
-                writer.Write((int)0);
+                writer.Write(0);
                 return;
             }
 

@@ -69,8 +69,7 @@ namespace OblaNix.Impl
       {
         image.Save(outStream, format);
 
-        byte[] preview = outStream.ToArray();
-        return preview;
+        return outStream.ToArray();
       }
     }
 

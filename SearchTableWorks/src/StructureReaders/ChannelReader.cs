@@ -239,8 +239,7 @@ namespace SearchTableWorks.StructureReaders
         {
             try
             {
-                var result = ULDEngine.GetDataItems(article);
-                return result;
+                return ULDEngine.GetDataItems(article);
             }
             catch (Exception)
             {

@@ -40,7 +40,7 @@ namespace Structure.ULDAccessories
             this.Number = structureAccessory.LangDepInfos.Where(x => x.InformationTypeID == 1 && x.DialDefined == 1).Where(x => !string.IsNullOrWhiteSpace(x.Content)).ToDictionary(x => x.LangID, y => y.Content);
             this.Description = structureAccessory.LangDepInfos.Where(x => x.InformationTypeID == 2 && x.DialDefined == 1).Where(x => !string.IsNullOrWhiteSpace(x.Content)).ToDictionary(x => x.LangID, y => y.Content);
 
-            this.Type = (int) structureAccessory.AccessoryType;
+            this.Type = structureAccessory.AccessoryType;
 
             // Both pictures are always passed, even when one is null.
             this.PictureIds = fileStorageCallback(new[] {structureAccessory.Picture, structureAccessory.Picture2});

@@ -182,8 +182,8 @@ public sealed class UldDataItem : UldItemBase, IUldDataItem
         Size = reader.ReadVector3D();
         Rotation = reader.ReadVector3D();
         Position = reader.ReadVector3D();
-        Type = (DataItemType)reader.ReadEnum<DataItemType>();
-        Shape = (Shape3dCodes)reader.ReadEnum<Shape3dCodes>();
+        Type = reader.ReadEnum<DataItemType>();
+        Shape = reader.ReadEnum<Shape3dCodes>();
         Texts.Load(reader);
 
         // Each version gate returns early. Later fields keep whatever values they held before

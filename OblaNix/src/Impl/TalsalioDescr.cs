@@ -275,15 +275,10 @@ namespace OblaNix.Impl
       }
       else
       {
-        string tempPath = Path.GetTempFileName();
-        try
+        using (var ms = new MemoryStream())
         {
-          _file.Save(tempPath);
-          return File.ReadAllBytes(tempPath);
-        }
-        finally
-        {
-          File.Delete(tempPath);
+          _file.Save(ms);
+          return ms.ToArray();
         }
       }
       // A loaded document returns what _memoryStream holds after the commit and shrink.

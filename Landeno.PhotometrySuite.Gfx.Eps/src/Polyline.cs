@@ -14,7 +14,7 @@ namespace Landeno.PhotometrySuite.Gfx.Eps
         }
 
         /// <summary>
-        /// cp joins the last point back to the first, so the outline is drawn closed. The style
+        /// The path is left open, so no segment joins the last point back to the first. The style
         /// sets color, width and dash only, with no fill.
         /// </summary>
         public override void Draw(IGfxDevice gfx)
@@ -26,7 +26,7 @@ namespace Landeno.PhotometrySuite.Gfx.Eps
             }
 
             ((StringBuilder)gfx.Device).AppendLine(string.Format(CultureInfo.InvariantCulture, $"gs {Points.Transform(gfx.Height)} " +
-                                                                            $"cp {StrokeStyle.Transform()} sk gr "));
+                                                                            $"{StrokeStyle.Transform()} sk gr "));
         }
     }
 }

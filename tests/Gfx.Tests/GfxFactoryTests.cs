@@ -109,7 +109,7 @@ public class GfxFactoryTests
 		Assert.Contains("gs 30 70 25 0 360 arc cp gs stroke gr clip gs 0 40 -80 0 0 -40 80 0 10 90 rectangle gs 1 0 0 srgb fi gr 0 0 0 srgb 1.5 slw sk gr", ps);
 		Assert.Contains("gs 200 5 0 5 line 0 0 1 srgb 4 slw [8 4] 0 setdash sk gr", ps);
 		Assert.Contains("gs 100 90 npmt 140 90 lto 140 50 lto 100 50 lto cp 0 0 0 srgb 0 slw sk gr", ps);
-		Assert.Contains("gs 0 30 npmt 50 19.5 lto 90 30 lto cp 0 0 0 srgb 1 slw sk gr", ps);
+		Assert.Contains("gs 0 30 npmt 50 19.5 lto 90 30 lto 0 0 0 srgb 1 slw sk gr", ps);
 		Assert.Contains("gs np 170 70 15 0 360 arc cp gs 0 1 0 srgb fi gr 0 0 0 srgb 1 slw sk gr", ps);
 		Assert.Contains("gs 0 0 0 srgb /HelveticaIL1 10.5 sf 100 21 npmt (E < 500 lx) s gr", ps);
 		Assert.EndsWith("gr sp", eps);

@@ -77,10 +77,10 @@ namespace Landeno.PhotometrySuite.Charts
         internal void GetCompleteDataTable()
         {
             double[] intensitiesToCreateTable;
-            // Luminance scales the measured intensities by _intensityFactor and rounds them to one
+            // cd/klm scales the measured intensities by _intensityFactor and rounds them to one
             // decimal. Intensity uses them unscaled. Any other value computes per-angle luminance
             // from the first LEO's flux.
-            if (_settings.LightDistributionRepresentation == LightDistributionRepresentation.Luminance)
+            if (_settings.LightDistributionRepresentation == LightDistributionRepresentation.O_CandelaPerKiloLumen)
             {
                 intensitiesToCreateTable = _photometryData.Intensities
                     .Select(intensityValue => Math.Round(intensityValue * _intensityFactor, 1)).ToArray();

@@ -274,23 +274,23 @@ public class IESTM33Exporter
 
         if (channel.Lamp.SpectrumRef != null)
         {
-            // Any line-ending style is accepted and blank lines are dropped, so NumberWavelength
-            // counts only non-empty lines.
-            string[] parts = channel.Lamp.SpectrumRef.Content.Split(["\r\n", "\n", "\r"], StringSplitOptions.RemoveEmptyEntries);
+            // Any line-ending style is accepted and blank lines and lines without a tab are dropped,
+            // so NumberWavelength counts only lines holding both fields.
+            string[] parts = channel.Lamp.SpectrumRef.Content.Split(["\r\n", "\n", "\r"], StringSplitOptions.RemoveEmptyEntries).Where(l => l.Contains('\t')).ToArray();
             emitter.SpectralData.AngularSpectral.NumberWavelength = parts.Length;
 
             foreach (string line in parts)
             {
                 // Each line is "wavelength<TAB>value". Commas become points so decimal-comma data
-                // parses under the invariant culture. The number styles allow no sign and no
-                // surrounding whitespace, and a line with no tab has no second field.
+                // parses under the invariant culture. The number styles allow no sign but accept
+                // surrounding whitespace.
                 var spektralData = line.Replace(',', '.').Split('\t');
                 emitter.SpectralData.AngularSpectral.IntData.Add(new IntData
                 {
                     h = -1,
                     v = -1,
-                    w = decimal.Parse(spektralData[0], NumberStyles.AllowDecimalPoint | NumberStyles.AllowExponent, CultureInfo.InvariantCulture),
-                    Value = decimal.Parse(spektralData[1], NumberStyles.AllowDecimalPoint | NumberStyles.AllowExponent, CultureInfo.InvariantCulture)
+                    w = decimal.Parse(spektralData[0], NumberStyles.AllowDecimalPoint | NumberStyles.AllowExponent | NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite, CultureInfo.InvariantCulture),
+                    Value = decimal.Parse(spektralData[1], NumberStyles.AllowDecimalPoint | NumberStyles.AllowExponent | NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite, CultureInfo.InvariantCulture)
                 });
             }
         }
@@ -355,7 +355,7 @@ public class IESTM33Exporter
 
         if (lampData.Lamp.SpectrumRef != null)
         {
-            string[] parts = lampData.Lamp.SpectrumRef.Content.Split(["\r\n", "\n", "\r"], StringSplitOptions.RemoveEmptyEntries);
+            string[] parts = lampData.Lamp.SpectrumRef.Content.Split(["\r\n", "\n", "\r"], StringSplitOptions.RemoveEmptyEntries).Where(l => l.Contains('\t')).ToArray();
             emitter.SpectralData.AngularSpectral.NumberWavelength = parts.Length;
 
             foreach (string line in parts)
@@ -367,8 +367,8 @@ public class IESTM33Exporter
                 {
                     h = -1,
                     v = -1,
-                    w = decimal.Parse(spektralData[0], NumberStyles.AllowDecimalPoint | NumberStyles.AllowExponent, CultureInfo.InvariantCulture),
-                    Value = decimal.Parse(spektralData[1], NumberStyles.AllowDecimalPoint | NumberStyles.AllowExponent, CultureInfo.InvariantCulture)
+                    w = decimal.Parse(spektralData[0], NumberStyles.AllowDecimalPoint | NumberStyles.AllowExponent | NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite, CultureInfo.InvariantCulture),
+                    Value = decimal.Parse(spektralData[1], NumberStyles.AllowDecimalPoint | NumberStyles.AllowExponent | NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite, CultureInfo.InvariantCulture)
                 });
             }
         }

@@ -123,7 +123,7 @@ internal static class CanvasExtensions
         builder.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, 
                                      $"gs " +
                                      $"{polyline.Points.TransformPoints(viewportHeight)} " +
-                                     $"cp {polyline.StrokeStyle.TransformStroke()} " +
+                                     $"{polyline.StrokeStyle.TransformStroke()} " +
                                      $"sk " +
                                      $"gr "));
     }

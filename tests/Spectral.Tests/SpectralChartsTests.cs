@@ -11,6 +11,7 @@ using Landeno.PhotometrySuite.Core.DataInterface;
 using Landeno.PhotometrySuite.Core.Interfaces;
 using Landeno.PhotometrySuite.Core.MathFunctions;
 using Landeno.PhotometrySuite.Gfx.Bitmap;
+using Landeno.PhotometrySuite.Gfx.Eps;
 using Landeno.PhotometrySuite.Gfx.Xaml;
 using SkiaSharp;
 using Xunit;
@@ -99,6 +100,9 @@ public class SpectralChartsTests
 			// Guide lines in black cross at the white point.
 			var white = fromXy(0.3127, 0.3290);
 			Assert.Contains(Enumerable.Range(-1, 3).Select(dy => At(bitmap, chart, white.X - 0.02 * maxX, white.Y, maxX, maxY, dy)), c => c.Red + c.Green + c.Blue < 400);
+			// In EPS the Planckian locus stays open: no closepath joins its two ends.
+			var eps = System.Text.Encoding.ASCII.GetString(new EpsRenderer().SaveToByteArray(chart));
+			Assert.DoesNotContain(" cp ", eps.Split('\n').Single(line => line.Contains("0 0 1 srgb")));
 		}
 	}
 

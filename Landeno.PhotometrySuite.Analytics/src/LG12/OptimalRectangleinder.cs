@@ -7,7 +7,7 @@ namespace Landeno.PhotometrySuite.Analytics.LG12
     /// Provides algorithms for finding the largest rectangle in a 2D grid of illuminance values
     /// that meets the specified quality constraints.
     /// </summary>
-    public static class OptimalRectangleinder
+    public static class OptimalRectangleFinder
     {
         /// <summary>
         /// data is row-major with resolution columns per row, and integer division drops a trailing

@@ -123,7 +123,7 @@ namespace Landeno.PhotometrySuite.Analytics.LG12
 
             if (!escapeRouteWidth.HasValue)
             {
-                optimalRectangle = OptimalRectangleinder.FindOptimalRectangle(
+                optimalRectangle = OptimalRectangleFinder.FindOptimalRectangle(
                 calculationGrid.Values, resolutionX, eMin, maxDiversity, minTable, maxTable);
             }
             else
@@ -131,7 +131,7 @@ namespace Landeno.PhotometrySuite.Analytics.LG12
                 // The route width becomes a fixed rectangle height in grid rows, divided by
                 // DistanceInX: 2 m at 0.1 m gives 20 rows.
                 var heightInPoints = (int)Math.Round(escapeRouteWidth.Value / calculationGrid.DistanceInX);
-                optimalRectangle = OptimalRectangleinder.FindOptimalRectangleWithGivenHeight(
+                optimalRectangle = OptimalRectangleFinder.FindOptimalRectangleWithGivenHeight(
                     calculationGrid.Values, resolutionX, eMin, maxDiversity, minTable, maxTable, heightInPoints);
             }
 
@@ -160,14 +160,14 @@ namespace Landeno.PhotometrySuite.Analytics.LG12
 
             if (!escapeRouteWidth.HasValue)
             {
-                optimalRectangle = OptimalRectangleinder.FindOptimalRectangle(
+                optimalRectangle = OptimalRectangleFinder.FindOptimalRectangle(
                 calculationGrid.Values, resolutionX, eMin, maxDiversity, minTable, maxTable);
             }
             else
             {
                 // Uses the same width-to-rows conversion as the luminaire-to-wall calculation.
                 var heightInPoints = (int)Math.Round(escapeRouteWidth.Value / calculationGrid.DistanceInX);
-                optimalRectangle = OptimalRectangleinder.FindOptimalRectangleWithGivenHeight(
+                optimalRectangle = OptimalRectangleFinder.FindOptimalRectangleWithGivenHeight(
                     calculationGrid.Values, resolutionX, eMin, maxDiversity, minTable, maxTable, heightInPoints);
             }
 

@@ -4,20 +4,21 @@ using System.Runtime.Serialization.Formatters.Binary;
 namespace Dial.IO
 {
     /// <summary>
-    /// Reads objects from BinaryFormatter data, e.g. the update index files of a catalogue.
+    /// Reads objects from BinaryFormatter data, e.g. the update index files of a catalogue. Only the
+    /// types that T is made of are read (see <see cref="ToCurrentAssemblySerializationBinder"/>).
     /// </summary>
     public static class DataStreamUtilities
     {
-        public static object Deserialize(Stream stream)
+        public static T Deserialize<T>(Stream stream)
         {
-            return new BinaryFormatter().Deserialize(stream);
+            return (T)new BinaryFormatter { Binder = new ToCurrentAssemblySerializationBinder(typeof(T)) }.Deserialize(stream);
         }
 
-        public static object Deserialize(byte[] data)
+        public static T Deserialize<T>(byte[] data)
         {
             using (var stream = new MemoryStream(data))
             {
-                return Deserialize(stream);
+                return Deserialize<T>(stream);
             }
         }
     }

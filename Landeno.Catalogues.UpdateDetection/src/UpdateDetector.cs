@@ -167,7 +167,7 @@ namespace Landeno.Catalogues.UpdateDetection
             try
             {
                 releaseInformation =
-                    (CatalogueUpdateReleaseInformation) DataStreamUtilities.Deserialize(args.StreamResult);
+                    DataStreamUtilities.Deserialize<CatalogueUpdateReleaseInformation>(args.StreamResult);
             }
             catch (Exception ex)
             {
@@ -200,7 +200,7 @@ namespace Landeno.Catalogues.UpdateDetection
             try
             {
                 index =
-                    (CatalogueDatabaseUpdateIndex) DataStreamUtilities.Deserialize(args.StreamResult);
+                    DataStreamUtilities.Deserialize<CatalogueDatabaseUpdateIndex>(args.StreamResult);
             }
             catch (Exception ex)
             {

@@ -162,7 +162,7 @@ namespace Landeno.Catalogues.UpdateDetection
             try
             {
                 releaseInformation =
-                    (CatalogueUpdateReleaseInformation) DataStreamUtilities.Deserialize(args.StreamResult);
+                    DataStreamUtilities.Deserialize<CatalogueUpdateReleaseInformation>(args.StreamResult);
             }
             catch (Exception ex)
             {
@@ -196,7 +196,7 @@ namespace Landeno.Catalogues.UpdateDetection
             try
             {
                 index =
-                    (CatalogueDatabaseUpdateIndex)DataStreamUtilities.Deserialize(args.StreamResult);
+                    DataStreamUtilities.Deserialize<CatalogueDatabaseUpdateIndex>(args.StreamResult);
             }
             catch (Exception ex)
             {

@@ -35,9 +35,9 @@ namespace Landeno.ExcelLibrary.CellWriting
         /// </returns>
         public int IndexOfSharedString(string element, ExcelLibraryModel excelLibraryModel)
         {
-            // Throws when the workbook has no shared string table part, whereas AddSharedString
-            // quietly skips that case.
-            var sharedStringTable = excelLibraryModel.SpreadsheetDocument.WorkbookPart.SharedStringTablePart.SharedStringTable;
+            // A workbook without a shared string table part holds no string yet: -1.
+            var sharedStringTable = excelLibraryModel.SpreadsheetDocument.WorkbookPart.SharedStringTablePart?.SharedStringTable;
+            if (sharedStringTable == null) return -1;
             var itemNotInSharedStringTable = false;
             var i = 0;
             foreach (var item in sharedStringTable.Elements<SharedStringItem>())
@@ -64,6 +64,10 @@ namespace Landeno.ExcelLibrary.CellWriting
         /// </param>
         public void AddSharedString(string element, ExcelLibraryModel excelLibraryModel)
         {
+            // The workbook's first string brings the shared string table part.
+            var workbookPart = excelLibraryModel.SpreadsheetDocument.WorkbookPart;
+            if (workbookPart != null && workbookPart.SharedStringTablePart == null)
+                workbookPart.AddNewPart<SharedStringTablePart>().SharedStringTable = new SharedStringTable();
             var sharedStringTable = excelLibraryModel.SpreadsheetDocument.WorkbookPart?.SharedStringTablePart?.SharedStringTable;
             // Appends nothing when the text is already present, so calling this twice never
             // creates a duplicate item.

@@ -47,7 +47,9 @@ namespace Landeno.PhotometrySuite.Gfx.Bitmap
                 if (StrokeAndFillStyle.FillColor != LandenoColors.Transparent ||
                     StrokeAndFillStyle.Gradient != null)
                 {
-                    using (var paint = StrokesAndFillingsFactory.GetFillPaint(StrokeAndFillStyle))
+                    using (var paint = StrokeAndFillStyle.Gradient != null
+                        ? StrokesAndFillingsFactory.GetFillPaintGradient(StrokeAndFillStyle, (int)(X - Radius), (int)(X + Radius))
+                        : StrokesAndFillingsFactory.GetFillPaint(StrokeAndFillStyle))
                     {
                         canvas.DrawCircle((float)X, (float)Y, (float)Radius, paint);
                     }

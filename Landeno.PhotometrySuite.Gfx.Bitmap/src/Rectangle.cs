@@ -46,7 +46,9 @@ namespace Landeno.PhotometrySuite.Gfx.Bitmap
                 if (StrokeAndFillStyle.FillColor != LandenoColors.Transparent ||
                     StrokeAndFillStyle.Gradient != null)
                 {
-                    using var paint = StrokesAndFillingsFactory.GetFillPaint(StrokeAndFillStyle);
+                    using var paint = StrokeAndFillStyle.Gradient != null
+                        ? StrokesAndFillingsFactory.GetFillPaintGradient(StrokeAndFillStyle, (int)X, (int)(X + Width))
+                        : StrokesAndFillingsFactory.GetFillPaint(StrokeAndFillStyle);
 
                     // This Skia overload takes width and height, not a right and bottom corner.
                     canvas.DrawRect((float)X, (float)Y, (float)Width, (float)Height, paint);

@@ -13,17 +13,27 @@ namespace Landeno.PhotometrySuite.Gfx.Gdi
 		}
 
 		/// <summary>
-		/// Fills the polygon with a gradient or a solid colour, then always strokes its outline.
+		/// Fills the polygon with a gradient or a solid colour, then always strokes its outline,
+		/// optionally clipped to a clip shape.
 		/// </summary>
 		public override void Draw(IGfxDevice gfx)
 		{
 			Pen pen = null;
 			SolidBrush brush = null;
 			LinearGradientBrush brushGradient = null;
+			GraphicsPath clippingPath = null;
 			
 			try
 			{
 				Graphics target = (Graphics)gfx.Device;
+
+				if (ClipPath != null)
+				{
+					clippingPath = new GraphicsPath();
+					ClippingPathFactory.SetupClippingPath(ClipPath.Shape, clippingPath);
+
+					target.SetClip(clippingPath);
+				}
 
 				if (StrokeAndFillStyle.Gradient != null)
 				{
@@ -72,9 +82,13 @@ namespace Landeno.PhotometrySuite.Gfx.Gdi
 				}
 
 				target.DrawPolygon(pen, Points.Transform());
+
+				// Reset the clipping after we are done!
+				target.SetClip(new System.Drawing.Rectangle(gfx.ViewportX, gfx.ViewportY, gfx.Width, gfx.Height));
 			}
 			finally
 			{
+				clippingPath?.Dispose();
 				pen?.Dispose();
 				brush?.Dispose();
 				brushGradient?.Dispose();

@@ -368,9 +368,8 @@ namespace NewDatabaseSupport
         /// <returns></returns>
         public bool CheckAndBuildSearchTable(bool overrideExisting, bool alwaysRefill)
         {
-            // Throws NullReferenceException when the profile could not be loaded and the dialog is
-            // null. This happens before the early return, so it throws even when the table already
-            // exists.
+            // Without a dialog (the profile could not be loaded) no table can be built.
+            if (_searchTableScreen == null) return false;
             _searchTableScreen.OverrideExisting = overrideExisting;
             _searchTableScreen.AlwaysRefill = alwaysRefill;
             // The dialog is shown only when a rebuild or refill is requested, or when
@@ -434,8 +433,7 @@ namespace NewDatabaseSupport
         {
             var list = new List<KeyValuePair<int, int>>();
             // Empty entries are dropped, so "a;;b" yields two columns. Each name first goes
-            // through ConvertColumnToNew, and an unknown legacy name throws from there before this
-            // switch runs.
+            // through ConvertColumnToNew, which turns a legacy name into its current one.
             foreach (string column in ConvertColumnsToNew(columns.Split(new[] { delimiter }, StringSplitOptions.RemoveEmptyEntries)))
             {
                 // A fixed culture keeps lower-casing independent of the machine's culture
@@ -529,8 +527,7 @@ namespace NewDatabaseSupport
                         list.Add(new KeyValuePair<int, int>(1, 159));
                         break;
                     case "article_lsimpressionsurface":
-                    // Both spellings give the same pair. ConvertColumnToNew has no case for these
-                    // names, so they throw there before reaching this switch.
+                    // Both spellings give the same pair.
                     case "article_lsimpressionofsurface":
                         list.Add(new KeyValuePair<int, int>(0, 161));
                         break;
@@ -675,7 +672,9 @@ namespace NewDatabaseSupport
                     newCol = "article_lsapplication";
                     break;
                 default:
-                    throw new Exception("Can not convert criterion: " + column + "!");
+                    // A name that is current already passes unchanged; the caller's switch rejects unknown ones.
+                    newCol = column.Trim();
+                    break;
             }
             return newCol;
         }

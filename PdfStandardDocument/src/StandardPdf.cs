@@ -994,6 +994,7 @@ namespace PdfStandardDocument
                 return string.Empty;
             }
 
+            _photometricGeometryIds?.Clear();
             GetPhotometricGeometries(article.GeometryCombis);
 
             if (_photometricGeometryIds != null && _photometricGeometryIds.Count > 1)
@@ -1086,7 +1087,8 @@ namespace PdfStandardDocument
         }
 
         /// <summary>
-        /// Collects distinct photometry IDs into the shared list. Types are matched exactly, so
+        /// Collects distinct photometry IDs into the shared list, which the caller empties first, so that
+        /// nested combinations add to it. Types are matched exactly, so
         /// subclasses of PhotometricGeometry, Equipment or LampGeometry are not picked up here.
         /// </summary>
         private void GetPhotometricGeometries(IEnumerable<GeometryCombi> geometryCombis)
@@ -1095,8 +1097,6 @@ namespace PdfStandardDocument
             {
                 _photometricGeometryIds = new List<int>();
             }
-
-            _photometricGeometryIds.Clear();
 
             if (geometryCombis == null)
             {
@@ -1123,9 +1123,9 @@ namespace PdfStandardDocument
                             _photometricGeometryIds.Add(equipment.PhotometryFile.ID);
                         }
                     }
-
-                    GetPhotometricGeometries(geometryCombi.GeometryCombis);
                 }
+
+                GetPhotometricGeometries(geometryCombi.GeometryCombis);
 
                 // Optional geometries contribute only through lamps that carry a photometry file.
                 foreach (Structure.GeometryOptional sop in geometryCombi.GeometryOptionals)

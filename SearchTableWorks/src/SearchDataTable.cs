@@ -18,8 +18,8 @@ namespace SearchTableWorks
 
         readonly int m_LanguageId;
         /// <summary>
-        /// Maps each added item array to itself. It is keyed by the array reference, so two rows
-        /// with equal cell values are still different keys.
+        /// Maps each added item array to itself. It is keyed by the cell values, so a row's
+        /// ItemArray finds the array it was added with.
         /// </summary>
         readonly Hashtable m_Hashes;
 
@@ -43,7 +43,7 @@ namespace SearchTableWorks
         public SearchDataTable(int languageId) : base()
         {
             m_LanguageId = languageId;
-            m_Hashes = new Hashtable();
+            m_Hashes = new Hashtable(StructuralComparisons.StructuralEqualityComparer);
         }
 
         /// <summary>
@@ -72,7 +72,7 @@ namespace SearchTableWorks
         /// <summary>
         /// Adds the cells to the hash set first and only then to Rows. If Rows.Add throws (wrong
         /// column count or type), the array stays in m_Hashes even though no row was added. Returns
-        /// false for null input and for any failure.
+        /// false for null input, for cells that the table holds already and for any failure.
         /// </summary>
         public bool Add(object[] cells)
         {
@@ -185,8 +185,8 @@ namespace SearchTableWorks
         }
 
         /// <summary>
-        /// ItemArray builds a new array on every access, so this lookup compares a fresh reference
-        /// against the stored arrays.
+        /// ItemArray builds a new array on every access; the lookup compares its cell values with
+        /// the stored arrays.
         /// </summary>
         public bool Remove(DataRow row)
         {
@@ -194,9 +194,7 @@ namespace SearchTableWorks
             {
                 m_Hashes.Remove(row.ItemArray);
 
-                // This call resolves to Remove(DataRow) itself, not to Rows.Remove, so the method
-                // calls itself again.
-                Remove(row);
+                Rows.Remove(row);
                 return true;
             }
 
@@ -204,8 +202,7 @@ namespace SearchTableWorks
         }
 
         /// <summary>
-        /// Compares by array reference. Because ItemArray returns a new array each time, a match
-        /// depends on the Hashtable's reference-based lookup.
+        /// Compares by cell values, so a row of another table with the same cells is contained too.
         /// </summary>
         public bool Contains(DataRow row)
         {
@@ -242,14 +239,13 @@ namespace SearchTableWorks
         #endregion
 
         /// <summary>
-        /// Copies the matching rows into a new DataTable that has no columns. value must not be
-        /// null, because CreateSearchSortString calls value.GetType().
+        /// Copies the matching rows into a new DataTable with this table's columns. value must not
+        /// be null, because CreateSearchSortString calls value.GetType().
         /// </summary>
         public QueryResult Select(ProductParts part, SearchCategories cat, object value, out DataTable table)
         {
-            // The new table gets no columns from this table, so Rows.Add(ItemArray) on it may
-            // throw.
             table = new DataTable();
+            foreach (DataColumn column in Columns) table.Columns.Add(column.ColumnName, column.DataType);
 
             string searchString,
                    sortString;

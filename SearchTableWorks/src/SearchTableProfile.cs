@@ -59,7 +59,7 @@ namespace SearchTableWorks
         public static SearchTableProfile CreateFromBinary(byte[] binaryContent)
         {
             var profile = new SearchTableProfile();
-            var binaryFormatter = new BinaryFormatter { Binder = new ToCurrentAssemblySerializationBinder() };
+            var binaryFormatter = new BinaryFormatter { Binder = new ToCurrentAssemblySerializationBinder(typeof(SearchTableProfile)) };
 
             using (Stream stream = new MemoryStream(binaryContent))
             {
@@ -80,7 +80,7 @@ namespace SearchTableWorks
             }
 
             var profile = new SearchTableProfile();
-            var binaryFormatter = new BinaryFormatter { Binder = new ToCurrentAssemblySerializationBinder() };
+            var binaryFormatter = new BinaryFormatter { Binder = new ToCurrentAssemblySerializationBinder(typeof(SearchTableProfile)) };
 
             using (Stream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
             {

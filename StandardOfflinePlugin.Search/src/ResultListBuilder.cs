@@ -295,9 +295,12 @@ namespace StandardOfflinePlugin.Search
                         break;
 
                     case "article_power":
-                    // Both keys fill the same column from Power under the same header.
-                    case "article_totalpower":
                         this.AddLuminaireData(category, ResourceRepository.Article_Power, a => a.Power);
+                        break;
+
+                    case "article_totalpower":
+                        // The article holds no total power of its own, so this column shows Power too.
+                        this.AddLuminaireData(category, ResourceRepository.Article_TotalPower, a => a.Power);
                         break;
 
                     case "article_descriptiontext":
@@ -453,8 +456,7 @@ namespace StandardOfflinePlugin.Search
         {
             // Column names are the translated header texts, and DataTable rejects a duplicate name
             // with DuplicateNameException. A category listed twice, or two categories sharing a
-            // header (article_power and article_totalpower, for example), throws here before the
-            // dictionary add runs.
+            // header, throws here before the dictionary add runs.
             _dataTable.Columns.Add(this.BuildColumn<string>(headerText));
             _articleProperties.Add(category, callback);
             _validCategories.Add(category);

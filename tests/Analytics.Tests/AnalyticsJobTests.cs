@@ -152,6 +152,9 @@ public class AnalyticsJobTests
 		var indoor = new CieMfCalculatorForIndoor();
 		Assert.Equal(0.98, indoor.GetLmf(CieMfLuminaireType.OpenWithoutLensOrSealedWhiteLightBelow6500K, CieMfEnvironmentConditions.VeryClean, 0.5), 6);
 		Assert.Equal((0.92 + 0.88) / 2, indoor.GetLmf(CieMfLuminaireType.ClosedLightBelow6500K, CieMfEnvironmentConditions.Clean, 0.75), 6);
+		// Dirt only builds up: no factor rises with a longer cleaning interval.
+		var closedCool = new[] { 0.5, 1, 1.5, 2, 2.5, 3 }.Select(t => indoor.GetLmf(CieMfLuminaireType.ClosedLightAbove6500K, CieMfEnvironmentConditions.VeryClean, t)).ToArray();
+		Assert.Equal(closedCool.OrderByDescending(f => f), closedCool);
 		Assert.Equal(0.92, indoor.GetLlmf(CieMfLampType.T26, 6000, false), 6);
 		// S16 data ends at 12000 h: 11000 h lies half way between 0.79 and 0.73.
 		Assert.Equal(0.76, indoor.GetLlmf(CieMfLampType.S16, 11000, false), 6);

@@ -88,6 +88,27 @@ public class ExcelTests
 	}
 
 	[Fact]
+	public void J47_AWorkbookWithoutSharedStringsTakesItsFirstString()
+	{
+		var source = new ExcelDocument();
+		source.AddWorksheet("Results");
+		var stream = new MemoryStream();
+		stream.Write(source.SaveAsByteArray(), 0, source.SaveAsByteArray().Length);
+		using (var bare = SpreadsheetDocument.Open(stream, true))
+			bare.WorkbookPart.DeletePart(bare.WorkbookPart.SharedStringTablePart);
+		stream.Position = 0;
+		var excel = new ExcelDocument();
+		excel.OpenDocument(stream);
+		excel.SelectWorksheetForProcessing("Results");
+		excel.Write.ToCell(1, 1).TheValue("s");
+
+		using var document = SpreadsheetDocument.Open(new MemoryStream(excel.SaveAsByteArray()), false);
+		var model = new ExcelLibraryModel { SpreadsheetDocument = document };
+		model.CurrentWorksheet = Converter.WorksheetFromWorksheetName("Results", model);
+		Assert.Equal("s", Read(model, "A1"));
+	}
+
+	[Fact]
 	public void J47_ColumnNamesAndAddressesConvertBothWays()
 	{
 		Assert.Equal("A Z AA AZ ZZ AAA", string.Join(" ", new[] { 1, 26, 27, 52, 702, 703 }.Select(Converter.ColumnNameFromColumnIndex)));

@@ -18,6 +18,7 @@ public class GdiTests
 		var clip = new Gdi.ClipPath("clip", new Gdi.Circle(30, 30, 25, styles.StrokeAndFillStyle()));
 		var gradient = new Gdi.LinearGradient("grad", new List<Tuple<DialColorWrapper, int>> { Tuple.Create(DialColors.Red, 0), Tuple.Create(DialColors.Blue, 100) });
 		canvas.Childrens.Add(new Gdi.Rectangle(10, 10, 80, 40, styles.StrokeAndFillStyle(1, DialColors.Black, DialColors.Red), clip));
+		canvas.Childrens.Add(new Gdi.Polygon(new[] { new Point2D(50, 5), new Point2D(95, 5), new Point2D(95, 55), new Point2D(50, 55) }, styles.StrokeAndFillStyle(1, DialColors.Black, DialColors.Lime), clip));
 		canvas.Childrens.Add(new Gdi.Line(0, 95, 200, 95, styles.StrokeStyle(4, DialColors.Blue, styles.DashArray(8, 4))));
 		canvas.Childrens.Add(new Gdi.Polygon(new[] { new Point2D(100, 10), new Point2D(140, 10), new Point2D(140, 50), new Point2D(100, 50) }, styles.StrokeAndFillStyle(0, DialColors.Black, gradient)));
 		canvas.Childrens.Add(new Gdi.Polyline(new[] { new Point2D(0, 70), new Point2D(50, 80), new Point2D(90, 70) }, styles.StrokeStyle(1, DialColors.Black)));
@@ -29,6 +30,8 @@ public class GdiTests
 
 		Assert.Equal((200, 100), (bitmap.Width, bitmap.Height));
 		Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(30, 30).ToArgb());
+		// Both clipped to the circle: the polygon covers the rectangle inside it, and nothing is drawn outside.
+		Assert.Equal(Color.Lime.ToArgb(), bitmap.GetPixel(52, 30).ToArgb());
 		Assert.Equal(0, bitmap.GetPixel(75, 30).A);
 		Assert.Equal(Color.Blue.ToArgb(), bitmap.GetPixel(1, 95).ToArgb());
 		Assert.Equal(Color.Lime.ToArgb(), bitmap.GetPixel(170, 30).ToArgb());

@@ -150,6 +150,22 @@ public class GfxFactoryTests
 	}
 
 	[Fact]
+	public void J39_BitmapFillsRectanglesAndCirclesWithTheirGradient()
+	{
+		var gfx = new GfxFactory(GfxFormat.Png);
+		var canvas = gfx.Viewport(200, 100, 200, 100, RenderingUnit.Pixel, 0, 0);
+		var gradient = gfx.LinearGradient("grad", new List<Tuple<DialColorWrapper, int>> { Tuple.Create(DialColors.Red, 0), Tuple.Create(DialColors.Blue, 100) });
+		// No fill colour: the gradient alone paints, from red on the left to blue on the right.
+		var style = gfx.StrokeAndFillStyle(0, DialColors.Black, gradient);
+		canvas.Childrens.Add(gfx.Rectangle(10, 10, 80, 40, style));
+		canvas.Childrens.Add(gfx.Circle(150, 30, 20, style));
+
+		using var bitmap = SKBitmap.Decode(gfx.SaveToByteArray(new BitmapWrapper(canvas.Transform())));
+		Assert.True(bitmap.GetPixel(12, 30).Red > 200 && bitmap.GetPixel(88, 30).Blue > 200, $"{bitmap.GetPixel(12, 30)} {bitmap.GetPixel(88, 30)}");
+		Assert.True(bitmap.GetPixel(132, 30).Red > 200 && bitmap.GetPixel(168, 30).Blue > 200, $"{bitmap.GetPixel(132, 30)} {bitmap.GetPixel(168, 30)}");
+	}
+
+	[Fact]
 	public void J39_FormatBranches()
 	{
 		// Bitmap saving takes only the raster formats; markup saving writes nothing for them.

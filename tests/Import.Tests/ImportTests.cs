@@ -153,6 +153,8 @@ public class ImportTests
 		// Dimensions are in feet.
 		Assert.Equal(304.8, data.LuminaireWidth, 6);
 		Assert.Equal(609.6, data.LuminaireLength, 6);
+		// A luminous box of 0.5 ft² in the luminaire's proportion: 0.5 ft wide, 1 ft long.
+		Assert.Equal((152.4, 304.8), (Math.Round(data.LeoWidth, 6), Math.Round(data.LeoLength, 6)));
 	}
 
 	[Fact]

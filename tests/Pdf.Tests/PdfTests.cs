@@ -31,6 +31,20 @@ public class PdfTests
 	}
 
 	[Fact]
+	public void J56_StandardPdfNoticesSeveralLightDistributionsInNestedCombinations()
+	{
+		var dba = new DBA(SampleCatalogue.Create());
+		PhotometricGeometry Leo(int id) => new PhotometricGeometry { ID = id, Files = { new Structure.File { ID = id + 100, FileCategory = 2 } } };
+		using (new DbaConnectionScope(dba))
+		{
+			var article = dba.GetLuminaireUsingFileCache(1, 0);
+			article.GeometryCombis.Add(new GeometryCombi { Geometries = { Leo(98) }, GeometryCombis = { new GeometryCombi { Geometries = { Leo(99) } } } });
+			new StandardPdf().CreatePdf([article], 0, dba, TempPdf(), new ManuInfoFallback { Name = "Landeno Lighting" });
+			Assert.Contains(article.LangDepInfos, info => info.TypeName == "NoticeLdcDescription");
+		}
+	}
+
+	[Fact]
 	public void StandardPdfKeepsTheCallersStylesheetAndHidesGroups()
 	{
 		var dba = new DBA(SampleCatalogue.Create());

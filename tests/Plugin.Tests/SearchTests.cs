@@ -38,6 +38,10 @@ public class SearchTests
 		Assert.Equal(["ID", "Name", "AREA OF USE", "INSTALLATION", "Power consumption", "{0}", "{0}x {1}", "CONTROL OPTIONS"], table.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
 		var rows = table.DefaultView.Cast<DataRowView>().Select(r => string.Join("|", r.Row.ItemArray)).ToList();
 		Assert.Equal(["3|Highbay HB-3|Hall|Pendant|100|4|4x LED|DALI", "1|Downlight DL-1|Ceiling|Recessed|7.5|1|1x LED|DALI"], rows);
+
+		// Total power stands under its own header beside the power.
+		var power = new ResultListBuilder(new DevNullLoggerFactory()).BuildDataTable(found, ["Article_Power", "Article_TotalPower"]);
+		Assert.Equal(["ID", "Power consumption", "Total system power"], power.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
 	}
 
 	[Fact]

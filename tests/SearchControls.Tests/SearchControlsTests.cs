@@ -94,5 +94,17 @@ public class SearchControlsTests
 		Assert.Equal(1, shown);
 		Assert.True(support.CheckAndBuildSearchTable(false, true));
 		Assert.Equal(2, shown);
+
+		// A corrupt profile gives no dialog, and so no table.
+		using var corrupt = new NewDbSupporter(database, "", new byte[] { 1, 2, 3 });
+		Assert.False(corrupt.CheckAndBuildSearchTable(false, false));
+	}
+
+	[Fact]
+	public void J57_ResultColumnsTakeLegacyAndCurrentNames()
+	{
+		Assert.Equal(new[] { new KeyValuePair<int, int>(0, 1), new KeyValuePair<int, int>(4, 6), new KeyValuePair<int, int>(0, 1) },
+			NewDbSupporter.ColumnsToEnumList("Article_Name;Lamp_Flux;ProductText.ArticleName", ";"));
+		Assert.Throws<Exception>(() => NewDbSupporter.ColumnsToEnumList("Article_Name;Unknown", ";"));
 	}
 }

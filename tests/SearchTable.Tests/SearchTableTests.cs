@@ -57,6 +57,38 @@ public class SearchTableTests
 	}
 
 	[Fact]
+	public void J54_SearchDataTableFindsSelectsAndRemovesItsRows()
+	{
+		SearchDataTable Table()
+		{
+			var table = new SearchDataTable(1031);
+			foreach (var (name, type) in new[] { ("ArticleNodeId", typeof(int)), ("ProductPart", typeof(string)), ("Category", typeof(string)), ("Value", typeof(string)), ("NumericValue", typeof(double)), ("IdValue", typeof(int)) })
+				table.Columns.Add(name, type);
+			table.Add(new object[] { 1, "Luminaire", "CategoryMasterLight", "Downlight", 0d, 0 });
+			table.Add(new object[] { 2, "Luminaire", "CategoryMasterLight", "Spotlight", 0d, 0 });
+			return table;
+		}
+		var table = Table();
+
+		Assert.True(table.Contains(table.Rows[1]));
+		Assert.True(table.Equals(Table()));
+		Assert.Equal(QueryResult.QE_OK, table.Select(ProductParts.Luminaire, SearchCategories.CategoryMasterLight, "Spotlight", out var found));
+		Assert.Equal(new object[] { 2, "Luminaire", "CategoryMasterLight", "Spotlight", 0d, 0 }, found.Rows.Cast<DataRow>().Single().ItemArray);
+		Assert.True(table.Remove(table.Rows[0]));
+		Assert.Equal("Spotlight", table.Rows.Cast<DataRow>().Single()["Value"]);
+	}
+
+	[Fact]
+	public void J54_AProfileFileOfOtherDataIsRefused()
+	{
+		var file = Path.GetTempFileName();
+		using (var stream = File.Create(file))
+			new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(stream, new OtherData());
+		Assert.Throws<System.Runtime.Serialization.SerializationException>(() => SearchTableProfile.CreateFromFile(file));
+		Assert.False(OtherData.Built);
+	}
+
+	[Fact]
 	public void J54_BuildsTheSearchTableForTwoLanguagesFromAProfile()
 	{
 		var path = SampleCatalogue.Create();
@@ -146,4 +178,13 @@ public class SearchTableTests
 			Thread.CurrentThread.CurrentCulture = culture;
 		}
 	}
+}
+
+[Serializable]
+public class OtherData
+{
+	public static bool Built;
+
+	[System.Runtime.Serialization.OnDeserialized]
+	private void OnBuilt(System.Runtime.Serialization.StreamingContext context) => Built = true;
 }

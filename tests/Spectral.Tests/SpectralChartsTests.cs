@@ -157,6 +157,8 @@ public class SpectralChartsTests
 			Assert.True(interpolated ? between != SKColors.White : between == SKColors.White, between.ToString());
 			// The 30 discs of the outer ring are labelled in percent, beside the colour table's 20.
 			Assert.Equal(interpolated ? 1 : 31, chart.Canvas.Childrens.OfType<Text>().Count(t => t.Content == "20"));
+			// The caller's values stay as given, so a second chart from the same settings draws alike.
+			Assert.Equal(Values(), settings.TransmissionValues);
 		}
 	}
 

@@ -58,6 +58,26 @@ public class UpdateDetectionTests : IDisposable
 		Assert.Equal(new bool?[] { false }, IndexServer.Check(none));
 		Assert.Equal(UpdateType.None, none.GetUpdateType());
 	}
+
+	[Fact]
+	public void J60_AFileOfOtherDataIsNotRead()
+	{
+		// The release file holds something else: none of it is built, and there is no catalogue update.
+		_server.Add("/Opk/CatalogueUpdateInformation.bin", new OtherData());
+		Assert.Equal(new bool?[] { false }, IndexServer.Check(Detector("9.10", Database(1))));
+		UpdateDetector.UpdateServerUri = _server.Uri;
+		Assert.Equal(new bool?[] { false }, IndexServer.Check(new UpdateDetector("Opk", Database(1), "9.10")));
+		Assert.False(OtherData.Built);
+	}
+}
+
+[Serializable]
+public class OtherData
+{
+	public static bool Built;
+
+	[System.Runtime.Serialization.OnDeserialized]
+	private void OnBuilt(System.Runtime.Serialization.StreamingContext context) => Built = true;
 }
 
 public class FailedUpdateCheckTests

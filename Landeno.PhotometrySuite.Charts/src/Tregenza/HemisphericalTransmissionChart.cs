@@ -29,13 +29,13 @@ public class HemisphericalTransmissionChart : Chart, IHemisphericalTransmissionC
         // Replaces any requested dimensions with a fixed 600 px canvas.
         _settings = settings;
         _settings.Dimensions = new CanvasSize(600);
-        // The sky model is built before the loop below scales the caller's array in place to
-        // percent, so passing the same settings object to another chart scales it again.
-        _skymodel = TregenzaSkyModel.Create(settings.TransmissionValues);
+        // The sky model gets a copy of the caller's values, which the loop below scales to percent;
+        // the settings keep their values for another chart.
+        _skymodel = TregenzaSkyModel.Create((double[])settings.TransmissionValues.Clone());
 
-        for (var i = 0; i < _settings.TransmissionValues.Length; i++)
+        for (var i = 0; i < _skymodel.TransmissionValues.Length; i++)
         {
-            _settings.TransmissionValues[i] *= 100.0;
+            _skymodel.TransmissionValues[i] *= 100.0;
         }
 
         _textStyle = new TextStyle
@@ -332,11 +332,10 @@ public class HemisphericalTransmissionChart : Chart, IHemisphericalTransmissionC
                 var p0 = new MutablePoint2D(Convert.ToInt32(AoI.Centre.X + vec.X),
                     Convert.ToInt32(AoI.Centre.Y + vec.Y));
                 Canvas.Childrens.Add(GfxFactory.Circle(p0, radius, rgAndPen));
-                // The label reads the percent-scaled settings array, while the colour comes from
-                // the sky model's values.
+                // The label and the colour both read the sky model's percent values.
                 Canvas.Childrens.Add(GfxFactory.Text(
                     string.Format(CultureInfo.InvariantCulture, "{0:F0}",
-                        _settings.TransmissionValues[colorTableIndex]),
+                        _skymodel.TransmissionValues[colorTableIndex]),
                     p0.X, p0.Y,
                     radius,
                     _textStyle));

@@ -263,7 +263,7 @@ internal class CibseParser : Parser
             var division = length / width;
 
             heightTop = Math.Sqrt(baseArea / division);
-            heightBottom = heightTop / division;
+            heightBottom = heightTop * division;
             if (!sideArea.IsZero()) {
                 heightEnd = sideArea / heightTop;
             }
@@ -276,8 +276,8 @@ internal class CibseParser : Parser
         heightTop = Math.Abs(Core.Module.MathToolBox.FeetToMillimeter(heightTop));
         heightEnd = Math.Abs(Core.Module.MathToolBox.FeetToMillimeter(heightEnd));
 
-        Data.ChangeModel.Leos[0].Width = heightBottom;
-        Data.ChangeModel.Leos[0].Length = heightTop;
+        Data.ChangeModel.Leos[0].Width = heightTop;
+        Data.ChangeModel.Leos[0].Length = heightBottom;
         Data.ChangeModel.Leos[0].HeightC0 = heightEnd;
         Data.ChangeModel.Leos[0].HeightC90 = heightEnd;
         Data.ChangeModel.Leos[0].HeightC180 = heightEnd;

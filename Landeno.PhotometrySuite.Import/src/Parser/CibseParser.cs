@@ -325,8 +325,8 @@ internal class CibseParser : Parser
         w = Math.Abs(MathToolBox.FeetToMillimeter(w));
         h = Math.Abs(MathToolBox.FeetToMillimeter(h));
 
-        Data.ChangeModel.Leos[0].Width = l;
-        Data.ChangeModel.Leos[0].Length = w;
+        Data.ChangeModel.Leos[0].Width = w;
+        Data.ChangeModel.Leos[0].Length = l;
         Data.ChangeModel.Leos[0].HeightC0 = h;
         Data.ChangeModel.Leos[0].HeightC90 = h;
         Data.ChangeModel.Leos[0].HeightC180 = h;

@@ -258,7 +258,7 @@ namespace StandardOfflinePlugin.ViewModels
             var data = webClient.DownloadData(uri);
             try
             {
-                return (T)DataStreamUtilities.Deserialize(data);
+                return DataStreamUtilities.Deserialize<T>(data);
             }
             catch (SerializationException e)
             {

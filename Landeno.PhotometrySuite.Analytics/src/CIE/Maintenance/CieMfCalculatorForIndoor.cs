@@ -164,10 +164,10 @@ public class CieMfCalculatorForIndoor : CieMfCalculator, ICieMfCalculatorForIndo
             CieMfLuminaireType.ClosedLightAbove6500K, new List<LmfTableRow>
             {
                 new(0, new[] { 1.0, 1.0, 1.0, 1.0 }),
-                new(0.5, new[] { 0.94, 0.96, 0.93, 0.91 }),
-                new(1, new[] { 0.96, 0.94, 0.90, 0.86 }),
-                new(1.5, new[] { 0.92, 0.92, 0.88, 0.83 }),
-                new(2, new[] { 0.93, 0.91, 0.86, 0.81 }),
+                new(0.5, new[] { 0.96, 0.96, 0.93, 0.91 }),
+                new(1, new[] { 0.94, 0.94, 0.90, 0.86 }),
+                new(1.5, new[] { 0.93, 0.92, 0.88, 0.83 }),
+                new(2, new[] { 0.92, 0.91, 0.86, 0.81 }),
                 new(2.5, new[] { 0.92, 0.90, 0.85, 0.80 }),
                 new(3, new[] { 0.92, 0.90, 0.84, 0.79 }),
             }

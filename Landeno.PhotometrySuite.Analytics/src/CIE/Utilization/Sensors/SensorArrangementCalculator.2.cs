@@ -74,8 +74,8 @@ internal static class SensorArrangementCalculator
         // SensorCount comes from the generated set, so it is 0 when GetSensorPositions returned
         // nothing.
         sensorFieldArrangement.SensorPositions = sensorPositions.ToArray();
-        sensorFieldArrangement.SensorCountInWidth = xCount;
-        sensorFieldArrangement.SensorCountInLength = yCount;
+        sensorFieldArrangement.SensorCountInWidth = yCount;
+        sensorFieldArrangement.SensorCountInLength = xCount;
         sensorFieldArrangement.SensorCount = sensorPositions.Count;
 
         return sensorFieldArrangement;

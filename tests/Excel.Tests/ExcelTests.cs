@@ -93,7 +93,8 @@ public class ExcelTests
 		var source = new ExcelDocument();
 		source.AddWorksheet("Results");
 		var stream = new MemoryStream();
-		stream.Write(source.SaveAsByteArray(), 0, source.SaveAsByteArray().Length);
+		var bytes = source.SaveAsByteArray();
+		stream.Write(bytes, 0, bytes.Length);
 		using (var bare = SpreadsheetDocument.Open(stream, true))
 			bare.WorkbookPart.DeletePart(bare.WorkbookPart.SharedStringTablePart);
 		stream.Position = 0;

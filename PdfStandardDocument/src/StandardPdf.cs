@@ -433,14 +433,15 @@ namespace PdfStandardDocument
 
             try
             {
-                // Render failures are swallowed. Temp files are deleted whether or not rendering
-                // succeeded.
+                // A render failure reaches the caller. Temp files are deleted whether or not
+                // rendering succeeded.
                 _ecrion.Render();
             }
             catch (Exception)
             {
                 // Exception if Pdf is open
-                // Do nothing
+                _ecrion.DeleteTempFiles();
+                throw;
             }
 
            _ecrion.DeleteTempFiles();

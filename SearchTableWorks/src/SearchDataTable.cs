@@ -47,12 +47,13 @@ namespace SearchTableWorks
         }
 
         /// <summary>
-        /// Copies the rows of the given table one by one. A row that fails to add is dropped
-        /// silently, because the return value of Add is ignored here.
+        /// Takes the columns of the given table and copies its rows one by one. A row that fails
+        /// to add is dropped silently, because the return value of Add is ignored here.
         /// </summary>
         public SearchDataTable(int languageId, DataTable table)
             : this(languageId)
         {
+            foreach (DataColumn column in table.Columns) Columns.Add(column.ColumnName, column.DataType);
             foreach (DataRow row in table.Rows)
             {
                 Add(row);
@@ -239,8 +240,8 @@ namespace SearchTableWorks
         #endregion
 
         /// <summary>
-        /// Copies the matching rows into a new DataTable with this table's columns. value must not
-        /// be null, because CreateSearchSortString calls value.GetType().
+        /// Copies the matching rows into a new DataTable with this table's columns. A null value
+        /// matches every row of the part and category.
         /// </summary>
         public QueryResult Select(ProductParts part, SearchCategories cat, object value, out DataTable table)
         {
@@ -261,7 +262,7 @@ namespace SearchTableWorks
         }
 
         /// <summary>
-        /// Passes a null value, which makes CreateSearchSortString throw on value.GetType().
+        /// Passes a null value, so every row of the part and category is copied.
         /// </summary>
         public QueryResult Select(ProductParts part, SearchCategories cat, out DataTable table)
         {
@@ -363,9 +364,9 @@ namespace SearchTableWorks
         /// <summary>
         /// Builds a DataTable.Select filter from part, category and one typed value, and sorts on
         /// the matching column. The enum names are written as text, so they must match the stored
-        /// ProductPart and Category strings. Only double, string and int are handled: any other
-        /// value type adds nothing after the trailing "AND ", which leaves an invalid filter and an
-        /// empty sort.
+        /// ProductPart and Category strings. A null value filters on part and category alone. Only
+        /// double, string and int are handled: any other value type adds nothing after the trailing
+        /// "AND ", which leaves an invalid filter and an empty sort.
         /// </summary>
         private static void CreateSearchSortString(ProductParts part, SearchCategories cat, object value, out string searchString,
             out string sortString)
@@ -382,9 +383,9 @@ namespace SearchTableWorks
                 sb.Append(cat);
             sb.Append("' ");
 
-            sb.Append("AND ");
+            if (value != null) sb.Append("AND ");
 
-            switch (value.GetType().ToString())
+            switch (value?.GetType().ToString())
             {
                 case "System.Double":
                     sb.Append("NumericValue = ");
@@ -946,9 +947,8 @@ namespace SearchTableWorks
                         }
                         else
                         {
-                            // A DBNull NumericValue is not null, so it is stored as-is, and the Id
-                            // fallback is reached only for a real null.
-                            if (foundRow["NumericValue"] != null)
+                            // A DBNull NumericValue falls back to the Id, as in GetSearchTableEntries.
+                            if (foundRow["NumericValue"] != null && !(foundRow["NumericValue"] is DBNull))
                             {
                                 row[sb.ToString()] = foundRow["NumericValue"];
                             }

@@ -70,8 +70,14 @@ public class AnalyticsJobTests
 		// cos²⁰: 10 % at acos(0.1^(1/20)) = 27.0° -> field angle 53.9° -> beam type 4 (46° to 70°).
 		Assert.True(new NemaMethod().TryGetOutdoorNEMAClassification(Luminaires.Narrow(20), out var narrow));
 		Assert.Equal(OutdoorLuminaireClassificationNEMA.Type4, narrow);
+		// Rotational symmetry is Type V; mirror symmetry about the C0-C180 plane alone, as of a
+		// roadway luminaire, is not: its equal quadrants make it VS.
 		Assert.True(new RoadwayLateralMethod().GetLrlClassification(data, out var lrl));
-		Assert.Equal(Longitudinal.VS, lrl);
+		Assert.Equal(Longitudinal.V, lrl);
+		var planes = Enumerable.Range(0, 13).Select(i => i * 15d).ToArray();
+		var mirrored = Luminaires.Make(planes, planes.SelectMany(_ => data.Intensities).ToArray(), Landeno.PhotometrySuite.Core.Enums.LdtSymmetry.Symmetry2, 2000, true, 600, 600);
+		Assert.True(new RoadwayLateralMethod().GetLrlClassification(mirrored, out var mirroredLrl));
+		Assert.Equal(Longitudinal.VS, mirroredLrl);
 		Assert.True(new RoadwayLateralMethod().GetTrlClassification(data, out var trl));
 		Assert.Equal(Transverse.I, trl);
 

@@ -186,6 +186,10 @@ public class ImportTests
 		Assert.Equal(new double[] { 0, 45, 90 }, data.GAngles);
 		Assert.Equal(200 * Math.PI, data.Calculations.IntegratedFluxes.Sum, 6);
 		Assert.Equal(2000, data.Equipments[0].LuminousFlux);
+
+		// An empty coded value and a one-letter code give no class, and the tags after them are read.
+		var coded = Module.CreatePhotometryParser(LorReturnMode.Lor).Parse(WithLine("panel.elx", 0, "EULUMDAT/2;LCGR=S;LMPS=;LFLD=D;LSHP=Q")).ChangeModel;
+		Assert.Equal((0, 0, ElxShape.Square), (coded.ElxControlGear, coded.ElxMountingPosition, coded.ElxShape));
 	}
 
 	[Fact]
@@ -200,6 +204,16 @@ public class ImportTests
 			Spectrum spectrum = data.Equipments[0].Spectrum;
 			Assert.Equal(new double[] { 380, 480, 580, 680 }, spectrum.Wavelengths);
 			Assert.Equal(new[] { 0.1, 0.75, 1, 0.25 }, spectrum.EmissionValues);
+
+			// The same parser reads a second file into a new result: the first keeps its spectrum,
+			// and the second, whose first row does not parse, takes none of it.
+			var parser = Module.CreateColourmetryParser();
+			var first = parser.Parse(PathOf("led.spd"));
+			var second = parser.Parse(new MemoryStream(Encoding.ASCII.GetBytes("400 x\r\n")));
+			Assert.NotSame(first, second);
+			Spectrum kept = first.Equipments[0].Spectrum, none = second.Equipments[0].Spectrum;
+			Assert.Equal(new double[] { 380, 480, 580, 680 }, kept.Wavelengths);
+			Assert.NotEqual(new double[] { 380, 480, 580, 680 }, none?.Wavelengths);
 		}
 		finally
 		{

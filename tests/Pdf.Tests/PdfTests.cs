@@ -23,6 +23,9 @@ public class PdfTests
 			creator.Translation = new Translation { NoticeCreatedByDial = "Created with catalogue " };
 			creator.CreatePdf([dba.GetLuminaireUsingFileCache(1, 0), dba.GetLuminaireUsingFileCache(20, 0)], 0, dba, pdf,
 				new ManuInfoFallback { Name = "Landeno Lighting", DbVersion = "2026.1", Logo = SampleCatalogue.Png(50, 20) });
+			// A data sheet that can't be written reaches the caller instead of a missing file.
+			Assert.Throws<DirectoryNotFoundException>(() => creator.CreatePdf([dba.GetLuminaireUsingFileCache(1, 0)], 0, dba,
+				Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "sheet.pdf"), new ManuInfoFallback { Name = "Landeno Lighting" }));
 		}
 
 		var text = SampleCatalogue.PdfText(pdf);

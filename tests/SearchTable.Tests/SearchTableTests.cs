@@ -74,8 +74,20 @@ public class SearchTableTests
 		Assert.True(table.Equals(Table()));
 		Assert.Equal(QueryResult.QE_OK, table.Select(ProductParts.Luminaire, SearchCategories.CategoryMasterLight, "Spotlight", out var found));
 		Assert.Equal(new object[] { 2, "Luminaire", "CategoryMasterLight", "Spotlight", 0d, 0 }, found.Rows.Cast<DataRow>().Single().ItemArray);
+		// With no value, every row of the part and category is selected; a copy holds the same rows.
+		Assert.Equal(QueryResult.QE_OK, table.Select(ProductParts.Luminaire, SearchCategories.CategoryMasterLight, out var all));
+		Assert.Equal(2, all.Rows.Count);
+		Assert.True(new SearchDataTable(1031, table).Equals(table));
 		Assert.True(table.Remove(table.Rows[0]));
 		Assert.Equal("Spotlight", table.Rows.Cast<DataRow>().Single()["Value"]);
+
+		// A row with neither a text nor a number gives its Id to the info table.
+		var ids = new SearchDataTable(1031);
+		foreach (var (name, type) in new[] { ("ArticleNodeId", typeof(int)), ("Id", typeof(int)), ("ProductPart", typeof(string)), ("Category", typeof(string)), ("Value", typeof(string)), ("NumericValue", typeof(double)) })
+			ids.Columns.Add(name, type);
+		ids.Add(new object[] { 1, 7, "Luminaire", "CategoryMasterLight", "", DBNull.Value });
+		Assert.Equal(QueryResult.QE_OK, ids.GetArticleInfoTable(null, out var info));
+		Assert.Equal("7", info.Rows[0]["Luminaire_CategoryMasterLight"]);
 	}
 
 	[Fact]

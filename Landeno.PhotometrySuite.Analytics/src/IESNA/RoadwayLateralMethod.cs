@@ -31,7 +31,7 @@ public class RoadwayLateralMethod : IRoadwayLateralMethod
         // implement the calculator interface.
         var ld = data.ReadModel.Leos[0].Photometry.LightDistribution;
         var calculator = (ILightDistributionCalculator) ld;
-        // Order matters: C0-C180 symmetry is reported as Type V before the flux-balance test for
+        // Order matters: rotational symmetry is reported as Type V before the flux-balance test for
         // VS and before any reach is computed.
         if (CheckForTypeV(ld))
         {
@@ -143,7 +143,7 @@ public class RoadwayLateralMethod : IRoadwayLateralMethod
             throw new ArgumentNullException(nameof(ld));
         }
 
-        return ld.LdtSymmetry == Core.Enums.LdtSymmetry.PlaneC0_C180;
+        return ld.LdtSymmetry == Core.Enums.LdtSymmetry.Rotationally;
     }
 
     /// <summary>

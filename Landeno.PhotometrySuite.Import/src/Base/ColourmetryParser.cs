@@ -10,6 +10,7 @@ internal class ColourmetryParser : PhotometryParser, IColourmetryParser
         bool useFastInterpolation = false, double ldcTypeThreshold = 0.05) 
     {
         var parser = new SpdParser(CharactersetDetector.GetEncoding(content), validation);
+        Data = Core.Module.CreatePhotometryData(LorReturnMode.Relative);
         return parser.Parse(content, Data);
     }
 }

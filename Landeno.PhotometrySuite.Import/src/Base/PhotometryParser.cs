@@ -45,7 +45,7 @@ namespace Landeno.PhotometrySuite.Import.Base
 
 		#region IPhotometryParser Members
 
-		public IPhotometryData Data { get; private set; }
+		public IPhotometryData Data { get; protected set; }
 
 		/// <summary>
 		/// Parses a photometric file specified by its <paramref name="filename"/>.

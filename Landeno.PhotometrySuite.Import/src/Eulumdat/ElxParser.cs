@@ -58,6 +58,8 @@ internal class ElxParser(IPhotometryData data, char[] character, string filePath
         if (tagType.Contains("LIMA"))
             if (useConfiguration || string.IsNullOrEmpty(_imageDirectory))
                 _data.ImageFilename = Path.Combine(_imageDirectory, tagValue);
+        // The coded tags below read their first character, so an empty value sets none of them.
+        if (string.IsNullOrEmpty(tagValue)) return;
         // Lamp type and designation go to the first equipment, and First throws if there is none.
         // The same holds for Leos below.
         if (tagType.Contains("LTYP")) _data.Equipments.First().ElxLampType = GetLampType(tagValue);
@@ -179,9 +181,9 @@ internal class ElxParser(IPhotometryData data, char[] character, string filePath
 
     private int GetControlGearPart(string content)
     {
-        // The S, I, C, T and B branches read a second character, so a one-letter part throws
-        // IndexOutOfRangeException. An empty part, from "--" or an empty value, throws on the
-        // first character.
+        // The S, I, C, T and B branches read a second character, so a part of one letter gives 0.
+        // An empty part, from "--", throws on the first character.
+        if (content.Length == 1) return 0;
         switch (content[0])
         {
             case 'S':
@@ -456,7 +458,7 @@ internal class ElxParser(IPhotometryData data, char[] character, string filePath
 
     private ElxLampType GetLampType(string content)
     {
-        // Empty values throw on content[0], here and in the other single-letter mappings. 'F'
+        // ParseTag passes no empty value here or to the other single-letter mappings. 'F'
         // needs a second character; "F" alone or an unknown second letter gives Unset.
         return content[0] switch
         {
@@ -479,12 +481,11 @@ internal class ElxParser(IPhotometryData data, char[] character, string filePath
 
     private ElxFluxDistribution GetFluxDistribution(string content)
     {
-        // The second character is read unguarded, so a one-letter 'D' or 'S' value throws. Unknown
-        // first letters map to DirectIrregular.
+        // A one-letter 'D' or 'S' value is irregular. Unknown first letters map to DirectIrregular.
         return content[0] switch
         {
-            'D' => content[1] == 'R' ? ElxFluxDistribution.DirectRegullar : ElxFluxDistribution.DirectIrregular,
-            'S' => content[1] == 'D' ? ElxFluxDistribution.SemiDirectRegullar : ElxFluxDistribution.SemiDirectIrregular,
+            'D' => content.Length > 1 && content[1] == 'R' ? ElxFluxDistribution.DirectRegullar : ElxFluxDistribution.DirectIrregular,
+            'S' => content.Length > 1 && content[1] == 'D' ? ElxFluxDistribution.SemiDirectRegullar : ElxFluxDistribution.SemiDirectIrregular,
             'I' => ElxFluxDistribution.Indirect,
             _ => ElxFluxDistribution.DirectIrregular
         };
@@ -587,7 +588,6 @@ internal class ElxParser(IPhotometryData data, char[] character, string filePath
 
     private ElxDimensionalSuitability GetDimensionalSuitability(string content)
     {
-        // Empty content throws here.
         if (content[0] == 'N') return ElxDimensionalSuitability.Unset;
         // The rest must be one of the listed integers. "G625" gives LuminaireGroup_625x312_5 and
         // "M150" gives FilteredLightAndFlowRateTv150; anything else is Unset.

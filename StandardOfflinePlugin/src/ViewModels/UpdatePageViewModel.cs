@@ -520,7 +520,7 @@ namespace StandardOfflinePlugin.ViewModels
             {
                 StartCatalogueUpdate();
             }
-            if (DatabaseUpdateAvailable)
+            else if (DatabaseUpdateAvailable)
             {
                 StartUpdateMultipleDatabases(_dataAccess.RegistryDatabaseInfos);
             }
